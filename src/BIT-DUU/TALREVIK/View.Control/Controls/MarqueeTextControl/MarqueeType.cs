@@ -1,0 +1,9 @@
+namespace TALREVIK.Views.Controls.MarqueeTextControl
+{
+	public enum MarqueeType {
+		LeftToRight,
+		RightToLeft,
+		TopToBottom,
+		BottomToTop
+	}
+}

@@ -1,0 +1,11 @@
+namespace TALREVIK.Views.Controls
+{
+    public enum DateTimePickerFormat
+    {
+        Long,
+        Short,
+        Time,
+        Custom
+    }
+
+}

@@ -1,0 +1,8 @@
+namespace TALREVIK.View.Controls
+{
+    public enum SearchTextBoxMode
+    {
+        Instant,
+        Regular
+    }
+}

@@ -1,0 +1,10 @@
+namespace TALREVIK.ViewModel.Dialogs
+{
+    public enum MessageDialogType
+    {
+        None,
+        OK,
+        YesNo,
+        YesNoCancel
+    }
+}

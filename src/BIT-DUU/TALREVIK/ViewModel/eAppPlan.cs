@@ -1,0 +1,12 @@
+namespace TALREVIK.ViewModel
+{
+    public enum AppPurchasePlan
+    {
+        None,
+        Premium,
+        Standard,
+        Basic,
+        PremiumPlus,
+        Free
+    }
+}

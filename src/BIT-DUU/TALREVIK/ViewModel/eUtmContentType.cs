@@ -1,0 +1,7 @@
+namespace TALREVIK.ViewModel
+{
+    public enum eUtmContentType
+    {
+        Unknown = 0
+    }
+}

@@ -1,0 +1,9 @@
+namespace TALREVIK.Views.Controls.Calendar
+{
+    public enum DisplayType
+    {
+        Month,
+        Year,
+        Decade
+    }
+}

@@ -1,0 +1,9 @@
+namespace TALREVIK.Views.Splash
+{
+    public enum TypeOfMessage
+    {
+        Success,
+        Warning,
+        Error,
+    }
+}

@@ -1,0 +1,11 @@
+using BelbeRio.AppCore.AkamaiAPIs;
+using BelbeRio.ServiceCore;
+using System.Runtime.CompilerServices;
+using System.Windows;
+
+namespace TALREVIK.ViewModel.FRMS
+{
+    public class SplashViewModel : cBaseWindowModel
+    {       
+    }
+}

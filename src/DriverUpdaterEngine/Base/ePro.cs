@@ -1,0 +1,7 @@
+namespace BelbeRio.Base
+{
+    public enum ePro
+    {
+        WELRIVEL = 143
+    }
+}

@@ -1,0 +1,11 @@
+namespace BelbeRio.DBObjects
+{
+    public struct SQLiteDbType
+    {
+        public const string INTEGER = " INTEGER ";
+        public const string NUMERIC = " REAL ";
+        public const string BOOLEAN = " BOOLEAN ";
+        public const string DATE = " DATE ";
+        public const string TEXT = " TEXT ";
+    };
+}

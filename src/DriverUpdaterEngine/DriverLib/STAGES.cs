@@ -1,0 +1,26 @@
+namespace BelbeRio.DriverLib
+{
+    public enum INSTALL_STAGES
+    {
+        CONNECT_TO_SERVER=0,
+        DOWNLOADING = 1,
+        DOWNLOAD_SUCCESS = 2,
+        DOWNLOAD_FAILURE = 3,
+        ALREADY_DOWNLOADED = 4,
+        BACKUP_STARTED = 5,
+        BACKUP_PROGRESS = 6,
+        BACKUP_SUCCESS = 7,
+        BACKUP_FAILURE = 8,
+        BACKUP_FINISHED = 9,
+        CREATING_SYSTEM_RESTORE_POINT = 10,
+        FAILED_SYSTEM_RESTORE_POINT = 11,
+        CREATED_SYSTEM_RESTORE_POINT = 12,
+        INTEGRITY_CHECK_STARTED = 13,
+        INTEGRITY_CHECK_FINISHED = 14,
+        INSTALLING = 15,
+        INSTALL_SUCCESS = 16,
+        INSTALL_FAILURE = 17,
+        CLEANING = 18,
+        FINISHED = 19
+    }
+}

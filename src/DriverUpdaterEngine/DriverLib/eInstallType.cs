@@ -1,0 +1,8 @@
+namespace BelbeRio.DriverLib
+{
+    public enum INSTALL_TYPE
+    {
+        DRIVER,
+        GAME_COMPONENT
+    }
+}

@@ -1,0 +1,13 @@
+namespace BelbeRio.Upgrader
+{
+    public enum eUpgradeStats
+    {
+        None = 0,
+        AppAvailable,
+        OfferNotificationAvailable,
+        DBAvailable,
+        UptoDate,
+        ConnectionError,
+        UnknownError
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelbeRio.Utility
+{
+    public enum COMPONENTTYPE
+    {
+        NONE,
+        VS_REDISTR,
+        MSOFFICE
+    }
+}

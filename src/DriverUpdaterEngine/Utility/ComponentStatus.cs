@@ -1,0 +1,9 @@
+namespace BelbeRio.Utility
+{
+    public enum ComponentStatus
+    {
+        Available = 0,
+        Updated,
+        Outdated
+    }
+}

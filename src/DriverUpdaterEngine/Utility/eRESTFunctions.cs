@@ -1,0 +1,12 @@
+namespace BelbeRio.Utility
+{
+    public enum eRESTFunctions
+    {
+        GetActivationStatus2,
+        GetActivationStatus,
+        InstallKey,
+        InstallKey2,
+        SerialInstallNew,
+        FindRegStatusNew
+    }
+}

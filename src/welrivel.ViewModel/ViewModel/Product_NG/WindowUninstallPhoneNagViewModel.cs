@@ -1,0 +1,8 @@
+namespace TALREVIK.ViewModel.NG
+{
+    public class WindowUninstallPhoneNagViewModel : cBaseNotifierModel
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public WindowUninstallPhoneNagViewModel() { }
+    }
+}

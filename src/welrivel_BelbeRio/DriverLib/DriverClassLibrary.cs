@@ -1,0 +1,62 @@
+using System;
+using System.Linq;
+using System.Text;
+using Microsoft.Win32;
+using System.Windows;
+using DriverLib;
+using DriverLib.CommonInterface;
+using BelbeRio.DriverLib.Helper;
+using System.IO.Compression;
+using BelbeRio.DriverLib.InfParser;
+using BelbeRio.DriverLib.Model;
+using BelbeRio.Base;
+using BelbeRio.Net;
+using BelbeRio.DBObjects;
+using BelbeRio.Log;
+using BelbeRio.Model;
+using Microsoft.VisualBasic;
+using BelbeRio.PublicBase.WMIModels;
+using BelbeRio.Utility;
+using System.Security.Cryptography;
+using System.Security.Permissions;
+using System.Timers;
+
+namespace BelbeRio.DriverLib
+{
+    public partial class DriverClassLibrary
+    {
+        private bool IsListableDriver(DriverInformation x){return string.Compare(StringLoader.GetString("UnidentifiedDevice"), x.CategoryName) != 0 && IsValidDriverKeyAndNodeStatus(x.DriverKey, x.IsConnected, x.nodeStatus);}
+
+        private bool AddFoundDriver(DriverInformation x){this.AddFoundItems<DriverInformation>(x);return true;}
+
+        private bool AddFoundComponent(ComponentInformation x){this.AddFoundItems<ComponentInformation>(x);return true;}
+
+        private Driver ToDriver(DriverInformation x){Driver drv = new Driver();drv.DrvId = x.DriverId;drv.DrvName = x.DriverName;drv.HardwareIds = x.HardwareIds;drv.CompatibleIds = x.CompatibleIds;drv.Rank = x.InstalledRank;drv.Signed = x.IsInstalledSigned ? 1 : 0;drv.DrvDate = x.InstalledDate;drv.Provider = x.InstalledPublisher;drv.classGuid = !string.IsNullOrEmpty(x.ClassGUID) ? x.ClassGUID.TrimStart('{').TrimEnd('}').ToUpper() : Guid.Empty.ToString().TrimStart('{').TrimEnd('}');drv.Version = driverHelper.FormatVersionString(x.InstalledVersion, true);return drv;}
+
+        private bool IsCurrentDownloadComponent(ComponentInformation x){return x.Id == curComponentDownloadId;}
+
+        private void MarkDriverUpdated(DriverClassLibrary.DriverUpdate x){DriverInformation f=DriverList.Where((DriverInformation y)=>y.InstallId==x.DriverInfo.InstallId).FirstOrDefault();if(f!=null){f.IsOutdated=false;f.LastUpdateDate=DateTime.UtcNow;}}
+
+        private bool EnableDeviceItem(string x){EnableDevice(x);return true;}
+
+        private class DriverUpdate
+        {
+            public DriverInformation DriverInfo { get; set; }
+            public string InstallerPath { get; set; }
+            public string InstallerName { get; set; }
+            public string ExtractionPath { get; set; }
+            public bool IsPackageDownloaded { get; set; }
+            public bool IsPackageInstalled { get; set; }
+        }
+
+        private class ComponentUpdate
+        {
+            public ComponentInformation ComponentInfo { get; set; }
+            public string InstallerPath { get; set; }
+            public string InstallerName { get; set; }
+            public string ExtractionPath { get; set; }
+            public bool IsPackageDownloaded { get; set; }
+            public bool IsPackageInstalled { get; set; }
+        }
+    }
+}
