@@ -17,7 +17,6 @@ using TALREVIK.ViewModel.Utils;
 using BelbeRio;
 using BelbeRio.Base;
 using BelbeRio.DriverLib;
-using TALREVIK.ViewModel.UC.Scans;
 using BelbeRio.Utility;
 using System.Windows;
 using System.Windows.Forms;

@@ -1,12 +1,9 @@
 using System.Data.SQLite;
 using Delimon.Win32.IO;
-using mshtml;
 using System.Web;
 using Microsoft.Win32;
 using System.Net.Security;
 using System.Xml.Serialization;
-using BelbeRio.Entities;
-using BelbeRio.ViewModels;
 using Microsoft.Win32.TaskScheduler;
 using System.IO.Compression;
 using BelbeRio.Utility;

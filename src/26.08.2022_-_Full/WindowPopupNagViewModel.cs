@@ -5,7 +5,6 @@ using BelbeRio.Utility;
 using TALREVIK.UIClasses;
 using TALREVIK.ViewModel.FRMS;
 using TALREVIK.ViewModel.Utils;
-using TALREVIK.Views.OSTS;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,5 +1,4 @@
 using BelbeRio.Base;
-using BelbeRio.DriverLib.GenerateDriverPatch;
 using BelbeRio.DriverLib.Helper;
 using BelbeRio.Utility;
 using System;

@@ -13,7 +13,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Collections.Concurrent;
 
-using Mimeo.Client;
 using BelbeRio.Base;
 using BelbeRio;
 using BelbeRio.Utility;

@@ -4,7 +4,6 @@ using System.Management;
 using System.ComponentModel;
 using System.IO;
 using System.Runtime.CompilerServices;
-using Win32;
 using BelbeRio.Base;
 using BelbeRio.DriverLib.Helper;
 using ICSharpCode.SharpZipLib.Zip;

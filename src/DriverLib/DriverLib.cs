@@ -1,5 +1,4 @@
 using BelbeRio.Base;
-using BelbeRio.Base.AppConfig;
 using BelbeRio.DriverLib.Helper;
 using BelbeRio.DriverLib.InfParser;
 using BelbeRio.Utility;

@@ -11,10 +11,8 @@ using TALREVIK.Model;
 using TALREVIK.ViewModel.Utils;
 using AppLit = BelbeRio.Base.StringLoader;
 using BelbeRio.Base;
-using BelbeRio.Licensing;
 using TALREVIK.ViewModel.FRMS;
 using BelbeRio.Settings;
-using BelbeRio.Base.Actions.Classes;
 
 #endregion //Using Directives
 

@@ -1,4 +1,3 @@
-using BelbeRio.Network;
 using BelbeRio.Settings;
 using BelbeRio.Utility;
 using System;

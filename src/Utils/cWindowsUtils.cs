@@ -13,8 +13,7 @@ using TALREVIK.ViewModel.FRMS;
 using TALREVIK.Views.Dialogs;
 using TALREVIK.Views.Themes.Windows.FluidDesignUtils;
 using BelbeRio.Base;
-using BelbeRio.Base.cEnumsAll;
-using BelbeRio.Common;
+using static BelbeRio.Base.cEnumsAll;
 using BelbeRio.Upgrader;
 
 namespace TALREVIK.ViewModel.Utils

@@ -5,10 +5,8 @@ using System.Text;
 using System.Windows;
 using System.Windows.Input;
 using TALREVIK.ViewModel.FRMS;
-using TALREVIK.ViewModel.Src;
 using TALREVIK.ViewModel.Utils;
 using BelbeRio.Base;
-using BelbeRio.Base.ScanPackage;
 
 namespace TALREVIK.ViewModel.TrayNG
 {

@@ -1,9 +1,7 @@
 using BelbeRio.Base;
-using BelbeRio.Logging;
 using BelbeRio.Settings;
 using BelbeRio.Upgrader;
 using BelbeRio.Utility;
-using BelbeRio.Utility.Extensions;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

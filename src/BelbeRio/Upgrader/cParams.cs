@@ -1,4 +1,3 @@
-using BelbeRio.Properties;
 
 namespace BelbeRio.Upgrader
 {

@@ -11,7 +11,6 @@ using System.ServiceProcess;
 using System.Linq;
 using System.Reflection;
 using System.Management;
-using BelbeRio.CommonLibrary;
 using hw;
 using System.Timers;
 using Microsoft.Win32;

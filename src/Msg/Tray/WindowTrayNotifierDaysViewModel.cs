@@ -8,7 +8,6 @@ using TALREVIK.Model;
 using TALREVIK.ViewModel.Utils;
 using AppLit = BelbeRio.Base.StringLoader;
 using BelbeRio.Base;
-using BelbeRio.Licensing;
 #endregion //Using Directives
 
 namespace TALREVIK.ViewModel.TrayNG

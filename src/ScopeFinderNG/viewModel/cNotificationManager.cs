@@ -5,7 +5,6 @@ using System.Windows;
 
 using BelbeRio.Utility;
 using BelbeRio.Base;
-using BelbeRio.Security;
 using BelbeRio.Upgrader;
 
 using TALREVIK.ViewModel;

@@ -14,7 +14,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using BelbeRio.Base.cEnumsAll;
+using static BelbeRio.Base.cEnumsAll;
 using static TALREVIK.ViewModel.Utils.cUIEnum;
 
 namespace TALREVIK.ViewModel

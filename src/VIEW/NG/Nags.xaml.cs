@@ -7,15 +7,8 @@ using System.Windows.Input;
 using BelbeRio.Utility;
 using TALREVIK.ViewModel.NG;
 using BelbeRio.Base;
-using TALREVIK.Helper;
-using BelbeRio.Models;
 using TALREVIK.ViewModel;
-using BelbeRio.Encryption;
-using BelbeRio.Common;
-using BelbeRio.Connection;
 using BelbeRio;
-using TALREVIK.Views.WPFToolkit.Xceed.Wpf.Toolkit.Core.Utilities;
-using TALREVIK.Views.WPFToolkit.Xceed.Wpf.Toolkit.PropertyGrid;
 
 namespace TALREVIK.Views.NG
 {

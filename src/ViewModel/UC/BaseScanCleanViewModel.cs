@@ -6,7 +6,6 @@ using TALREVIK.ViewModel.Utils;
 using TALREVIK.View;
 using TALREVIK.Utils;
 using System.Windows.Threading;
-using BelbeRio.ScanClean;
 using BelbeRio.Base;
 
 namespace TALREVIK.ViewModel.UC

@@ -12,7 +12,6 @@ using System.Windows.Threading;
 
 using TALREVIK.DUEngine.UIClasses;
 using BelbeRio.Base;
-using BelbeRio.SvcContracts;
 using BelbeRio.Utility;
 
 using TALREVIK.ViewModel;

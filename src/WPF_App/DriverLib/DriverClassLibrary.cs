@@ -10,7 +10,6 @@ using System.IO;
 using System.Security.Permissions;
 using System.Data.Sql;
 using BelbeRio.Base;
-using BelbeRio.Base.Helper;
 using BelbeRio.Upgrader;
 using BelbeRio.Settings;
 using BelbeRio.Utility;

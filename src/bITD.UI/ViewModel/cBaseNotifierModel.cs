@@ -1,8 +1,5 @@
 using BelbeRio.Base;
-using BelbeRio.EventUtils;
-using BelbeRio.ProcessUtils;
 using BelbeRio.Settings;
-using BelbeRio.UpdatesUtils;
 using TALREVIK.UIClasses;
 using TALREVIK.ViewsModel.Utils;
 using TALREVIK.ViewModel.FRMS;

@@ -1,10 +1,6 @@
 using BelbeRio.Base;
 using BelbeRio.Settings;
-using BJSON;
-using BJSON.FileConversion.JSON;
 using Delimon.Win32.IO;
-using GalaSoft.MvvmLight.CommandWpf;
-using MahApps.Metro.Controls;
 using Microsoft.VisualBasic;
 using Newtonsoft.Json;
 using System;
@@ -17,24 +13,14 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
 using TALREVIK.UIClasses;
-using TALREVIK.View.FRMS;
-using BelbeRio.SchedulerNotifier;
 using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json.Linq;
 using BelbeRio.Utility;
-using TALREVIK.UIClasses.TRACKING;
-using TALREVIK.View.UC;
 using TALREVIK.ViewModel.Dialogs;
 using TALREVIK.ViewModel.UC;
 using TALREVIK.ViewModel.Utils;
-using BelbeRio.MDL;
 using BelbeRio.Upgrader;
-using BelbeRio.Utilities.Prelaunch;
 using Microsoft.Win32;
-using TALREVIK.View.Others;
-using TALREVIK.View.UC.Toaster;
-using BelbeRio.ContentDownloadManager;
-using LicenseUpdater;
 using System.Windows.Controls;
 
 namespace TALREVIK.ViewModel.FRMS

@@ -1,6 +1,4 @@
 using BelbeRio.Base;
-using BelbeRio.DataBase;
-using BelbeRio.Genral;
 using BelbeRio.Upgrader;
 using TALREVIK.Model.Common;
 using TALREVIK.ViewModel.UC;

@@ -1,5 +1,4 @@
 using BelbeRio.Base;
-using BelbeRio.Base.ProductArgs;
 using BelbeRio.DriverLib;
 using TALREVIK.ViewModel.FRMS;
 using TALREVIK.ViewModel.Utils;

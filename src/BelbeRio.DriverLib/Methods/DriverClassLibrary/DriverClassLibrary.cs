@@ -8,7 +8,6 @@ using System.Text;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using BelbeRio.Utility;
-using BelbeRio.ApiService;
 using BelbeRio.Base;
 
 namespace BelbeRio.DriverLib

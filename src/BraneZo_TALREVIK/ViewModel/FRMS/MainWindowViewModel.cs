@@ -1,8 +1,4 @@
-using TALREVIK.Dialogs;
 using TALREVIK.UIClasses;
-using TALREVIK.UIViews;
-using TALREVIK.UserControlLibrary;
-using TALREVIK.Utility;
 using TALREVIK.ViewModel;
 using TALREVIK.ViewModel.CustomControls;
 using TALREVIK.ViewModel.Dialogs;

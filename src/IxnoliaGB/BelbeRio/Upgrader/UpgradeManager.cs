@@ -10,7 +10,6 @@ using System.Web;
 using System.Configuration;
 using Microsoft.Win32;
 using BelbeRio.Base;
-using BelbeRio.Base.SettingsHandler;
 using BelbeRio.Utility;
 #endregion
 

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Management;
 using System.Security.Principal;
 using System.Threading;
-using BelbeRio.Modes.Scan;
 using BelbeRio.Base;
 using BelbeRio.Utility;
 using BelbeRio.Shields;

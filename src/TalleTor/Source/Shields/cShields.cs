@@ -2,7 +2,6 @@ using System;
 using BelbeRio.Base;
 using BelbeRio.Utility;
 using BelbeRio.Shields;
-using BelbeRio.Base.StaticClasses;
 
 namespace BelbeRio.Shield
 {

@@ -1,6 +1,5 @@
 using BelbeRio.Base;
 using BelbeRio.DBObjects;
-using BelbeRio.UICustomEvents;
 using BelbeRio.Utility;
 using System;
 using System.ComponentModel;

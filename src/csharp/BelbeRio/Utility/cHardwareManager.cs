@@ -11,7 +11,6 @@ using Microsoft.Win32;
 using System.IO;
 using System.Xml.Serialization;
 using System.Runtime.InteropServices;
-using OVSINTCORETAS043.Entities;
 
 namespace BelbeRio.Utility
 {

@@ -8,7 +8,6 @@ using BelbeRio.DriverLib;
 using BelbeRio.Utility;
 using System.IO;
 using System.Windows.Threading;
-using TALREVIK.Views.UD;
 using TALREVIK.ViewModel.Utils;
 using System.Diagnostics;
 using System.Windows.Forms;

@@ -7,8 +7,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Interop;
-using TALREVIK.Resources;
-using TALREVIK.View.TrayNG;
 using TALREVIK.ViewModel.FRMS;
 using TALREVIK.ViewModel.Utils;
 using BelbeRio.Base;

@@ -1,4 +1,3 @@
-using BITDUtilyUI;
 using BelbeRio.Base;
 using BelbeRio.Settings;
 using TALREVIK.ViewModel.FRMS;

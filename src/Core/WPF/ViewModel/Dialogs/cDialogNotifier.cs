@@ -1,21 +1,14 @@
-using BITD.CORE;
 using TALREVIK.ViewModel.NG;
-using TALREVIK.ViewModel.SelfSuport;
-using TALREVIK.ViewModel.SelfSuport.Guide;
 using TALREVIK.ViewModel.UC;
 using TALREVIK.ViewModel.Utils;
 using TALREVIK.Views.Dialogs;
 using TALREVIK.Views.NG;
-using TALREVIK.Views.SelfSuport;
-using BelbeRio.AppCore.AkamaiAPIs;
 using BelbeRio.Base;
-using BelbeRio.ServiceCore;
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Media.Effects;
 using static TALREVIK.ViewModel.FRMS.MainWindowViewModel;
-using static TALREVIK.ViewModel.SelfSuport.BootTroubleSolutionVM;
 
 namespace TALREVIK.ViewModel.Dialogs
 {

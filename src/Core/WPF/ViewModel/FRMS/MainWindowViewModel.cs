@@ -1,10 +1,7 @@
-using BITD.DP.APP_SDK.MFCINTF;
 using TALREVIK.ViewModel.UC;
 using TALREVIK.ViewModel.Utils;
 using TALREVIK.Views.UC;
-using BelbeRio.AppCore.AkamaiAPIs;
 using BelbeRio.Base;
-using BelbeRio.ServiceCore;
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows;

@@ -1,5 +1,3 @@
-using BelbeRio.AppCore.AkamaiAPIs;
-using BelbeRio.ServiceCore;
 using System.Runtime.CompilerServices;
 using System.Windows;
 

@@ -1,17 +1,14 @@
-using BelbeRio.ServiceCore;
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using TALREVIK.Views.Dialogs;
 using TALREVIK.ViewModel;
-using TALREVIK.ViewModel.SelfSuport;
 using TALREVIK.ViewModel.NG;
 using TALREVIK.ViewModel.Dialogs;
 using TALREVIK.ViewModel.UC;
 using BelbeRio.Base;
 using TALREVIK.ViewModel.Utils;
 using TALREVIK.Views.NG;
-using static TALREVIK.ViewModel.SelfSuport.BootTroubleSolutionVM;
 
 namespace TALREVIK.ViewModel.FRMS
 {

@@ -31,7 +31,6 @@ using Microsoft.VisualBasic;
 using System.Security.Cryptography;
 using System.Timers;
 using System.Windows.Forms;
-using TALREVIK.Views.Views;
 using BelbeRio.Utility;
 using TALREVIK.UIClasses;
 using System.Drawing;

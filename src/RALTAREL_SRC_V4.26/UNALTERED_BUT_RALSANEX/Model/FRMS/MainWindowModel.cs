@@ -1,10 +1,6 @@
 using System;
-using TALREVIK.Handlers;
 using TALREVIK.ViewModel.Utils;
-using TALREVIK.Utilities;
 using BelbeRio.Base;
-using BelbeRio.Main;   
-using BelbeRio.Init;
 using System.Collections.Generic;
 using System.Linq;
 using TALREVIK.Model.Common;

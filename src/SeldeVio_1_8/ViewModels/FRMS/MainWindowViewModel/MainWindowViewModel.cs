@@ -1,5 +1,3 @@
-using TALREVIK.Services.Contracts;
-using TALREVIK.Services.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -15,8 +13,6 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using TALREVIK.Services.UIThread;
-using TALREVIK.Services.Utilities.Contracts;
 using TALREVIK.UIClasses;
 using TALREVIK.ViewModel.UC;
 using System.ComponentModel;
@@ -26,15 +22,12 @@ using TALREVIK.ViewModel.FRMS;
 using TALREVIK.ViewModel.Utils;
 using TALREVIK.Views.Splash;
 using TALREVIK.Views.Themes.Windows;
-using BelbeRio.Base.InstallerUtils;
 using System.Windows.Input;
 
 using TALREVIK.ViewModel.FRMS;
 using TALREVIK.ViewModel.UC;
 using TALREVIK.ViewModel.Utils;
 using BelbeRio.Base;
-using BelbeRio.Osprev;
-using BitdrvResources;
 
 namespace TALREVIK.ViewModel.FRMS
 {

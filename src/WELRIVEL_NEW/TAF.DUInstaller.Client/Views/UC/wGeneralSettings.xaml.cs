@@ -5,7 +5,6 @@ using System.Windows.Media.Animation;
 
 using BelbeRio.Base;
 using Microsoft.Win32;
-using BelbeRio.BITDRVSchedule;
 using System.Reflection;
 using TALREVIK.ViewModel;
 using TALREVIK.ViewModel.UC;

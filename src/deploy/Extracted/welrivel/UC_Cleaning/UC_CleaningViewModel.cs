@@ -4,7 +4,6 @@ using TALREVIK.UIClasses;
 using TALREVIK.ViewModel.Dialogs;
 using TALREVIK.ViewModel.FRMS;
 using TALREVIK.ViewModel.Utils;
-using TALREVIK.Views.Controls.CircularProgressBar;
 using System;
 using System.Linq;
 using System.Text;

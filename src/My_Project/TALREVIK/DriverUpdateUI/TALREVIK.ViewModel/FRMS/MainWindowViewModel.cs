@@ -1,18 +1,13 @@
 using BelbeRio.Base;
-using BelbeRio.Base.Utils;
-using BelbeRio.BITDSckHandler;
 using BelbeRio.Utility;
 using TALREVIK.UIClasses;
-using TALREVIK.ViewModel.Base;
 using TALREVIK.ViewModel.Dialogs;
-using TALREVIK.ViewModel.FRMS.Main.Account;
 using TALREVIK.ViewModel.Utils;
 using TALREVIK.ViewsModel.Utils;
 using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.Win32;
 using Microsoft.Win32.TaskScheduler;
 using Newtonsoft.Json;
-using StringProtection;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -23,11 +18,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using TAFactory.IconPack;
-using TALREVIK.ViewModel.FRMS.GoPremium;
 using Newtonsoft;
-using TALREVIK.ViewsModel.FRMS.Main.ScanFix;
 
-using TALREVIK.ViewModel.FRMS.Main.CreatePassword;
 using System.Runtime.CompilerServices;
 
 namespace TALREVIK.ViewModel.FRMS

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Controls;
-using BelbeRio.Base.StaticClasses;
 using BelbeRio.Base;
 
 namespace BelbeRio.Settings

@@ -10,14 +10,11 @@ using BelbeRio.Base;
 using TALREVIK.ViewModel.Utils;
 using TALREVIK.ViewModel.Dialogs;
 using BelbeRio.Utility;
-using BelbeRio.Known_Folders;
 
 using Newtonsoft.Json;
 using BelbeRio.Settings;
 using BelbeRio;
 using static TALREVIK.ViewModel.Utils.cEventHandler;
-using static BelbeRio.Settings.cDastUpdate;
-using BitReflux2014.Global_Classes;
 
 namespace TALREVIK.ViewModel.UC
 {

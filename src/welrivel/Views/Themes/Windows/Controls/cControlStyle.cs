@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using FENLATOR.Properties;
 using TALREVIK.Common;
 using TALREVIK.Views.Themes;
 using System.Resources;
