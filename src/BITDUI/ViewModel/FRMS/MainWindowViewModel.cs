@@ -16,36 +16,6 @@ namespace TALREVIK.ViewModel.FRMS
 	public partial class MainWindowViewModel : cBaseWindowModel
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private bool CanExecuteCommand1(object param)
-		{
-			return CanExecute;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private bool CanExecuteCommand2(object param)
-		{
-			return CanExecute;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private bool CanExecuteCommand3(object param)
-		{
-			return CanExecute;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private bool CanExecuteCommand4(object param)
-		{
-			return CanExecute;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private bool CanExecuteCommand5(object param)
-		{
-			return CanExecute;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private bool CanExecuteCommand6(object param)
 		{
 			return CanExecute;
@@ -218,12 +188,6 @@ namespace TALREVIK.ViewModel.FRMS
 		private void AnimateOverview4()
 		{
 			oOverview.AnimationMoveUserControl();
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private bool IsSelectedLanguage(CountryNameModel X)
-		{
-			return X.ID == SelectedLanguage.ID;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
