@@ -98,6 +98,22 @@ namespace BelbeRio.Utility
             return sb.ToString();
         }
 
+        /// <summary>
+        /// Logs an exception under a numbered message id (eLogMsg).
+        /// </summary>
+        public void LogException(int nMsgId, Exception ex)
+        {
+            LogException(((eLogMsg)nMsgId).ToString(), ex);
+        }
+
+        /// <summary>
+        /// Logs an exception under the name of the method that threw it.
+        /// </summary>
+        public void LogException(Exception ex)
+        {
+            LogException(ex?.TargetSite != null ? ex.TargetSite.DeclaringType + "." + ex.TargetSite.Name : "Exception", ex);
+        }
+
         public void LogException(string message, Exception ex)
         {
 
