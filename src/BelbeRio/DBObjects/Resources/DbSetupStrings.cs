@@ -7,7 +7,7 @@ namespace BelbeRio.DBObjects.Resources
     {
         // connection strings
         internal const string DatabaseName = "DriverHistory.db";
-        internal const string InitSqliteConnectionString = "Data Source={1}{0};Version=3;{2}";
+        internal static readonly string InitSqliteConnectionString = "Data Source={1}" + System.IO.Path.DirectorySeparatorChar + "{0};Version=3;{2}";
         internal const string sSetJournalMode = "Journal Mode=Delete;";
         internal const string InitSqliteConnectionStringPwd = "Data Source={0};Version=3;New={1};Compress={2};Password={4};";
         internal const string InitSqliteConnectionStringNoPwd = "Data Source={0};Version=3;New={1};Compress={2};";
