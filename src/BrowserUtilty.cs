@@ -5,7 +5,6 @@ using System.Collections;
 using BelbeRio.Base;
 using System.IO;
 using CPaths = System.IO.Path;
-using DIOs = Delimon.Win32.IO;
 
 namespace BelbeRio.Utility
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.IO;
 using Microsoft.Win32;
 using System.Diagnostics;
-using DIOs = Delimon.Win32.IO;
 using BelbeRio.Base;
 
 namespace BelbeRio.Utility

@@ -125,7 +125,7 @@ namespace BelbeRio.Base
             {
                 ApplicationRegistryBackRestore();
 
-                cGzipCompression.DecompressToDirectory(oldBackup.BackupCompressedFullPath, GlobalObjects.GetBackupStoreDir());
+                cGzipCompression.DecompressToDirectory(oldBackup.BackupCompressedFullPath, GlobalObjects.GetBackupStoreDir(), null);
 
                 if (File.Exists(oldBackup.BackupFullPath))
                 {

@@ -1,5 +1,4 @@
 using System.Data.SQLite;
-using Delimon.Win32.IO;
 using System.Web;
 using Microsoft.Win32;
 using System.Net.Security;

@@ -299,6 +299,12 @@ namespace BelbeRio.Utility
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static string GetNullDateTimeToString(this DateTime? oDateTime)
+		{
+			return oDateTime.HasValue ? oDateTime.Value.GetDateTimeToString() : string.Empty;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string GetDateTimeToFormateString(this DateTime oDateTime)
 		{
 			try

@@ -1,10 +1,6 @@
 namespace BelbeRio.Utility
 {
     using BelbeRio.Base;
-    using BelbeRio.Base.Chrome;
-    using BelbeRio.Base.dotNetListView;
-    using BelbeRio.Base.LOginManager.Login;
-    using BelbeRio.Base.RunMode;
     using ICSharpCode.SharpZipLib.Zip;
     using Microsoft.VisualBasic.Devices;
     using Microsoft.Win32;
@@ -311,7 +307,6 @@ namespace BelbeRio.Utility
             bool bRet = false;
             try
             {
-                cRegMainLight regHelper = new cRegMainLight();
                 bool boolPathAsExists = CheckPathAsExists;
                 if (isReg == 1)
                 {
@@ -319,14 +314,14 @@ namespace BelbeRio.Utility
                     string regPath = sPath.Substring(sPath.IndexOf(@"\") + 1);
                     if (!boolPathAsExists)
                     {
-                        bRet = regHelper.KeyExists(cRegMainLight.GetRootKeyFromString(regHive), regPath);
+                        bRet = KeyExists(GetRootKeyFromString(regHive), regPath);
                         if (!bRet && NativeWin32Calls.GetPlatform() == BitdriverOS.X86)
                         {
                             bRet = RegistryExtensions.OpenBaseKey(GlobalObjects.oHelper.GetRootHiveFromString(regHive), RegistryExtensions.RegistryHiveType.X86).OpenSubKey(regPath, false) != null;
                         }
                         return bRet;
                     }
-                    bRet = !regHelper.KeyExists(cRegMainLight.GetRootKeyFromString(regHive), regPath);
+                    bRet = !KeyExists(GetRootKeyFromString(regHive), regPath);
                     if (!bRet && NativeWin32Calls.GetPlatform() == BitdriverOS.X86)
                     {
                         bRet = RegistryExtensions.OpenBaseKey(GlobalObjects.oHelper.GetRootHiveFromString(regHive), RegistryExtensions.RegistryHiveType.X86).OpenSubKey(regPath, false) == null;

@@ -6,6 +6,7 @@ using System.Text;
 using BelbeRio.Base;
 using ICSharpCode.SharpZipLib.Core;
 using ICSharpCode.SharpZipLib.Zip;
+using ZipFile = ICSharpCode.SharpZipLib.Zip.ZipFile;
 
 namespace BelbeRio.Utility
 {

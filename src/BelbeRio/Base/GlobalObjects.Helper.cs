@@ -1,0 +1,9 @@
+using BelbeRio.Utility;
+
+namespace BelbeRio.Base
+{
+    public static partial class GlobalObjects
+    {
+        public static cHelper oHelper = new cHelper();
+    }
+}
