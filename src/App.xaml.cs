@@ -20,11 +20,30 @@ namespace TALREVIK
         {
             base.OnStartup(e);
             LOCAL_CURR_PARAMS = e.Args.ToList();
+            BelbeRio.Base.GlobalObjects.SaveCommandLineParams(LOCAL_CURR_PARAMS);
+            bool bStart = true;
+            StartEngine(e.Args, ref bStart);
+            if (!bStart)
+            {
+                Shutdown();
+                return;
+            }
             Views.FRMS.MainWindow oMainWindow = new Views.FRMS.MainWindow();
             oMainWindowReference = oMainWindow;
             MainWindow = oMainWindow;
             oMainWindow.Show();
         }
+
+        protected override void OnExit(ExitEventArgs e)
+        {
+            StopEngine();
+            base.OnExit(e);
+        }
+
+        /// <summary>Single-instance check and the engine's initialisation (App.Engine.cs); bStart false: another instance runs.</summary>
+        partial void StartEngine(string[] args, ref bool bStart);
+
+        partial void StopEngine();
 
         public bool SignalExternalCommandLineArgs(IList<string> args)
         {
