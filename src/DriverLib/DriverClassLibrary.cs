@@ -143,7 +143,7 @@ namespace BelbeRio.DriverLib
                             driverHelper.CompressBackup(strBackupTempPath, backuppath);
 
                             GlobalObjects.AppLogger.WriteLogVerbose("Compression Done DriverId {0}, backuppath {1}", driverInformation.DriverId, backuppath); 
-                            backupDriver.InfFile = Path.Combine(backuppath.Substring(0, backuppath.LastIndexOf("\\")), Path.GetFileName(driverInformation.InstalledInf));
+                            backupDriver.InfFile = Path.Combine(Path.GetDirectoryName(backuppath), Path.GetFileName(driverInformation.InstalledInf));
                             backup.Drivers.Add(backupDriver);
                         }
                         else
@@ -153,6 +153,7 @@ namespace BelbeRio.DriverLib
                         }
                         var backupDriverInformation = DriverList.Where(driverObj => driverObj.InstallId == driverInformation.InstallId && driverObj.DriverId == driverInformation.DriverId && driverObj.DriverName == driverInformation.DriverName).FirstOrDefault();
                         backupDriverInformation.backupInfPath = backupDriver.InfFile;
+                        backupDriverInformation.BackupFolder = backupDriver.BkpFolder;
                     }
                     catch (Exception exc)
                     {

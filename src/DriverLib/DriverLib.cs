@@ -51,12 +51,12 @@ namespace BelbeRio.DriverLib
 
             IEnumerable<string> copyFileSectionNamesFound = infSection.InfEntries.Where(itEntries =>
             {
-                return string.Equals("copyfiles", itEntries.Key, StringComparison.Ordinal);
+                return string.Equals("copyfiles", itEntries.Name, StringComparison.Ordinal);
             }).SelectMany(itEntries => itEntries.Values);
 
             var manufactureSectionNames = infSection.InfEntries.Where(itEntries =>
             {
-                return string.Equals("manufacturer", itEntries.Key, StringComparison.Ordinal);
+                return string.Equals("manufacturer", itEntries.Name, StringComparison.Ordinal);
             }).SelectMany(itEntries => itEntries.Values).Select(itEntries => itEntries).ToArray();
 
             foreach (var infFileName in copyFileSectionNamesFound)
@@ -67,14 +67,14 @@ namespace BelbeRio.DriverLib
 
             var values = infSection.InfEntries.Where(itEntries =>
             {
-                return string.Equals("copyfiles", itEntries.Key, StringComparison.OrdinalIgnoreCase);
+                return string.Equals("copyfiles", itEntries.Name, StringComparison.OrdinalIgnoreCase);
             }).SelectMany(itEntries => itEntries.Values);
 
             if (infCoInstallerSection != null)
             {
                 values = values.Union(infCoInstallerSection.InfEntries.Where(itEntries =>
                 {
-                    return string.Equals("copyfiles", itEntries.Key, StringComparison.OrdinalIgnoreCase);
+                    return string.Equals("copyfiles", itEntries.Name, StringComparison.OrdinalIgnoreCase);
                 }).SelectMany(itEntries => itEntries.Values));
             }
 
@@ -182,10 +182,10 @@ namespace BelbeRio.DriverLib
         private void CopySourceDisksFilesToBackup(InfFile infFileParsed, List<string> sourceDirs, string backupPath)
         {
 
-            InfSection manufacturerSection = infFileParsed.InfSections.FirstOrDefault(it => string.Equals(it.Name, "[SourceDisksFiles]"));
+            InfSection manufacturerSection = infFileParsed.InfSections.FirstOrDefault(it => string.Equals(it.Name, "[SourceDisksFiles]", StringComparison.OrdinalIgnoreCase));
             if (manufacturerSection != null)
             {
-                var manufacturerSectionNames = manufacturerSection.InfEntries.Select(it => it.Key);
+                var manufacturerSectionNames = manufacturerSection.InfEntries.Select(it => it.Name);
                 foreach (string manufactureSectionName in manufacturerSectionNames)
                 {
                     CopyFromUniqueDestinationDirsToBackup(sourceDirs, manufactureSectionName, backupPath, manufactureSectionName);
@@ -340,14 +340,16 @@ namespace BelbeRio.DriverLib
         private void CopyFileWithPermission(String sourcefilePath, String destinationDirectory)
         {
             FileInfo sourceFileInfo = new FileInfo(sourcefilePath);
+            // file ACLs exist only on Windows (Mono throws PlatformNotSupportedException for them)
+            bool bHasAcl = Environment.OSVersion.Platform == PlatformID.Win32NT;
 
-            FileSecurity fileSecurity = sourceFileInfo.GetAccessControl();
-            fileSecurity.SetAccessRuleProtection(false, true);
+            FileSecurity fileSecurity = bHasAcl ? sourceFileInfo.GetAccessControl() : null;
+            if (bHasAcl) fileSecurity.SetAccessRuleProtection(false, true);
 
             sourceFileInfo.CopyTo(destinationDirectory, true);
 
             FileInfo destFileInfo = new FileInfo(destinationDirectory);
-            destFileInfo.SetAccessControl(fileSecurity);
+            if (bHasAcl) destFileInfo.SetAccessControl(fileSecurity);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -63,6 +63,8 @@ namespace BelbeRio.DriverLib
         }
         public Base.eSubTypes SubType { get; set; }
         public bool IsOutdateItemChecked { get; set; }
+        public OutdateDetection OutdateDetection { get; set; }
+        public string BackupFolder { get; set; }
 
         public DriverInformation()
         {

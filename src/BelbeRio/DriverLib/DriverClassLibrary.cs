@@ -54,7 +54,7 @@ namespace BelbeRio.DriverLib
                 int count = 0;
                 if (DriverList != null && DriverList.Count > 0)
                 {
-                    count = DriverList.Where(d => d.IsOutOfDate == true && d.IsIgnored == false).Count();
+                    count = DriverList.Where(d => d.IsOutdated == true && d.IsIgnored == false).Count();
                 }
                 return count;
             }
@@ -80,7 +80,7 @@ namespace BelbeRio.DriverLib
                 int count = 0;
                 if (DriverList != null && DriverList.Count > 0)
                 {
-                    count = DriverList.Where(d => d.IsOutOfDate == false && d.IsIgnored == false).Count();
+                    count = DriverList.Where(d => d.IsOutdated == false && d.IsIgnored == false).Count();
                 }
                 return count;
             }
@@ -106,7 +106,7 @@ namespace BelbeRio.DriverLib
                 int count = 0;
                 if (ComponentList != null && ComponentList.Count > 0)
                 {
-                    count = ComponentList.Where(d => d.IsOutOfDate == true && d.IsIgnored == false).Count();
+                    count = ComponentList.Where(d => d.IsOutdated == true && d.IsIgnored == false).Count();
                 }
                 return count;
             }
@@ -180,7 +180,7 @@ namespace BelbeRio.DriverLib
             try
             {
                 var componentForRemove = from componentID in componentIDs
-                                       join component in ComponentList on componentID equals component.ComponentID
+                                       join component in ComponentList on componentID equals component.Id
                                        select component;
 
                 foreach (var drv in componentForRemove)
@@ -542,7 +542,7 @@ namespace BelbeRio.DriverLib
             Marshal.GetLastWin32Error();
             return bufferData.Buffer;
         }
-        private string RemoveSpecialChar(string fileName, string DriverId)
+        private static string RemoveSpecialChar(string fileName, string DriverId)
         {
             string cleanFileName = Path.GetInvalidFileNameChars().Aggregate(fileName, (current, c) => current.Replace(c.ToString(), string.Empty));
             if (!IsValidFileName(cleanFileName))
@@ -606,7 +606,6 @@ namespace BelbeRio.DriverLib
 
         }
 
-        public delegate void ImageDownloadComplete();
         private ImageDownloadComplete cdv;
         public DownloadManager fileDownloader;
         void DownloadVendorImages(string url)

@@ -312,7 +312,7 @@ namespace BelbeRio.DriverLib
 
                             string sourceFile = file;
                             // check if actual installed inf is copied or repository inf file is to be copied
-                            if (!File.Exists(drvRepositoryPathINFFile))
+                            if (!String.IsNullOrEmpty(drvRepositoryPathINFFile) && !File.Exists(drvRepositoryPathINFFile))
                             {
                                 if (Path.GetFileName(sourceFile).Contains(Path.GetFileName(drvRepositoryPathINFFile)))
                                 {
@@ -358,7 +358,7 @@ namespace BelbeRio.DriverLib
                 CopyToBackup(infPath, Path.Combine(backupPath, Path.GetFileName(infPath)));
                 InfFile file = InfFileParser.ParseInfFile(infPath);
                 InfSection sourceDisksSection = file.InfSections.FirstOrDefault(sec => sec.Name.Trim().ToLowerInvariant() == Constants.STR_SOURCEDISKFILES);
-                IEnumerable<InfEntry> sourceDiskFileEntries = sourceDisksSection.InfEntries.Where(e => e.Values.Length == 7);
+                IEnumerable<InfEntry> sourceDiskFileEntries = sourceDisksSection.InfEntries.Where(e => e.Values.Count == 7);
                 if (sourceDiskFileEntries.Count() > 0)
                 {
                     foreach (InfEntry entry in sourceDiskFileEntries)
@@ -378,7 +378,7 @@ namespace BelbeRio.DriverLib
                 }
 
 
-                InfEntry cataEntry = sourceDisksSection.InfEntries.FirstOrDefault(e => e.Key.ToLowerInvariant().Equals(Constants.STR_CATALOG));
+                InfEntry cataEntry = sourceDisksSection.InfEntries.FirstOrDefault(e => e.Name.ToLowerInvariant().Equals(Constants.STR_CATALOG));
                 if (cataEntry != null)
                     CopyToBackup(cataEntry.Values[0], Path.Combine(backupPath, Path.GetFileName(cataEntry.Values[0])));
 
@@ -390,16 +390,16 @@ namespace BelbeRio.DriverLib
                 if (versionSection != null)
                 {
                     infToBeParsed = new List<string>();
-                    if (versionSection.InfEntries.FirstOrDefault(entry => entry.Key.ToLowerInvariant().Equals(Constants.DIRID)) != null)
+                    if (versionSection.InfEntries.FirstOrDefault(entry => entry.Name.ToLowerInvariant().Equals(Constants.DIRID)) != null)
                     {
-                        string[] dirid = versionSection.InfEntries.First(entry => entry.Key.ToLowerInvariant().Equals(Constants.DIRID)).Values[0].Split(valuesSplitter).Select(val => val.Trim()).ToArray();
+                        string[] dirid = versionSection.InfEntries.First(entry => entry.Name.ToLowerInvariant().Equals(Constants.DIRID)).Values[0].Split(valuesSplitter).Select(val => val.Trim()).ToArray();
                         dirid[0] = driverHelper.GetDirectoryPath(Convert.ToInt32(dirid[0]));
                         sectionDirPath = dirid.Count() == 1 ? dirid[0] : Path.Combine(dirid[0], dirid[1].TrimStart('\\'));
                         GlobalObjects.AppLogger.WriteLogVerbose(String.Format("Section Dir path: {0}", sectionDirPath));
                         infToBeParsed.Add(sectionDirPath);
                     }
 
-                    IEnumerable<InfEntry> dirIdSections = versionSection.InfEntries.Where(entry => entry.Key.ToLowerInvariant().StartsWith("dirid_") == true);
+                    IEnumerable<InfEntry> dirIdSections = versionSection.InfEntries.Where(entry => entry.Name.ToLowerInvariant().StartsWith("dirid_") == true);
                     if (dirIdSections.Count() > 0)
                     {
                         sectionDirPathForSourceDiskNames = new Dictionary<string, string>();

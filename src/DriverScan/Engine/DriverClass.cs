@@ -46,7 +46,6 @@ namespace BelbeRio.DriverLib
         public Process currentRestoreProcess;
         private System.Timers.Timer _restoreProcessTimer;
         private TimeSpan _restoreProcessInterval;
-        private List<DriverInformation> _driverList;
         public List<USBDeviceInfo> _uSBDeviceInfo;
         cSQliteCore cSQliteCoreObj;
         BackgroundWorker _backgroundWorkerUploadlogs;
@@ -86,9 +85,7 @@ namespace BelbeRio.DriverLib
         public const string WINDOWS_AUDIO_SERVICE_NAME = "Audiosrv";
         public const string WINDOWS_AUDIO_ENDPOINT_SERVICE_NAME = "AudioEndpointBuilder";
         public List<ScanResult> LsDriversFoundItems;
-        List<ComponentInformation> _componentList;
         bool bIsCurrBkpfileMissing;
-        public bool RefreshScanResult;
         private bool _pause;
         private bool _pauseInstall;
         private bool _stopInstall;
@@ -103,33 +100,13 @@ namespace BelbeRio.DriverLib
             get { return _systemImage; }
             private set { _systemImage = value; }
         }
-        public List<DriverInformation> DriverList
-        {
-            get
-            {
-                if (_driverList == null) { _driverList = new List<DriverInformation>(); }
-                return _driverList;
-            }
-            set { _driverList = value; }
-        }
-
-        public List<ComponentInformation> ComponentList
-        {
-            get
-            {
-                if (_componentList == null) { _componentList = new List<ComponentInformation>(); }
-                return _componentList;
-            }
-            set { _componentList = value; }
-        }
-
         //Driver List
 
         public List<DriverInformation> BackupDrivers
         {
             get
             {
-                return DriverList.Where(item => item.Type != "Windows Update" && item.RepStatus == RepositoryStatus.FullBackedUp || item.RepStatus == RepositoryStatus.Uploaded).OrderBy(item => item.Type).ThenBy(item => item.Name).ToList();
+                return DriverList.Where(item => !string.IsNullOrEmpty(item.InstalledInf)).OrderBy(item => item.CategoryName).ThenBy(item => item.DriverName).ToList();
             }
         }
 
@@ -137,69 +114,7 @@ namespace BelbeRio.DriverLib
         {
             get
             {
-                return DriverList.Where(item => item.CurrentDrvStatus == DriverStatus.Outdated).OrderByDescending(item => (item.RepStatus == RepositoryStatus.Available || item.RepStatus == RepositoryStatus.Uploaded || item.RepStatus == RepositoryStatus.BackedUp || item.RepStatus == RepositoryStatus.FullBackedUp) && (item.CurrentDrvStatus == DriverStatus.Outdated)).ThenBy(item => item.Type).ToList();
-            }
-        }
-
-        public List<DriverInformation> IgnoredDrivers
-        {
-            get
-            {
-                return DriverList.Where(item => item.CurrentDrvStatus == DriverStatus.Ignored).OrderBy(item => item.RepStatus.ToString()).ToList();
-            }
-        }
-
-        public List<ComponentInformation> IgnoredComponents
-        {
-            get
-            {
-                return ComponentList.Where(item => item.IsIgnored).OrderBy(item => item.RepStatus).ToList();
-            }
-        }
-
-        public int OutdatedDriversCount
-        {
-            get
-            {
-                return DriverList.Count(drv => drv.CurrentDrvStatus == DriverStatus.Outdated );
-            }
-        }
-
-        public int IgnoredDriversCount
-        {
-            get
-            {
-                return DriverList.Count(drv => drv.CurrentDrvStatus == DriverStatus.Ignored);
-            }
-        }
-
-        public int UpToDateDriversCount
-        {
-            get
-            {
-                return DriverList.Count(drv => drv.CurrentDrvStatus == DriverStatus.UptoDate);
-            }
-        }
-        public int DeviceCount
-        {
-            get
-            {
-                return DriverList.Count;
-            }
-        }
-        public int OutdatedComponentsCount
-        {
-            get
-            {
-                return ComponentList.Count(cpn => cpn.IsOutdated == true);
-            }
-        }
-
-        public int IgnoredComponentsCount
-        {
-            get
-            {
-                return ComponentList.Count(cpn => cpn.IsIgnored == true);
+                return DriverList.Where(item => item.IsOutdated && !item.IsIgnored).OrderBy(item => item.CategoryName).ToList();
             }
         }
 
@@ -222,25 +137,53 @@ namespace BelbeRio.DriverLib
         }
 
         [BelbeRio.Base.Description("Backup Progress")]
-        public event BackupProgressDelegate BackupProgress;
+        public event BackupProgressDelegate BackupProgress
+        {
+            add { cdi += value; }
+            remove { cdi -= value; }
+        }
 
         [BelbeRio.Base.Description("Backup Completed")]
-        public event BackupCompleteDelegate BackupComplete;
+        public event BackupCompleteDelegate BackupComplete
+        {
+            add { cdj += value; }
+            remove { cdj -= value; }
+        }
 
         [BelbeRio.Base.Description("Restore Progress")]
-        public event RestoreProgressDelegate RestoreProgress;
+        public event RestoreProgressDelegate RestoreProgress
+        {
+            add { cdk += value; }
+            remove { cdk -= value; }
+        }
 
         [BelbeRio.Base.Description("Restore Completed")]
-        public event RestoreCompleteDelegate RestoreComplete;
+        public event RestoreCompleteDelegate RestoreComplete
+        {
+            add { cdl += value; }
+            remove { cdl -= value; }
+        }
 
         [BelbeRio.Base.Description("Scan Start")]
-        public event ScanStartDelegate DriverScanStart;
+        public event ScanStartDelegate DriverScanStart
+        {
+            add { cdm += value; }
+            remove { cdm -= value; }
+        }
 
         [BelbeRio.Base.Description("Scan Progress")]
-        public event ScanProgressDelegate DriverScanProgress;
+        public event ScanProgressDelegate DriverScanProgress
+        {
+            add { cdn += value; }
+            remove { cdn -= value; }
+        }
 
         [BelbeRio.Base.Description("Scan Complete")]
-        public event ScanCompleteDelegate DriverScanComplete;
+        public event ScanCompleteDelegate DriverScanComplete
+        {
+            add { cdo += value; }
+            remove { cdo -= value; }
+        }
 
         public const int CM_LOCATE_DEVNODE_NORMAL = 0x00000000;
         public const int CM_REENUMERATE_NORMAL = 0x00000000;
@@ -276,22 +219,6 @@ namespace BelbeRio.DriverLib
         public const int DBT_DEVICEREMOVECOMPLETE = 0x8004;
         public const int DBT_DEVTYP_DEVICEINTERFACE = 5;
 
-        public delegate void BackupProgressDelegate(object sender, BackupEventsArg e);
-        public delegate void BackupCompleteDelegate(object sender, BackupEventsArg e);
-        public delegate void RestoreProgressDelegate(object sender, RestoreEventsArg e);
-        public delegate void RestoreCompleteDelegate(object sender, RestoreEventsArg e);
-        public delegate void ScanStartDelegate(object sender, ScanEventsArg e);
-        public delegate void ScanProgressDelegate(object sender, ScanEventsArg e);
-        public delegate void ScanCompleteDelegate(object sender, ScanEventsArg e);
-        public delegate void delItemFound(object sender, ScanResult item);
-        public delegate void DriverInstallStartDelegate(object sender, InstallEventsArg e);
-        public delegate void InstallProgressDelegate(object sender, InstallEventsArg e);
-        public delegate void InstallCompleteDelegate(object sender, InstallEventsArg e);
-        public delegate void InstallUntrustedDelegate(object sender, InstallEventsArg e);
-        public delegate void ImageDownloadComplete(object sender, DatabaseDownloadCountEventArgs e);
-        public delegate void RepositoryDBDownloadDelegate(object sender, DatabaseDownloadCountEventArgs e);
-        public delegate void ComponentUpdateDownloadDelegate(object sender, ComponentDownloadEventArgs e);
-
         private delItemFound ScanItemFoundEvent;
         private delItemFound onItemFoundEvent;
         private DriverInstallStartDelegate InstallerStartEvent;
@@ -299,7 +226,6 @@ namespace BelbeRio.DriverLib
         private InstallCompleteDelegate InstallCompleteEvent;
         private InstallUntrustedDelegate DriverInstallUntrustedEvent;
         private ImageDownloadComplete ImageCompleteEvent;
-        private System.Timers.Timer keepAwakeTimer;
 
 
         #region Data
@@ -316,7 +242,6 @@ namespace BelbeRio.DriverLib
         #endregion
 
         BackgroundWorker backgroundWorker;
-        public DownloadManager fileDownloader;
 
         #region PInvoke 
         //notification handler

@@ -21,6 +21,9 @@ namespace BelbeRio.DriverLib
         INSTALL_SUCCESS = 16,
         INSTALL_FAILURE = 17,
         CLEANING = 18,
-        FINISHED = 19
+        FINISHED = 19,
+        INIT_PROGRESS = 20,
+        INDIVIDUAL_INSTALL_FINISHED = 21,
+        ALL_INSTALL_FINISHED = 22
     }
 }

@@ -45,11 +45,8 @@ namespace BelbeRio.DriverLib
                     driverUpdateUrls.DriverUrls = (from driver in OutdatedDrivers
                                                    select new DriverUrl
                                                    {
-                                                       Id = driver.DriverId,
-                                                       ParentId = driver.ParentId,
-                                                       InstalledVersion = driver.InstalledVersion,
-                                                       Url = driver.Url,
-                                                       IsComponentUpdate = false
+                                                       DrvId = driver.DriverId,
+                                                       Url = driver.Url
                                                    }).ToList();
 
                     var strurlsJson_New = InfFileParser.XmlSerialize(driverUpdateUrls);
@@ -73,7 +70,7 @@ namespace BelbeRio.DriverLib
                         DriverInformation driver = null;
                         foreach (var driverUpdate in driverUrls.DriverUrls)
                         {
-                            driver = DriverList.FirstOrDefault(m => m.DriverId == driverUpdate.Id);
+                            driver = DriverList.FirstOrDefault(m => m.DriverId == driverUpdate.DrvId);
                             if (driver != null)
                             {
                                 driver.Url = driverUpdate.Url;
@@ -128,12 +125,8 @@ namespace BelbeRio.DriverLib
                         driverUpdateUrls.DriverUrls = (from driver in OutdatedDrivers
                                                        select new DriverUrl
                                                        {
-                                                           Id = driver.DriverId,
-                                                           ParentId = driver.ParentId,
-                                                           InstalledVersion = driver.InstalledVersion,
-                                                           Url = driver.Url,
-                                                           IsComponentUpdate = false,
-                                                           DriverName=driver.Name
+                                                           DrvId = driver.DriverId,
+                                                           Url = driver.Url
                                                        }).ToList();
                         var strurlsJson_New = InfFileParser.XmlSerialize(driverUpdateUrls);
                         var encryptedText = GlobalObjects.CryptographyHelper.EncryptText(strurlsJson_New);
@@ -153,7 +146,7 @@ namespace BelbeRio.DriverLib
                             DriverInformation driver = null;
                             foreach (var driverUpdate in driverUrls.DriverUrls)
                             {
-                                driver = DriverList.FirstOrDefault(m => m.Name == driverUpdate.DriverName);
+                                driver = DriverList.FirstOrDefault(m => m.DriverId == driverUpdate.DrvId);
                                 if (driver != null)
                                 {
                                     driver.Url = driverUpdate.Url;
@@ -284,7 +277,7 @@ namespace BelbeRio.DriverLib
 
             componentsIds.All(cur =>
             {
-                componentsTempIds.Add(cur.ComponentInfo.ComponentId);
+                componentsTempIds.Add(cur.ComponentInfo.Id);
                 return true;
             });
             cdt(totalSucceeded, OutdatedDriversCount, totalFailed, restartRequired, aborted, showThanksAlert, driverTempIds, componentsTempIds);
@@ -323,7 +316,7 @@ namespace BelbeRio.DriverLib
               
                 cds(counter, (totalOutDatedDriverCnt + totalOutDatedCompnentCnt),
                                                   (bIsComponentInstalling) ? curDownloadComponentName : curDownloadDriverName,
-                                                   INSTALL_STAGES.DOWNLOADING, (bIsComponentInstalling) ? INSTALL_TYPE.COMPONENT : INSTALL_TYPE.DRIVER,
+                                                   INSTALL_STAGES.DOWNLOADING, (bIsComponentInstalling) ? INSTALL_TYPE.GAME_COMPONENT : INSTALL_TYPE.DRIVER,
                                                    percent,
                                                    (bIsComponentInstalling) ? curComponentDownloadId : curDriverDownloadId, totalFileSize, downloadFileSize, retry, 0);
 
@@ -348,7 +341,7 @@ namespace BelbeRio.DriverLib
                 {
                     cds(counter, totalCount,
                                                       (bIsComponentInstalling) ? curDownloadComponentName : curDownloadDriverName,
-                                                      INSTALL_STAGES.DOWNLOAD_SUCCESS, (bIsComponentInstalling) ? INSTALL_TYPE.COMPONENT : INSTALL_TYPE.DRIVER,
+                                                      INSTALL_STAGES.DOWNLOAD_SUCCESS, (bIsComponentInstalling) ? INSTALL_TYPE.GAME_COMPONENT : INSTALL_TYPE.DRIVER,
                                                       ((counter * 100 / (totalCount))),
                                                       (bIsComponentInstalling) ? curComponentDownloadId : curDriverDownloadId, 0, 0, retry, 0);
                 }
@@ -359,7 +352,7 @@ namespace BelbeRio.DriverLib
                     
                     cds(counter, totalCount,
                                                       (bIsComponentInstalling) ? curDownloadComponentName : curDownloadDriverName,
-                                                      INSTALL_STAGES.DOWNLOAD_FAILURE, (bIsComponentInstalling) ? INSTALL_TYPE.COMPONENT : INSTALL_TYPE.DRIVER,
+                                                      INSTALL_STAGES.DOWNLOAD_FAILURE, (bIsComponentInstalling) ? INSTALL_TYPE.GAME_COMPONENT : INSTALL_TYPE.DRIVER,
                                                       ((counter * 100 / (totalCount))),
                                                       (bIsComponentInstalling) ? curComponentDownloadId : curDriverDownloadId, 0, 0, retry, (int) DownloadStatus);
                 }

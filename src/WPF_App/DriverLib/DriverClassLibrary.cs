@@ -639,6 +639,7 @@ namespace BelbeRio.DriverLib
 
                                     if (InstallUntrustedDrivers == false)
                                     {
+                                        driverUpdate.NotNow = true;
                                         continue;
                                     }
                                 }

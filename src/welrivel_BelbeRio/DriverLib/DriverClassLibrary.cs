@@ -34,6 +34,20 @@ namespace BelbeRio.DriverLib
 
         private class DriverUpdate
         {
+            public DriverUpdate() { }
+
+            public DriverUpdate(int id, DriverInformation info)
+            {
+                string sFolder = RemoveSpecialChar(info.DriverName, info.DriverId.ToString()).Replace("v.", "_");
+                DriverInfo = info;
+                InstallerPath = System.IO.Path.Combine(GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder, sFolder);
+                InstallerName = new Uri(info.Url).Segments.Last();
+                ExtractionPath = System.IO.Path.Combine(System.IO.Path.Combine(GlobalObjects.GetInstallTempPath(), sFolder), info.Url.Remove(info.Url.LastIndexOf('/')).Substring(info.Url.LastIndexOf('/') + 1));
+            }
+
+            public bool Succeeded { get { return IsPackageInstalled; } }
+            public bool Failed { get { return !IsPackageInstalled && !NotNow; } }
+            public bool NotNow { get; set; }
             public DriverInformation DriverInfo { get; set; }
             public string InstallerPath { get; set; }
             public string InstallerName { get; set; }
@@ -44,6 +58,20 @@ namespace BelbeRio.DriverLib
 
         private class ComponentUpdate
         {
+            public ComponentUpdate() { }
+
+            public ComponentUpdate(int id, ComponentInformation info)
+            {
+                string sFolder = RemoveSpecialChar(info.DisplayName, info.Id.ToString()).Replace("v.", "_");
+                ComponentInfo = info;
+                InstallerPath = System.IO.Path.Combine(GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder, sFolder);
+                InstallerName = new Uri(info.url).Segments.Last();
+                ExtractionPath = System.IO.Path.Combine(System.IO.Path.Combine(GlobalObjects.GetInstallTempPath(), sFolder), info.url.Remove(info.url.LastIndexOf('/')).Substring(info.url.LastIndexOf('/') + 1));
+            }
+
+            public bool Succeeded { get { return IsPackageInstalled; } }
+            public bool Failed { get { return !IsPackageInstalled && !NotNow; } }
+            public bool NotNow { get; set; }
             public ComponentInformation ComponentInfo { get; set; }
             public string InstallerPath { get; set; }
             public string InstallerName { get; set; }

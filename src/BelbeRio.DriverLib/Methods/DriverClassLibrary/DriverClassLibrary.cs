@@ -476,6 +476,7 @@ namespace BelbeRio.DriverLib
                                     driverItem.LastUpdateDate = updatedId.Item3;
                                 }
                             }
+                            DriverList.Where(IsListableDriver).All(AddFoundDriver);
                             GlobalObjects.AppLogger.WriteLogVerbose("Driver Scan All Done!");
 
                             //All Driver Info after driver check
@@ -577,10 +578,11 @@ namespace BelbeRio.DriverLib
                                     GlobalObjects.AppLogger.WriteLogVerbose("System.Linq.Google.driverItem.DriversDownloadType: {0}", driverItem.DriversDownloadType);
                                     GlobalObjects.AppLogger.WriteLogVerbose("System.Linq.Google.driverItem.Size: {0}", driverItem.Size);
                                     GlobalObjects.AppLogger.WriteLogVerbose("System.Linq.Google.driverItem.Id: {0}", driverItem.Id);
-                                    GlobalObjects.AppLogger.WriteLogVerbose("System.Linq.Google.driverItem.ComponentId: {0}", driverItem.ComponentId);
+                                    GlobalObjects.AppLogger.WriteLogVerbose("System.Linq.Google.driverItem.ComponentId: {0}", driverItem.Id);
                                 }
                                 return true;
                             });
+                            ComponentList.All(AddFoundComponent);
 
                             if (workerThread != null)
                             {

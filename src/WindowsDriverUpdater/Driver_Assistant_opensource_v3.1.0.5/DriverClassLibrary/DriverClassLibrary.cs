@@ -284,11 +284,11 @@ namespace BelbeRio.DriverLib
                         if (bResult)
                         {
                             AddInformationToHistory((from obj in DriverList
-                                                     where obj.DeviceInstanceId == deviceInstanceID
+                                                     where obj.InstallId == deviceInstanceID
                                                      select obj).FirstOrDefault(), OPERATION_TYPE.ROLLBACK);
                             if (DriverList != null && DriverList.Count > 0)
                             {
-                                var drDevice = (from obj in DriverList where obj.DeviceInstanceId == deviceInstanceID select obj).FirstOrDefault();
+                                var drDevice = (from obj in DriverList where obj.InstallId == deviceInstanceID select obj).FirstOrDefault();
                                 if (drDevice != null && drDevice.AvailableDate != DateTime.MinValue)
                                 {
                                     if (drDevice.InstalledDate <= drDevice.AvailableDate)
@@ -350,7 +350,7 @@ namespace BelbeRio.DriverLib
                         {
 
                             AddInformationToHistory((from obj in DriverList
-                                                     where obj.DeviceInstanceId == deviceInstanceID
+                                                     where obj.InstallId == deviceInstanceID
                                                      select obj).FirstOrDefault(), OPERATION_TYPE.UNINSTALL);
 
                             if (bDisconnected)

@@ -23,7 +23,7 @@ namespace BelbeRio.DriverLib
         /// <returns></returns>
         private int DriverDuplicate(List<DriverInformation> driverList, DriverInformation driver)
         {
-            var driverDupl = driverList.Where((d) => d.InfFileName.ToLower() == driver.InfFileName.ToLower() && d.DriverVersion == driver.DriverVersion && d.ProviderName.ToLower() == driver.ProviderName.ToLower() && d.HardwareIds != null && d.Status == "OK");
+            var driverDupl = driverList.Where((d) => string.Compare(d.DriverName, driver.DriverName, true) == 0 && string.Compare(d.InstalledVersion, driver.InstalledVersion, true) == 0 && d.InstalledDate == driver.InstalledDate && d.IsConnected == driver.IsConnected && d.HardwareIds.Count == driver.HardwareIds.Count && d.CompatibleIds.Count == driver.CompatibleIds.Count);
             if (driverDupl.Count() > 0)
             {
                 foreach (var item in driverDupl)
@@ -82,15 +82,7 @@ namespace BelbeRio.DriverLib
                 sysDrivers.source = uTMSource;
                 sysDrivers.productID = 143;
 
-                sysDrivers.Drivers = drivers.Select(o => new Driver
-                {
-                    hwids = string.Join(",", o.HardwareIds),
-                    instDate = o.DateString,
-                    instDrvVersion = o.DriverVersion,
-                    instDrvProvider = o.ProviderName,
-                    instOriginInfRank = o.Rank,
-                    instCompId = o.CompatibleIds != null ? string.Join(",", o.CompatibleIds) : "",
-                }).ToList();
+                sysDrivers.Drivers = drivers.Select(ToDriver).ToList();
 
                 GlobalObjects.AppLogger.WriteLogVerbose("system target: {0}, # of sysDriversInf {1}", sysDrivers.target, sysDrivers.Drivers.Count);
 
@@ -183,7 +175,7 @@ namespace BelbeRio.DriverLib
                         DriverInformation driver = null;
                         foreach (var driverUpdate in objSysDriverResponse.DriversRes)
                         {
-                            driver = drivers.FirstOrDefault((drv) => drv.InfFileName.ToLower() == driverUpdate.InfFile.ToLower() && drv.DriverVersion == driverUpdate.drvVersion.ToLower() && drv.ProviderName.ToLower() == driverUpdate.drvProvider.ToLower());
+                            driver = drivers.FirstOrDefault((drv) => drv.DriverId == driverUpdate.DrvId);
                             if (driver != null)
                             {
                                 driver.AvailableDate = Convert.ToDateTime(driverUpdate.DrvDate);
@@ -321,7 +313,7 @@ namespace BelbeRio.DriverLib
                                 }
                                 if (oReg == null)
                                 {
-                                    if (NativeWin32Calls.GetPlatform() == Platform.x32)
+                                    if (NativeWin32Calls.GetPlatform() == cEnumsAll.PROC_ARCHITECTURE.X86)
                                         sQuery = Path.Combine("HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall", objCResponse.Guid);
                                     else
                                         sQuery = Path.Combine("HKEY_LOCAL_MACHINE\\SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Uninstall", objCResponse.Guid);
@@ -411,21 +403,22 @@ namespace BelbeRio.DriverLib
                     {
                         tempComp.Add(new ComponentInformation()
                         {
-                            CompID = t.compID,
+                            Id = t.Id,
+                            Date = t.Date,
                             DisplayName = t.DisplayName,
-                            InstallDate = DateTime.Parse(t.InstallDate),
-                            comptype = t.compType,
+                            InstallDate = t.InstallDate,
+                            InstallCommandLine = t.InstallCommandLine,
                             InstallPublisher = t.InstallPublisher,
                             Publisher = t.Publisher,
                             InstallVersion = t.InstallVersion,
                             AvailableVersion = t.AvailableVersion,
-                            ProdWebUrl = t.ProdWebUrl,
-                            SupWebUrl = t.SupWebUrl,
-                            SeverityID = t.SeverityID,
                             Severity = t.Severity,
-
+                            IsOutdated = t.Severity != ComponentStatus.Updated.ToString(),
                             IsActive = t.IsActive,
-                            ShowUpdate = t.ShowUpdate,
+                            Size = t.Size,
+                            url = t.url,
+                            Hash = t.Hash,
+                            Icon = t.Icon,
                             Guid = t.Guid,
                         });
 

@@ -293,6 +293,12 @@ namespace BelbeRio.DriverLib
             }
         }
 
+        public OutdateDetection OutdateDetection { get; set; }
+
+        public int DriversReplaceType { get; set; }
+
+        public int DriversDownloadType { get; set; }
+
         public ComponentInformation()
         {
             Guid = string.Empty;
