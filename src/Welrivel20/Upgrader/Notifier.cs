@@ -4,7 +4,6 @@ using System.Web.Script.Serialization;
 using System.Xml.Serialization;
 using System.IO;
 using System.Web.UI;
-using IWshRuntimeLibrary;
 using System.Security.AccessControl;
 using System.Windows.Forms;
 using System.Windows;

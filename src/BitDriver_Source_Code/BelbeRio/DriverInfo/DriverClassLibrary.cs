@@ -71,8 +71,8 @@ namespace BelbeRio.DriverLib
             {
                if((!string.IsNullOrEmpty(DriverKey)))
                {
-                   string drvpath=Path.Combine (SetupAPIDriver._clsDef.REG_DEVICE_MANAGER_DRIVERS_KEY);
-                   if (Registry.GetValue(Path.Combine(drvpath, DriverKey),SetupAPIDriver._clsDef.REG_DEVICE_MANAGER_INF_PATH_VALUE,null) != null)
+                   string drvpath=Path.Combine (StringEnum.GetStringValue(RegistryStore.Reg_SYSTEM_CURRENT_CONTROLSET_CLASS_PATH));
+                   if (Registry.GetValue(Path.Combine(drvpath, DriverKey),StringEnum.GetStringValue(RegistryStore.REG_OEM_INF_NAME),null) != null)
                    {
                        bResult = true;
                    }
@@ -201,9 +201,9 @@ namespace BelbeRio.DriverLib
 
                                             if (!string.IsNullOrEmpty(item.DriverKey))
                                             {
-                                                string drvpath = Path.Combine(SetupAPIDriver._clsDef.REG_DEVICE_MANAGER_DRIVERS_KEY, item.DriverKey);
+                                                string drvpath = Path.Combine(StringEnum.GetStringValue(RegistryStore.Reg_SYSTEM_CURRENT_CONTROLSET_CLASS_PATH), item.DriverKey);
 
-                                                object o = Registry.GetValue(drvpath, SetupAPIDriver._clsDef.REG_DEVICE_MANAGER_INF_PATH_VALUE, null);
+                                                object o = Registry.GetValue(drvpath, StringEnum.GetStringValue(RegistryStore.REG_OEM_INF_NAME), null);
                                                 if (o != null)
                                                 {
                                                     string s2 = o.ToString();
@@ -213,10 +213,10 @@ namespace BelbeRio.DriverLib
                                                 string sfilePath = null;
 
                                                 //InstalledDate
-                                                object values = Registry.GetValue(drvpath, SetupAPIDriver._clsDef.REG_DEVICE_MANAGER_DRIVER_DATE_VALUE, null);
+                                                object values = Registry.GetValue(drvpath, StringEnum.GetStringValue(RegistryStore.REG_OEM_SETUP_DATE), null);
 
                                                 item.InstalledDate = values != null ? Convert.ToDateTime(values, new System.Globalization.DateTimeFormatInfo(){ ShortDatePattern = StringLoader.GetString("ge_strFormShortDatePattern")}) : InfFileParser.GetInfDateVer(item.InstalledInf, ref sfilePath);
-                                                object valueVer = Registry.GetValue(drvpath, SetupAPIDriver._clsDef.REG_DEVICE_MANAGER_DRIVER_VERSION_VALUE, null);
+                                                object valueVer = Registry.GetValue(drvpath, StringEnum.GetStringValue(RegistryStore.REG_OEM_VERSION), null);
                                                 item.InstalledVersion = valueVer != null ? valueVer.ToString() : sfilePath;
 
                                                 if (string.IsNullOrEmpty(item.InstalledVersion))
@@ -226,14 +226,14 @@ namespace BelbeRio.DriverLib
                                                 }
                                                 item.HardwareIds.Clear();
                                                 item.CompatibleIds.Clear();
-                                                string regpath = Path.Combine(SetupAPIDriver._clsDef.REG_DEVICE_MANAGER_ROOT_KEY, item.InstallId);
-                                                if (Registry.GetValue(regpath, SetupAPIDriver._clsDef.REG_DEVICE_MANAGER_HARDWARE_ID_VALUE, null) != null)
+                                                string regpath = Path.Combine(StringEnum.GetStringValue(RegistryStore.REG_INST_PTH), item.InstallId);
+                                                if (Registry.GetValue(regpath, StringEnum.GetStringValue(RegistryStore.REG_HARDWARE_ID), null) != null)
                                                 {
-                                                    item.HardwareIds.AddRange((string[])Registry.GetValue(regpath, SetupAPIDriver._clsDef.REG_DEVICE_MANAGER_HARDWARE_ID_VALUE, null));
+                                                    item.HardwareIds.AddRange((string[])Registry.GetValue(regpath, StringEnum.GetStringValue(RegistryStore.REG_HARDWARE_ID), null));
                                                 }
-                                                if (Registry.GetValue(regpath, SetupAPIDriver._clsDef.REG_DEVICE_MANAGER_COMPATIBLE_ID_VALUE, null) != null)
+                                                if (Registry.GetValue(regpath, StringEnum.GetStringValue(RegistryStore.REG_COMP_ID), null) != null)
                                                 {
-                                                    item.CompatibleIds.AddRange((string[])Registry.GetValue(regpath, SetupAPIDriver._clsDef.REG_DEVICE_MANAGER_COMPATIBLE_ID_VALUE, null));
+                                                    item.CompatibleIds.AddRange((string[])Registry.GetValue(regpath, StringEnum.GetStringValue(RegistryStore.REG_COMP_ID), null));
                                                 }
                                             }
 
