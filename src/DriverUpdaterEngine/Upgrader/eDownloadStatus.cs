@@ -12,6 +12,11 @@ namespace BelbeRio.Upgrader
         FailedNoInternetProtocalErr = 6,
         FailedInternetTimedOut = 7,
         FailedNoInternetUnknown = 8,
-        IOErr = 9
+        IOErr = 9,
+        UnknownError = 10,
+        TimeOutError = 11,
+        InvalidURL = 12,
+        InSufficientMemory = 13,
+        ConnectError = 14
     }
 }

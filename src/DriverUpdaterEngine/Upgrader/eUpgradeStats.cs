@@ -8,6 +8,7 @@ namespace BelbeRio.Upgrader
         DBAvailable,
         UptoDate,
         ConnectionError,
-        UnknownError
+        UnknownError,
+        ErrorOccured
     }
 }

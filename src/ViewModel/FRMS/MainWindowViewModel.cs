@@ -188,13 +188,13 @@ namespace TALREVIK.ViewModel.FRMS
 				List<bool> MatchedList = new List<bool>();
 				oLsInstallPath.ForEach(oCPathItem =>
 				{
-					string strFullexepath = Path.Combine(oCPathItem.PathValue,
+					string strFullexepath = Path.Combine(oCPathItem.Path,
 						oCPathItem.FileName);
 					bool sIsExists = BelbeRio.Base.GlobalObjects.ExistsFileOrFolder(strFullexepath);
 					if (sIsExists)
 					{
 						MatchedList.Add(sIsExists);
-						Trace.WriteLine($"CheckIfNotificationInstalled Exists PathbItem {oCPathItem.PathValue} -- {oCPathItem.FileName}");
+						Trace.WriteLine($"CheckIfNotificationInstalled Exists PathbItem {oCPathItem.Path} -- {oCPathItem.FileName}");
 						Trace.WriteLine($"CheckIfNotificationInstalled Matched: {MatchedList.Count} Total: {oLsInstallPath.Count}");
 					}
 				});

@@ -4,7 +4,6 @@ using System.Web.Script.Serialization;
 using System.Xml.Serialization;
 using System.IO;
 using System.Web.UI;
-using IWshRuntimeLibrary;
 using System.Security.AccessControl;
 using System.Windows.Forms;
 using System.Windows;
@@ -111,6 +110,11 @@ namespace BelbeRio.Upgrader
         }
 
         public string Path { get; set; }
+
+        /// <summary>
+        ///     File looked for in the Path folder (the offer's installed exe).
+        /// </summary>
+        public string FileName { get; set; }
 
         public int IsReg { get; set; }
 

@@ -361,7 +361,7 @@ namespace TALREVIK.ViewModel.FRMS {
                 if (GlobalObjects.SERIALIZE_DATA.DeserializeObjectFromXML(ref onotifierinfo, GlobalObjects.GetAppPathNotificationPath())) {
                     List<cDateRangeConfig> lsRangeConfig = onotifierinfo.DateRangeConfig;
                     int nTotalInstallDays = GlobalObjects.LicManager.regDetails.DaysInstalled;
-                    oFoundRange = lsRangeConfig.FirstOrDefault(i => nTotalInstallDays >= i.StartDays && nTotalInstallDays <= i.EndDays);
+                    oFoundRange = lsRangeConfig.FirstOrDefault(i => nTotalInstallDays >= i.StartDayRange && nTotalInstallDays <= i.EndDayRange);
                     if (oFoundRange != null) {
                         TimerShowNotification.Interval = 60000 * oFoundRange.FirstShowTime;
                         MaxNOOfNotifications = oFoundRange.Impressions;
