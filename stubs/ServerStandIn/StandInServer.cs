@@ -122,22 +122,21 @@ namespace ServerStandIn
         }
 
         /// <summary>Each posted driver whose hardware or compatible id the catalogue holds with a newer date or version
-        /// is answered with the catalogue's package; the installed inf, version and provider are echoed for the client's match.</summary>
+        /// is answered, under the posted driver id, with the catalogue's package.</summary>
         private string GetDriverUpdates(string sXml, string sBase)
         {
             SystemDrivers oSys = InfFileParser.XmlUpdateDeSerialize<SystemDrivers>(sXml);
             var oResult = new SystemDriverResponse();
             foreach (Driver oDrv in oSys.Drivers)
             {
-                var lsIds = (oDrv.hwids ?? "").Split(',').Concat((oDrv.instCompId ?? "").Split(','))
-                    .Where(x => x.Length > 0).Select(x => x.ToUpperInvariant()).ToList();
+                var lsIds = oDrv.HardwareIds.Concat(oDrv.CompatibleIds).Where(x => !string.IsNullOrEmpty(x)).Select(x => x.ToUpperInvariant()).ToList();
                 XElement oEntry = Catalogue().Elements("driver").FirstOrDefault(x => lsIds.Contains(((string)x.Attribute("hwid")).ToUpperInvariant()));
-                if (oEntry == null || !IsNewer(oEntry, oDrv.instDate, oDrv.instDrvVersion))
+                if (oEntry == null || !IsNewer(oEntry, oDrv.DrvDate, oDrv.Version))
                     continue;
                 string sFile = (string)oEntry.Attribute("file");
                 oResult.DriversRes.Add(new DriversResponse
                 {
-                    DrvId = (int)oEntry.Attribute("id"),
+                    DrvId = oDrv.DrvId,
                     DrvDate = (string)oEntry.Attribute("date"),
                     Version = (string)oEntry.Attribute("version"),
                     rank = (string)oEntry.Attribute("rank"),
@@ -147,20 +146,15 @@ namespace ServerStandIn
                     url = FileUrl(sBase, sFile),
                     md5 = FileMd5(sFile),
                     trustPub = (bool?)oEntry.Attribute("trusted") ?? false,
-                    InfFile = (string)oEntry.Attribute("inf"),
-                    drvVersion = oDrv.instDrvVersion,
-                    drvProvider = oDrv.instDrvProvider,
                 });
             }
             return InnerList(oResult);
         }
 
-        private static bool IsNewer(XElement oEntry, string sInstDate, string sInstVersion)
+        private static bool IsNewer(XElement oEntry, DateTime dtInst, string sInstVersion)
         {
-            DateTime dtInst;
             Version vInst, vAvail;
-            if (DateTime.TryParse(sInstDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dtInst)
-                && dtInst.Date < (DateTime)oEntry.Attribute("date"))
+            if (dtInst.Date < (DateTime)oEntry.Attribute("date"))
                 return true;
             return Version.TryParse(sInstVersion, out vInst) && Version.TryParse((string)oEntry.Attribute("version"), out vAvail) && vAvail > vInst;
         }

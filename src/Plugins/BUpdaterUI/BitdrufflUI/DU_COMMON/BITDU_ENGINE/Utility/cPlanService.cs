@@ -21,7 +21,7 @@ namespace BelbeRio.Utility
       PlanInfo planInfo = (PlanInfo) null;
       try
       {
-        planInfo = JsonConvert.DeserializeObject<PlanInfo>("{\r\n                                '__type':'PlanPrice:#BelbeRio.Settings', 'success':true, 'stat':0, 'plans':\r\n                                [ {'CountryCode':'IN','OneYear':0.0,'SixMonth':0.0,'TwoYear':0.0,'discount':0.0,'model':2,\r\n                                'thanks':'','upsell':'','currency':'usd','processor':3,'country':91,'obsolete':'BITD.Scan',\r\n                                'obsolete2':'BITD.Scan','package':'BITD.Scan.None','lifetime':0.0,'noresponse':'','checkout':0,'gatewayid': 1} ]\r\n                            }");
+        planInfo = JsonConvert.DeserializeObject<PlanInfo>("{\r\n                                '__type':'PlanPrice:#BelbeRio.Settings', 'success':true, 'stat':0, 'model':2, 'checkout':0, 'gatewayid':1, 'currency':'usd', 'ccode':'IN', 'plans':\r\n                                [ {'CountryCode':'IN','OneYear':0.0,'SixMonth':0.0,'TwoYear':0.0,'discount':0.0,'model':2,\r\n                                'thanks':'','upsell':'','currency':'usd','processor':3,'country':91,'obsolete':'BITD.Scan',\r\n                                'obsolete2':'BITD.Scan','package':'BITD.Scan.None','lifetime':0.0,'noresponse':'','checkout':0,'gatewayid': 1} ]\r\n                            }");
       }
       catch (Exception ex)
       {

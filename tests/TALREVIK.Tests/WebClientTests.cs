@@ -1,0 +1,74 @@
+using BelbeRio.Base;
+using BelbeRio.Settings;
+using BelbeRio.Utility;
+using TALREVIK.DUEngine.UIClasses;
+using Xunit;
+
+namespace TALREVIK.Tests
+{
+    [Collection("StandIn")]
+    public class WebClientTests
+    {
+        private const string DeadUrl = "http://127.0.0.1:8766/";
+
+        [Fact]
+        public void InstallKeyAndActivationStatusAreRefused()
+        {
+            var oManager = new ServiceManager();
+            cRetModel oRet;
+
+            Assert.Equal(CEnumServ.eRetVal.Success, oManager.InstallKey(ePro.WELRIVEL, "AAAA-BBBB-CCCC-DDDD", 1, out oRet));
+            Assert.Equal((int)CEnumServ.eRetVal.KEY_NOT_EXIST, oRet.RetCode);
+            Assert.Equal((int)CEnumServ.ESerialStats.InvalidSerial, oRet.SerialInfo.SerialStatus);
+
+            Assert.Equal(CEnumServ.eRetVal.Success, oManager.GetActivationStatus(ePro.WELRIVEL, "AAAA-BBBB-CCCC-DDDD", out oRet));
+            Assert.Equal((int)CEnumServ.eRetVal.KEY_NOT_EXIST, oRet.RetCode);
+        }
+
+        [Fact]
+        public void ActivationWithoutServerIsNoInternetAndUnknownResult()
+        {
+            var oManager = new ServiceManager();
+            TestRegistry.SetStatic(typeof(ServiceManager), "ServiceUrl", DeadUrl);
+            try
+            {
+                cRetModel oRet;
+                Assert.Equal(CEnumServ.eRetVal.NoInternet, oManager.InstallKey(ePro.WELRIVEL, "AAAA-BBBB-CCCC-DDDD", 1, out oRet));
+                Assert.Equal((int)CEnumServ.eRetVal.FailedUnknown, oRet.RetCode);
+            }
+            finally
+            {
+                new ServiceManager();
+            }
+        }
+
+        [Fact]
+        public void PlanPriceForCountryThenCachedThenBuiltInFallback()
+        {
+            var oService = new cPlanService();
+            TestRegistry.DeleteCommonValue("PlanInfo");
+            try
+            {
+                PlanInfo oPlan = oService.GetPlanPrice(143, "GB");
+                Assert.Equal("GB", oPlan.ccode);
+                Assert.Equal(34.95m, oPlan.plan[0].tprice);
+                Assert.Equal(cEnumsAll.eAppModelType.TRIAL, GlobalObjects.AppModelType);
+
+                TestRegistry.SetStatic(typeof(cPlanService), "ServiceUrl", DeadUrl + "plans");
+                oPlan = oService.GetPlanPrice(143, "FR");
+                Assert.Equal("GB", oPlan.ccode);
+
+                TestRegistry.DeleteCommonValue("PlanInfo");
+                oPlan = oService.GetPlanPrice(143, "FR");
+                Assert.Equal("usd", oPlan.currency);
+                Assert.Empty(oPlan.plan);
+                Assert.Equal(cEnumsAll.eAppModelType.TRIAL, GlobalObjects.AppModelType);
+            }
+            finally
+            {
+                TestRegistry.DeleteCommonValue("PlanInfo");
+                new cPlanService();
+            }
+        }
+    }
+}
