@@ -80,7 +80,10 @@ namespace TALREVIK.ViewModel.Utils
             BackupProgress,
             BackupResult,
             RestoreProgress,
-            RestoreResult
+            RestoreResult,
+            eNone = NotStarted,
+            BackupCompleted = BackupResult,
+            RestoreCompleted = RestoreResult
         };
         public enum eSettingTabIndex
         {
@@ -109,7 +112,11 @@ namespace TALREVIK.ViewModel.Utils
             [BelbeRio.Base.Title("IDS_NOTIFY_TITLE3")]
             CleanStarted,
             [BelbeRio.Base.Title("IDS_NOTIFY_TITLE4")]
-            DriverInstallStarted
+            DriverInstallStarted,
+            [BelbeRio.Base.Title("IDS_STATUS_UNK")]
+            ScanStopped,
+            [BelbeRio.Base.Title("IDS_STATUS_UNK")]
+            ToDO = NotStarted
         };
         public enum eDriverScanCompletedlevel
         {
@@ -122,7 +129,11 @@ namespace TALREVIK.ViewModel.Utils
             [BelbeRio.Base.Title("IDS_SCAN_RESULT_STATUS_UPDATE")]
             Ancient = 75,
             [BelbeRio.Base.Title("IDS_SCAN_RESULT_STATUS_UPDATE")]
-            Severe = 100
+            Severe = 100,
+            [BelbeRio.Base.Title("IDS_SCAN_RESULT_STATUS_UPDATE")]
+            Critical = Severe,
+            [BelbeRio.Base.Title("IDS_UP_TO_DATE")]
+            NonCritical = UptoDate
         };
         public enum eScanCompletedlevel
         {
@@ -135,8 +146,20 @@ namespace TALREVIK.ViewModel.Utils
             [BelbeRio.Base.Title("IDS_HIGH")]
             High = 75,
             [BelbeRio.Base.Title("IDS_HIGH")]
-            Severe = 100
+            Severe = 100,
+            [BelbeRio.Base.Title("IDS_STATUS_UNK")]
+            WeakCompleted = None
         };
+        public enum eExpanderState
+        {
+            Collapsed,
+            Expanded
+        }
+        public enum eMainEngineState
+        {
+            None,
+            DriverInstallStopping
+        }
         public enum eRecommendFinishOffer
         {
             ShowOfferFinish = 0,

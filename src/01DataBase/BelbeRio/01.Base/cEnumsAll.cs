@@ -571,7 +571,7 @@ namespace BelbeRio.Base
             _value = value;
         }
     }
-    public class EnumHelper
+    public static class EnumHelper
     {
         public static string TGenOf<T>(Enum value)
         {
@@ -580,21 +580,21 @@ namespace BelbeRio.Base
             var attribs = fieldInfo.GetCustomAttributes(typeof(T), false) as GeneralAttribute[];
             return (attribs.Length > 0) ? attribs[0].Value : value.ToString();
         }
-        public static string GeneralOf(Enum value)
+        public static string GeneralOf(this Enum value)
         {
             var fieldInfo = value.GetType().GetField(value.ToString());
 
             var attribs = fieldInfo.GetCustomAttributes(typeof(GeneralAttribute), false) as GeneralAttribute[];
             return (attribs.Length > 0) ? attribs[0].Value : value.ToString();
         }
-        public static string TitleOf(Enum value)
+        public static string TitleOf(this Enum value)
         {
             var fieldInfo = value.GetType().GetField(value.ToString());
 
             var attribs = fieldInfo.GetCustomAttributes(typeof(TitleAttribute), false) as TitleAttribute[];
             return (attribs.Length > 0) ? attribs[0].Value : value.ToString();
         }
-        public static string DescriptionOf(Enum value)
+        public static string DescriptionOf(this Enum value)
         {
             var fieldInfo = value.GetType().GetField(value.ToString());
 

@@ -13,6 +13,7 @@ namespace TALREVIK.ViewModel
         ShieldBlock,
         Install,
         DontInstall,
-        BuyNowWithDiscount
+        BuyNowWithDiscount,
+        StartTrialNow
     }
 }

@@ -153,7 +153,7 @@ namespace TALREVIK.ViewModel.FRMS
         /// <summary>
         /// Main Menu tab index Selected in UI by clicking it
         /// </summary>
-        cEnumsAll.eMainMenuTabs MainMenuClickedTabIndex = cEnumsAll.eMainMenuTabs.BackUp;
+        cEnumsAll.eMainMenuTabs MainMenuClickedTabIndex = cEnumsAll.eMainMenuTabs.Backup;
 
 
         /// <summary>
@@ -276,7 +276,7 @@ namespace TALREVIK.ViewModel.FRMS
 
 
         //To store the current Dialog State.
-        internal eNotifierDlgResult oNotifierDlgResult = eNotifierDlgResult.NONE;
+        internal eNotifierDlgResult oNotifierDlgResult = eNotifierDlgResult.Unknown;
 
         // To limit the maximum no of access of the notification component
         public int MaxNOOfNotifications = 0;

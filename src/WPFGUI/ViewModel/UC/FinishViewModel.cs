@@ -347,7 +347,7 @@ namespace TALREVIK.ViewModel.UC
                 }
                 else
                 {
-                    OnCallMainWindowEvent(bDriverFailed ? cEnumsAll.eMainScreen.Drivers : cEnumsAll.eMainScreen.Main_Options);
+                    OnCallMainWindowEvent(bDriverFailed ? cEnumsAll.eMainScreen.ScanResult : cEnumsAll.eMainScreen.Overview);
                 }
             }
             catch (Exception ex)

@@ -288,7 +288,7 @@ namespace TALREVIK.ViewModel.FRMS
                     eScan enumOperation = (eScan)sender;
                     switch (enumOperation)
                     {
-                        case eScan.None:
+                        case eScan.Unknown:
                             break;
                         case eScan.StopScan:
                             if (cDialogNotifier.ShowDialog(StringLoader.GetString("StopSrcConfirm"), StringLoader.GetString("BDUI_Confrmationtitle"), MessageDialogType.YesNo) == MessageDialogResult.Yes)

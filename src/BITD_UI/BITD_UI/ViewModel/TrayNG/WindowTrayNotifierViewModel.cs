@@ -372,7 +372,7 @@ namespace TALREVIK.ViewModel.TrayNG
             try
             {
 
-                if (GlobalObjects.oAppNagTracking == BelbeRio.Base.cEnumsAll.eAppNagTracking.NONE)
+                if (GlobalObjects.oAppNagTracking == BelbeRio.Base.cEnumsAll.eAppNagTracking.None)
                 {
                     GlobalObjects.oAppNagTracking = BelbeRio.Base.cEnumsAll.eAppNagTracking.From_TrayNotifierNormal;
                 }

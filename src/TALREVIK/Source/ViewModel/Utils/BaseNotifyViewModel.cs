@@ -36,7 +36,7 @@ namespace TALREVIK.ViewModel.Utils
 			}
 		}
 		public event EventHandler CallMainWindowEvent;
-		protected virtual void OnCallMainWindowEvent(object sender, EventArgs e)
+		protected virtual void OnCallMainWindowEvent(object sender, EventArgs e = null)
 		{
 			try
 			{

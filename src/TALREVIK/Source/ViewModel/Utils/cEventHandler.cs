@@ -35,7 +35,9 @@ namespace TALREVIK.ViewModel.Utils
         public enum eScan
         {
             Unknown = 00,
-            StopScan = 01
+            StopScan = 01,
+            GBScore = 02,
+            ScoreANdDevCount = 03
         }
         public enum eQuarantine
         {

@@ -1,0 +1,11 @@
+namespace TALREVIK.ViewModel.Dialogs
+{
+    public enum MessageDialogResult
+    {
+        None,
+        OK,
+        Yes,
+        No,
+        Cancel
+    }
+}
