@@ -1,0 +1,27 @@
+using System.Windows.Input;
+using TALREVIK.ViewModel.Utils;
+using Xunit;
+
+namespace TALREVIK.Tests
+{
+    public class UiBaseTests
+    {
+        [Fact]
+        public void DelegateCommandRunsItsActionAndAsksItsPredicate()
+        {
+            object received = null;
+            ICommand command = new DelegateCommand(p => received = p, p => "go".Equals(p));
+
+            Assert.True(command.CanExecute("go"));
+            Assert.False(command.CanExecute("stop"));
+            command.Execute("go");
+            Assert.Equal("go", received);
+        }
+
+        [Fact]
+        public void DelegateCommandWithoutPredicateCanAlwaysExecute()
+        {
+            Assert.True(new DelegateCommand(p => { }).CanExecute(null));
+        }
+    }
+}
