@@ -5,20 +5,20 @@ namespace TALREVIK.Utils
     /// </summary>
     internal static class cConstants
     {
-        // Command-line switches (same form as "-silenttoshell", "-auxRestarting", "-clean").
-        internal const string C_GET_COUNTRY_PARAM = "-getcountry";
+        // Command-line switches, in the form of GlobalObjects.FLAG_* (the silent activation switch is FLAG_SILENTACTIVATION).
+        internal const string C_GET_COUNTRY_PARAM = "/getcountry";
 
-        internal const string C_SILENT_PARAM = "-silent";
+        internal const string C_SILENT_PARAM = "/silent";
 
-        internal const string C_SILENT_ACTIVATION_PARAM = "-silentactivation";
+        internal const string C_SILENT_ACTIVATION_PARAM = BelbeRio.Base.GlobalObjects.FLAG_SILENTACTIVATION;
 
-        internal const string C_SILENT_ACTIVATION_PARAM_BGMGR = "-silentactivationbgmgr";
+        internal const string C_SILENT_ACTIVATION_PARAM_BGMGR = "/silentactivationbgmgr";
 
-        internal const string C_UNINSTALL_PARAM = "-uninstall";
+        internal const string C_UNINSTALL_PARAM = "/uninstall";
 
-        internal const string C_UNINSTALL_TRACK_PARAM = "-uninstalltrack";
+        internal const string C_UNINSTALL_TRACK_PARAM = "/uninstalltrack";
 
-        internal const string C_BUNDLE_PARAM = "-bundle";
+        internal const string C_BUNDLE_PARAM = "/bundle";
 
         // Backup bookkeeping file kept in the backup folder.
         internal const string C_CONST_BACKUP_LOG_INI = "BackupLog.ini";
