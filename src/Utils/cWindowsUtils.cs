@@ -11,7 +11,7 @@ using System.Windows.Media;
 using TALREVIK.ViewModel.Dialogs;
 using TALREVIK.ViewModel.FRMS;
 using TALREVIK.Views.Dialogs;
-using TALREVIK.Views.Themes.Windows.FluidDesignUtils;
+using static TALREVIK.Views.Themes.Windows.FluidDesignUtils;
 using BelbeRio.Base;
 using static BelbeRio.Base.cEnumsAll;
 using BelbeRio.Upgrader;
@@ -189,6 +189,42 @@ namespace TALREVIK.ViewModel.Utils
             return bResult;
         }
 
+
+        /// <summary>
+        /// GetSpecificWindow: the open window of that name (x:Name) or, failing that, of that class name.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static Window GetSpecificWindow(string sWindowName)
+        {
+            Window oResult = null;
+            try
+            {
+                cUIThread.UIThread(Application.Current.Dispatcher, delegate
+                {
+                    List<Window> lstWindows = Application.Current.Windows.OfType<Window>().ToList();
+                    oResult = lstWindows.FirstOrDefault(oWindow => oWindow.Name.Equals(sWindowName, StringComparison.OrdinalIgnoreCase))
+                              ?? lstWindows.FirstOrDefault(oWindow => oWindow.GetType().Name.Equals(sWindowName, StringComparison.OrdinalIgnoreCase));
+                });
+            }
+            catch (Exception oEXP)
+            {
+                GlobalObjects.AppLogger.LogException(MethodInfo.GetCurrentMethod().Name, oEXP);
+            }
+            return oResult;
+        }
+
+        /// <summary>
+        /// FindName: the element of that name in the parent's name scope or, failing that, in its visual tree.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static object FindName(string sName, FrameworkElement oParent)
+        {
+            if (oParent == null)
+            {
+                return null;
+            }
+            return oParent.FindName(sName) ?? FindVisualChildren<FrameworkElement>(oParent).FirstOrDefault(oElement => oElement.Name == sName);
+        }
 
         /// <summary>
         /// IsOtherWindowsOpened
