@@ -75,7 +75,7 @@ namespace TALREVIK.Views.Themes.Windows
                 ControlStyle.bSearchButton = false;
 
                 ControlStyle.bDarkTheme = false;
-                ControlStyle.TreeViewSelectedBg = (Brush)new SolidColorBrush((Color)ColorConverter.ConvertFromString("#eeeeee"));
+                ControlStyle.TreeViewSelectedBg = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#eeeeee"));
                 ControlStyle.ToggleButtonSelectedBkgColor = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#232a2f"));
                 ControlStyle.CheckboxBkgColor = ControlStyle.CheckboxBkgColorI = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#232a2f"));
                 ControlStyle.AccentBkgColor = ControlStyle.AccentImageColor = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#232a2f"));
