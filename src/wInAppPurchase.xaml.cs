@@ -143,6 +143,35 @@ namespace TALREVIK.Views.UC
             }
         }
 
+        // Every 5 seconds while the checkout page loads: shown once complete, given up after 6 tries (30 seconds)
+        private void TimerCheckReadyState_Tick(object sender, EventArgs e)
+        {
+            try
+            {
+                if (winHostBGDU.ReadyState == WebBrowserReadyState.Complete)
+                {
+                    TimerCheckReadyState.Enabled = false;
+                    wfhinApp.Visibility = System.Windows.Visibility.Visible;
+                    if (!bFlag)
+                    {
+                        bFlag = true;
+                        if (InAppLoaded != null)
+                            InAppLoaded(true);
+                    }
+                }
+                else if (++nRetryCount >= 6)
+                {
+                    TimerCheckReadyState.Enabled = false;
+                    if (InAppLoaded != null)
+                        InAppLoaded(false);
+                }
+            }
+            catch (Exception ex)
+            {
+                GlobalObjects.AppLogger.LogException("In-App - Purchase - TimerCheckReadyState_Tick", ex);
+            }
+        }
+
     }//End of Class
     [ComVisible(true)]
     public class HtmlInteropInternalTestClass
