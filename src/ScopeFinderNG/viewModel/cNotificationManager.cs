@@ -747,8 +747,11 @@ namespace TALREVIK.UIClasses
                 GlobalObjects.AppLogger.WriteLogVerbose(GlobalObjects.INT_TEXT_252, new object[] { oOfferUpdateDetails.UpgradeName });
 
 
-                TALREVIK.PS.frmTrayNotifierWeb oNotifierWeb = new TALREVIK.PS.frmTrayNotifierWeb(oOfferUpdateDetails, oNotificaionShown);
-                oNotifierWeb.Show();
+                cUIThread.UIThread(Application.Current.Dispatcher, delegate
+                {
+                    TALREVIK.Views.TrayNG.WindowTrayNotifierWeb oNotifierWeb = new TALREVIK.Views.TrayNG.WindowTrayNotifierWeb(oOfferUpdateDetails, oNotificaionShown);
+                    oNotifierWeb.Show();
+                });
 
             }
             catch (Exception oException)
@@ -974,7 +977,8 @@ namespace TALREVIK.UIClasses
             TrayNotifierDeviceDetect,
             CenterNotifierUpgrade,
             CenterNotifierUpgradeInfo,
-            PPINag
+            PPINag,
+            CenterNotifierUG
         }
 
         /// <summary>

@@ -1,12 +1,77 @@
 using System.Windows;
+using System.Windows.Media.Animation;
+using BelbeRio.Upgrader;
 
 namespace TALREVIK.Views.TrayNG
 {   
     public partial class WindowTrayNotifierWeb : Window
     {
+        Notifier oOffer;
+
         public WindowTrayNotifierWeb()
         {
             this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// Online offer from the update XML: sized and slid in as its ViewNotifySettings say, showing NotifierViewUrl
+        /// </summary>
+        public WindowTrayNotifierWeb(Notifier oOffer, NotifiyShown oOfferShown) : this()
+        {
+            this.oOffer = oOffer;
+            ((TALREVIK.ViewModel.TrayNG.WindowTrayNotifierWebViewModel)this.DataContext).SetOffer(oOffer, oOfferShown);
+
+            if (oOffer.ViewNotifySettings != null && oOffer.ViewNotifySettings.Width > 0 && oOffer.ViewNotifySettings.Height > 0)
+            {
+                this.Width = oOffer.ViewNotifySettings.Width;
+                this.Height = oOffer.ViewNotifySettings.Height;
+            }
+
+            eNotifyDisplayStyle oStyle = (oOffer.ViewNotifySettings != null) ? oOffer.ViewNotifySettings.NotifyDisplayStyle : eNotifyDisplayStyle.RightToLeft;
+            switch (oStyle)
+            {
+                case eNotifyDisplayStyle.BottomToTop:
+                    Storyboard.SetTargetProperty(this.daName, new PropertyPath(Window.TopProperty));
+                    this.daName.From = SystemParameters.WorkArea.Height;
+                    this.daName.To = SystemParameters.WorkArea.Height - this.Height;
+                    break;
+                case eNotifyDisplayStyle.ConterScreen:
+                    this.daName.From = (SystemParameters.WorkArea.Width - this.Width) / 2;
+                    this.daName.To = this.daName.From;
+                    break;
+                default:
+                    this.daName.From = SystemParameters.WorkArea.Width;
+                    this.daName.To = SystemParameters.WorkArea.Width - this.Width;
+                    break;
+            }
+            this.Loaded += WindowTrayNotifierWeb_Loaded;
+        }
+
+        private void WindowTrayNotifierWeb_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                bool bCenter = (oOffer.ViewNotifySettings != null) && (oOffer.ViewNotifySettings.NotifyDisplayStyle == eNotifyDisplayStyle.ConterScreen);
+                this.Left = bCenter ? (SystemParameters.WorkArea.Width - this.Width) / 2 : SystemParameters.WorkArea.Width - this.Width;
+                this.Top = bCenter ? (SystemParameters.WorkArea.Height - this.Height) / 2 : SystemParameters.WorkArea.Height - this.Height;
+
+                if (oOffer.ViewNotifySettings == null || oOffer.ViewNotifySettings.LoadAsPage)
+                {
+                    if (!string.IsNullOrEmpty(oOffer.NotifierViewUrl))
+                        this.wbOffer.Navigate(oOffer.NotifierViewUrl);
+                }
+                else
+                {
+                    // the offer's markup is fetched and shown as it is
+                    string sPage = ((TALREVIK.ViewModel.TrayNG.WindowTrayNotifierWebViewModel)this.DataContext).GetOfferPage();
+                    if (!string.IsNullOrEmpty(sPage))
+                        this.wbOffer.NavigateToString(sPage);
+                }
+            }
+            catch (System.Exception ex)
+            {
+                BelbeRio.Base.GlobalObjects.AppLogger.LogException("WindowTrayNotifierWeb::Loaded", ex);
+            }
         }
     }
 }

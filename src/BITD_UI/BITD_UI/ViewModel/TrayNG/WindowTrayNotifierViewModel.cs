@@ -386,12 +386,136 @@ namespace TALREVIK.ViewModel.TrayNG
         #endregion
     }
 
-    public class WindowTrayNotifierWebViewModel
+    /// <summary>
+    /// Online offer notifier (the update XML's Notifier shown as a web page): view pixel when shown,
+    /// accept pixel and the offer's download on accept, "don't show again" kept with the shown offers.
+    /// </summary>
+    public class WindowTrayNotifierWebViewModel : cBaseNotifierModel
     {
         private System.Windows.Forms.Timer oCloseTimer;
+        private BelbeRio.Upgrader.Notifier oOffer;
+        private BelbeRio.Upgrader.NotifiyShown oOfferShown;
+
+        private string _OfferName;
+        public string OfferName
+        {
+            get { return _OfferName; }
+            set
+            {
+                this._OfferName = value;
+                OnPropertyChanged("OfferName");
+            }
+        }
+
+        public ICommand AcceptCommand
+        {
+            get { return new DelegateCommand(AcceptClicked); }
+        }
+
+        public ICommand DontShowAgainCommand
+        {
+            get { return new DelegateCommand(DontShowAgainClicked); }
+        }
+
         public WindowTrayNotifierWebViewModel()
         {
 
+        }
+
+        internal void SetOffer(BelbeRio.Upgrader.Notifier oOffer, BelbeRio.Upgrader.NotifiyShown oOfferShown)
+        {
+            try
+            {
+                this.oOffer = oOffer;
+                this.oOfferShown = oOfferShown;
+                OfferName = oOffer.UpgradeName;
+                new System.Threading.Thread(delegate ()
+                {
+                    UIClasses.UIGlobalObjects.oNotificationManager.FirePixelInWeb(oOffer, oOfferShown, UIClasses.cNotificationManager.eUrlType.ViewPixel);
+                }) { IsBackground = true }.Start();
+
+                oCloseTimer = new System.Windows.Forms.Timer();
+                oCloseTimer.Interval = GlobalObjects.TRAY_NAG_CLOSE_TIME;
+                oCloseTimer.Tick += new EventHandler(oCloseTimer_Tick);
+                oCloseTimer.Start();
+            }
+            catch (Exception exc)
+            {
+                GlobalObjects.AppLogger.LogException("WindowTrayNotifierWebViewModel_SetOffer", exc);
+            }
+        }
+
+        internal string GetOfferPage()
+        {
+            string sPage = null;
+            try
+            {
+                new BelbeRio.Upgrader.DownloadManager().DownloadWebPage(oOffer.NotifierViewUrl, out sPage);
+            }
+            catch (Exception exc)
+            {
+                GlobalObjects.AppLogger.LogException("WindowTrayNotifierWebViewModel_GetOfferPage", exc);
+            }
+            return sPage;
+        }
+
+        private void oCloseTimer_Tick(object sender, EventArgs e)
+        {
+            try
+            {
+                oCloseTimer.Tick -= new EventHandler(oCloseTimer_Tick);
+                oCloseTimer.Stop();
+                cWindowsUtils.CloseSpecificWindow(cWindowsUtils.GetCorresponingWindow<WindowTrayNotifierWebViewModel>(this).Name);
+            }
+            catch (Exception exc)
+            {
+                GlobalObjects.AppLogger.LogException("WindowTrayNotifierWebViewModel_oCloseTimer_Tick", exc);
+            }
+        }
+
+        private void AcceptClicked(object oCommandParameter)
+        {
+            try
+            {
+                BelbeRio.Upgrader.Notifier oAccepted = oOffer;
+                BelbeRio.Upgrader.NotifiyShown oAcceptedShown = oOfferShown;
+                CloseCommand.Execute(oCommandParameter);
+                new System.Threading.Thread(delegate ()
+                {
+                    UIClasses.UIGlobalObjects.oNotificationManager.FirePixelInWeb(oAccepted, oAcceptedShown, UIClasses.cNotificationManager.eUrlType.AcceptPixel);
+                    UIClasses.UIGlobalObjects.oNotificationManager.DowloadFile(oAccepted, true, true);
+                }) { IsBackground = true }.Start();
+            }
+            catch (Exception exc)
+            {
+                GlobalObjects.AppLogger.LogException("WindowTrayNotifierWebViewModel_AcceptClicked", exc);
+            }
+        }
+
+        private void DontShowAgainClicked(object oCommandParameter)
+        {
+            try
+            {
+                // the shown offers stand in the registry (bgShowNotification_DoWork reads DontShownAgainMarked there)
+                byte[] buffShownNotif = GlobalObjects.GetCommonRegValue<byte[]>("NotifyInfo", null);
+                if (buffShownNotif != null && oOffer != null)
+                {
+                    List<BelbeRio.Upgrader.NotifiyShown> lsShownNotifications = (List<BelbeRio.Upgrader.NotifiyShown>)BelbeRio.Utility.ControlExtensions.ByteArrayToObject(buffShownNotif);
+                    BelbeRio.Upgrader.NotifiyShown oShown = lsShownNotifications.FirstOrDefault(i => i.Notification.OfferId == oOffer.OfferId);
+                    if (oShown != null)
+                    {
+                        oShown.DontShownAgainMarked = true;
+                        GlobalObjects.SetCommonRegValue("NotifyInfo", BelbeRio.Utility.ControlExtensions.ObjectToByteArray(lsShownNotifications), Microsoft.Win32.RegistryValueKind.Binary);
+                    }
+                }
+                if (oOfferShown != null)
+                    oOfferShown.DontShownAgainMarked = true;
+                CloseCommand.Execute(oCommandParameter);
+            }
+            catch (Exception exc)
+            {
+                GlobalObjects.AppLogger.LogException("WindowTrayNotifierWebViewModel_DontShowAgainClicked", exc);
+            }
         }
     }
 }

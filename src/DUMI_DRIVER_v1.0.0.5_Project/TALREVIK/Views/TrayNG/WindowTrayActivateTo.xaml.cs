@@ -25,6 +25,7 @@ namespace TALREVIK.Views.TrayNG
         public WindowTrayActivateTo(eDiscount oDiscount) : this()
         {
             this.oDiscount = oDiscount;
+            this.btnBuyNow.CommandParameter = this.oDiscount;
         }
 
         void MainWindow_Loaded(object sender, RoutedEventArgs e)
