@@ -4,7 +4,6 @@ using TALREVIK.UIClasses;
 using TALREVIK.ViewsModel.Utils;
 using TALREVIK.ViewModel.FRMS;
 using TALREVIK.ViewModel.Utils;
-using IWshRuntimeLibrary;
 using Microsoft.Win32;
 using Microsoft.Win32.TaskScheduler;
 using Newtonsoft.Json;
