@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 
 namespace BelbeRio.Base
 {
-    public class StringLoader
+    public partial class StringLoader
     {
 
         cIniReader oIniParser;
