@@ -258,7 +258,7 @@ namespace TALREVIK.ViewModel.TrayNG
                 if (!GlobalObjects.IsAppBusy())
                 {
                     if (oLastScanSettings != null &&
-                       oLastScanSettings.CleanStatus == BelbeRio.Base.cEnumsAll.eScanStatus.NotScanned)
+                       oLastScanSettings.CleanStatus == BelbeRio.Base.cEnumsAll.eCleanStatus.NotScanned)
                     {
                         CloseCommand.Execute(oCommandParameter);
                         ((MainWindowViewModel)((FrameworkElement)App.oMainWindowReference).DataContext).ShowMainWindow();

@@ -11,7 +11,7 @@ using ICSharpCode.SharpZipLib;
 
 namespace BelbeRio.Settings
 {
-    public  class GeneralSettings
+    public  partial class GeneralSettings
 	{
         #region Private Members
         private LanguageSettings _CurrentLanguage;
