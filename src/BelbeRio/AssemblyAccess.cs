@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// The engine's internal members (cGzipCompression, LicenseManager.GetRegDefaults, ...) are reached by the tests.
+[assembly: InternalsVisibleTo("TALREVIK.Tests")]
