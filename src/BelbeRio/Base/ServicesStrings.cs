@@ -32,7 +32,7 @@ namespace BelbeRio.Base
         public const string DefaultValue = "intel.png";
         public const string DRV_BT_L = "_drv_";
         public const string DisplayManufacturerUrl = "DisplayManufacturerUrl";
-        public const string DisplayManufacturerAction = "/api/system/getimage";
+        public const string DisplayManufacturerAction = "/vendor/getimage";
         public const string ImagesBaseUrl = "ImagesBaseUrl";
         public const string LocalServiceUrlDefault = "http://localhost/";
         public const string BitdriverServiceUrl = "http://127.0.0.1:8765/";
