@@ -61,13 +61,19 @@ namespace BelbeRio.Base
         public static cEnumsAll.eCheckOutType CheckOutType;
         public static cEnumsAll.eAppModelType AppModelType;
         public static string sCountryNames = string.Empty;
+
+        /// <summary>The package URL of a prorated upgrade (product key value "IsProratedSKey", set with "IsProrated").</summary>
+        public static string sIsProratedSKey
+        {
+            get { return GetCommonRegValue<string>("IsProratedSKey", string.Empty); }
+        }
         #endregion
 
         #region I/J/K/L. Constants
         public const int TRAY_NAG_CLOSE_TIME = 30000;
-        public const int TIMER_SILENTACTIVATION_INT = 3600000;
+        /// <summary>Config key of the silent-activation timer (minutes).</summary>
+        public const string TIMER_SILENTACTIVATION_INT = "bgSilentActivation";
         public const string sIsProrated = "IsProrated";
-        public const string sIsProratedSKey = "IsProratedSKey";
         public const string sUTM_CUSTOM = "utm_custom";
         public const string ExpressionKeyBase = @"^[A-Z0-9]{5}(-[A-Z0-9]{5}){4}$";
         public const string cActivationReminder = "ActivationReminder";
