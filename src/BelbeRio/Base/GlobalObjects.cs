@@ -33,7 +33,13 @@ namespace BelbeRio.Base
         #endregion
 
         #region A. Service objects and plain values
-        public static App_Log AppLogger;
+        private static App_Log oAppLogger;
+
+        /// <summary>The program's log (error log file), created on first use so the other objects can log while they start.</summary>
+        public static App_Log AppLogger
+        {
+            get { return oAppLogger ?? (oAppLogger = new App_Log()); }
+        }
         public static Dictionary<string, string> LOCAL_STRINGS = new Dictionary<string, string>();
         public static CultureInfo oCultureInfo = new CultureInfo("en-US");
         public static Version IEVerion = new Version(0, 0);
@@ -133,11 +139,6 @@ namespace BelbeRio.Base
         public const string INT_TEXT_262 = "FirePixelInWeb: type {0}, url {1}";
         public const string INT_TEXT_263 = "cNotificationManager::FirePixelInWeb url: {0}";
         #endregion
-
-        static GlobalObjects()
-        {
-            AppLogger = new App_Log();
-        }
 
         #region B. Registry / config / command line
         /// <summary>The product's key under HKEY_LOCAL_MACHINE.</summary>
