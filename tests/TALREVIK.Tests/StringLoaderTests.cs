@@ -31,16 +31,15 @@ namespace TALREVIK.Tests
         }
 
         [Fact]
-        public void MissingKeysAnswerNotAvailableAndPlaceholdersTakeTheProductValues()
+        public void MissingKeysAnswerNotAvailableKeysMatchInAnyCaseAndPlaceholdersTakeTheProductValues()
         {
             GlobalObjects.LOCAL_STRINGS = new Dictionary<string, string>
             {
                 { "D008", "  Call PHONEVALUE about PRODUCTDESCRIPTION  " }
             };
             Assert.Equal(Constants.SQLStrings.ERROR_NA, StringLoader.GetString("NO_SUCH_KEY"));
-            Assert.Equal(Constants.SQLStrings.ERROR_NA, StringLoader.GetString("d008"));
             Assert.Equal(GlobalObjects.GetProductNameDesc(), StringLoader.GetString(Constants.CONFIG_SETTINGS.PRODUCTDESCRIPTION));
-            Assert.Equal("Call " + GlobalObjects.GetPhoneNo() + " about " + GlobalObjects.GetProductNameDesc(), StringLoader.GetString("D008"));
+            Assert.Equal("Call " + GlobalObjects.GetPhoneNo() + " about " + GlobalObjects.GetProductNameDesc(), StringLoader.GetString("d008"));
         }
     }
 }

@@ -104,8 +104,8 @@ namespace BelbeRio.Base
         public const string DriverCompatibleID = "CompatibleIDs";
         public const string DateTimeShortFormatYMD = "M-d-yyyy";
         public const string DriverListTextFileName = "DriverList.txt";
-        public const string UnknownDeviceCategoryName = "UnknownDeviceCategory";
-        public const string UnknownDeviceDescription = "UnknownDeviceDescription";
+        public const string UnknownDeviceCategoryName = "Unknown";
+        public const string UnknownDeviceDescription = "UnknownDevice";
         public const string MouseCategoryName = "MouseCategory";
         public const string SoundCategoryName = "SoundCategory";
         public const string BluetoothCategoryName = "BluetoothCategory";

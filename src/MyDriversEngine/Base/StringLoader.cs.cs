@@ -137,6 +137,7 @@ namespace BelbeRio.Base
         {
             if (Key == Constants.CONFIG_SETTINGS.PRODUCTDESCRIPTION)
                 return GlobalObjects.GetProductNameDesc();
+            Key = Key.ToUpper();
             if (GlobalObjects.LOCAL_STRINGS.ContainsKey(Key))
             {
                 string value = GlobalObjects.LOCAL_STRINGS[Key];
