@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using BelbeRio.Base;
 using BelbeRio.Settings;
 using Microsoft.Win32;
@@ -96,6 +97,20 @@ namespace TALREVIK.Tests
             Assert.Equal(new DateTime(2026, 3, 4, 5, 6, 7), oRead.ScanDate);
             Assert.Equal(cEnumsAll.DriverUpdateStatus.CompletePending, oRead.DriverUpdateStatus);
             Assert.Equal(DateTime.MinValue, oRead.UpdateDate);
+        }
+
+        [Fact]
+        public void ManualProxySettingsGiveTheProxyWithItsCredentials()
+        {
+            GeneralSettings oSettings = new GeneralSettings();
+            oSettings.SetUpdateSettings(new cUpdateSettings
+            {
+                AutoDetectIESettings = false, UseProxy = true, UseAuthenication = true,
+                IPAddress = "127.0.0.1", Port = 3128, UserName = "user", Passoword = "secret"
+            });
+            WebProxy oProxy = Assert.IsType<WebProxy>(oSettings.LoadProxySettings());
+            Assert.Equal(new Uri("http://127.0.0.1:3128/"), oProxy.Address);
+            Assert.Equal("secret", ((NetworkCredential)oProxy.Credentials).Password);
         }
     }
 }
