@@ -33,7 +33,13 @@ namespace BelbeRio.Base
         #endregion
 
         #region A. Service objects and plain values
-        public static App_Log AppLogger;
+        private static App_Log oAppLogger;
+
+        /// <summary>The program's log (error log file), created on first use so the other objects can log while they start.</summary>
+        public static App_Log AppLogger
+        {
+            get { return oAppLogger ?? (oAppLogger = new App_Log()); }
+        }
         public static Dictionary<string, string> LOCAL_STRINGS = new Dictionary<string, string>();
         public static CultureInfo oCultureInfo = new CultureInfo("en-US");
         public static Version IEVerion = new Version(0, 0);
@@ -61,13 +67,19 @@ namespace BelbeRio.Base
         public static cEnumsAll.eCheckOutType CheckOutType;
         public static cEnumsAll.eAppModelType AppModelType;
         public static string sCountryNames = string.Empty;
+
+        /// <summary>The package URL of a prorated upgrade (product key value "IsProratedSKey", set with "IsProrated").</summary>
+        public static string sIsProratedSKey
+        {
+            get { return GetCommonRegValue<string>("IsProratedSKey", string.Empty); }
+        }
         #endregion
 
         #region I/J/K/L. Constants
         public const int TRAY_NAG_CLOSE_TIME = 30000;
-        public const int TIMER_SILENTACTIVATION_INT = 3600000;
+        /// <summary>Config key of the silent-activation timer (minutes).</summary>
+        public const string TIMER_SILENTACTIVATION_INT = "bgSilentActivation";
         public const string sIsProrated = "IsProrated";
-        public const string sIsProratedSKey = "IsProratedSKey";
         public const string sUTM_CUSTOM = "utm_custom";
         public const string ExpressionKeyBase = @"^[A-Z0-9]{5}(-[A-Z0-9]{5}){4}$";
         public const string cActivationReminder = "ActivationReminder";
@@ -92,8 +104,8 @@ namespace BelbeRio.Base
         public const string DriverCompatibleID = "CompatibleIDs";
         public const string DateTimeShortFormatYMD = "M-d-yyyy";
         public const string DriverListTextFileName = "DriverList.txt";
-        public const string UnknownDeviceCategoryName = "UnknownDeviceCategory";
-        public const string UnknownDeviceDescription = "UnknownDeviceDescription";
+        public const string UnknownDeviceCategoryName = "Unknown";
+        public const string UnknownDeviceDescription = "UnknownDevice";
         public const string MouseCategoryName = "MouseCategory";
         public const string SoundCategoryName = "SoundCategory";
         public const string BluetoothCategoryName = "BluetoothCategory";
@@ -127,11 +139,6 @@ namespace BelbeRio.Base
         public const string INT_TEXT_262 = "FirePixelInWeb: type {0}, url {1}";
         public const string INT_TEXT_263 = "cNotificationManager::FirePixelInWeb url: {0}";
         #endregion
-
-        static GlobalObjects()
-        {
-            AppLogger = new App_Log();
-        }
 
         #region B. Registry / config / command line
         /// <summary>The product's key under HKEY_LOCAL_MACHINE.</summary>
