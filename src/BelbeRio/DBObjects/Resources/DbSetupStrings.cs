@@ -9,7 +9,9 @@ namespace BelbeRio.DBObjects.Resources
         internal const string DatabaseName = "DriverHistory.db";
         internal static readonly string InitSqliteConnectionString = "Data Source={1}" + System.IO.Path.DirectorySeparatorChar + "{0};Version=3;{2}";
         internal const string sSetJournalMode = "Journal Mode=Delete;";
-        internal const string InitSqliteConnectionStringPwd = "Data Source={0};Version=3;New={1};Compress={2};Password={4};";
+        // {3}/{4} are the user name and password, which cSQliteCore always holds empty: an empty Password= key opens
+        // the file unencrypted on Windows but calls the codec that SQLite's non-Windows native part lacks, so none is written
+        internal const string InitSqliteConnectionStringPwd = "Data Source={0};Version=3;New={1};Compress={2};";
         internal const string InitSqliteConnectionStringNoPwd = "Data Source={0};Version=3;New={1};Compress={2};";
         internal const string ConnFormatHardCoreString = "Data Source={0};Version=3;New={1};Compress={2};";
 
