@@ -315,20 +315,20 @@ namespace BelbeRio.Utility
                     if (!boolPathAsExists)
                     {
                         bRet = KeyExists(GetRootKeyFromString(regHive), regPath);
-                        if (!bRet && NativeWin32Calls.GetPlatform() == BitdriverOS.X86)
+                        if (!bRet && NativeWin32Calls.GetPlatform() == cEnumsAll.PROC_ARCHITECTURE.X86)
                         {
                             bRet = RegistryExtensions.OpenBaseKey(GlobalObjects.oHelper.GetRootHiveFromString(regHive), RegistryExtensions.RegistryHiveType.X86).OpenSubKey(regPath, false) != null;
                         }
                         return bRet;
                     }
                     bRet = !KeyExists(GetRootKeyFromString(regHive), regPath);
-                    if (!bRet && NativeWin32Calls.GetPlatform() == BitdriverOS.X86)
+                    if (!bRet && NativeWin32Calls.GetPlatform() == cEnumsAll.PROC_ARCHITECTURE.X86)
                     {
                         bRet = RegistryExtensions.OpenBaseKey(GlobalObjects.oHelper.GetRootHiveFromString(regHive), RegistryExtensions.RegistryHiveType.X86).OpenSubKey(regPath, false) == null;
                     }
                     return bRet;
                 }
-                if (NativeWin32Calls.GetPlatform() == BitdriverOS.X86)
+                if (NativeWin32Calls.GetPlatform() == cEnumsAll.PROC_ARCHITECTURE.X86)
                 {
                     if (sPath.LastIndexOf(@"\") > -1)
                     {

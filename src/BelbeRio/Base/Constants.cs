@@ -10,7 +10,7 @@ namespace BelbeRio.Base
         public const string SOURCE_PATH = "SourcePath";
         public const string NTF = "ntf";
         public const string HYPEN = "-";
-        public const string DRIVER_STORE_FOLDER_NAME = "DriverStore";
+        public const string DRIVER_STORE_FOLDER_NAME = @"DriverStore\FileRepository";
         public const string FILEREPOSITORY = @"DriverStore\FileRepository";
         public const string HKLM_SW_MICROSOFT_WINDOWS_CURRENT_VERSION = @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion";
         public const string DIRID = "dirid";
@@ -19,9 +19,9 @@ namespace BelbeRio.Base
         public const string FORWARD_SLASH = "/";
         public const string COLON = ":";
         public const string BACKSLASH = @"\";
-        public const string STR_SOURCEDISKFILES = "sourcedisksfiles";
+        public const string STR_SOURCEDISKFILES = "[sourcedisksfiles]";
         public const string STR_CATALOG = "catalogfile";
-        public const string VERSION = "version";
+        public const string VERSION = "[version]";
 
         // Office components (HKLM\SOFTWARE\Microsoft\Office\<code>\Registration\{product guid})
         public const string OfficeHomeKey = @"Registration\";

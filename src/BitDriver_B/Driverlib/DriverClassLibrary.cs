@@ -138,7 +138,7 @@ namespace BelbeRio.DriverLib
                                                 if (System.IO.File.Exists(fullInfPath))
                                                 {
                                                     string version = string.Empty;
-                                                    DateTime drvFileDate = InfFileParser.GetInfDateVer(fullInfPath, out version);
+                                                    DateTime drvFileDate = InfFileParser.GetInfDateVer(fullInfPath, ref version);
 
                                                     GlobalObjects.AppLogger.WriteLogVerbose("INF File {0}, Date {1}, Version {2}", fullInfPath, drvFileDate.ToShortDateString(), version);
 
