@@ -25,8 +25,15 @@ namespace TALREVIK.Tests
         /// <summary>Deletes a value of the product's HKLM key (GlobalObjects' "common" values).</summary>
         public static void DeleteCommonValue(string sName)
         {
-            string sKey = BelbeRio.Base.GlobalObjects.GetCommonAppDataKey().Substring(@"HKEY_LOCAL_MACHINE\".Length);
-            using (var oKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(sKey, true))
+            DeleteValue(BelbeRio.Base.GlobalObjects.GetCommonAppDataKey(), sName);
+        }
+
+        /// <summary>Deletes a value under a full HKEY_LOCAL_MACHINE\ or HKEY_CURRENT_USER\ key path.</summary>
+        public static void DeleteValue(string sFullKey, string sName)
+        {
+            int nSep = sFullKey.IndexOf('\\');
+            var oRoot = sFullKey.Substring(0, nSep) == "HKEY_CURRENT_USER" ? Microsoft.Win32.Registry.CurrentUser : Microsoft.Win32.Registry.LocalMachine;
+            using (var oKey = oRoot.OpenSubKey(sFullKey.Substring(nSep + 1), true))
                 oKey?.DeleteValue(sName, false);
         }
 

@@ -23,6 +23,18 @@ namespace TALREVIK.Tests
 
             Assert.Equal(CEnumServ.eRetVal.Success, oManager.GetActivationStatus(ePro.WELRIVEL, "AAAA-BBBB-CCCC-DDDD", out oRet));
             Assert.Equal((int)CEnumServ.eRetVal.KEY_NOT_EXIST, oRet.RetCode);
+
+            try
+            {
+                GlobalObjects.LicManager.GetActivationDetailsFromReg();
+                Assert.NotEqual(eRegStats.Registered, GlobalObjects.LicManager.regDetails.RegStatus);
+                Assert.False(GlobalObjects.AvailableSusbscription.IsSubscribed);
+            }
+            finally
+            {
+                TestRegistry.DeleteValue(GlobalObjects.LicManager.GetCommonActivationRegKey(), GlobalConstants.ACTIVATIONVERIFYREGVALUE);
+                TestRegistry.DeleteValue(GlobalObjects.LicManager.GetUserActivationRegKey(), GlobalConstants.ACTIVATIONVERIFYREGVALUE);
+            }
         }
 
         [Fact]

@@ -100,7 +100,7 @@ namespace BelbeRio.Base
         /// </summary>
         public string GetCommonActivationRegKey()
         {
-            return string.Format(@"{0}\{1}", @"HKEY_LOCAL_MachINE\Software", sRootKey);
+            return string.Format(@"{0}\{1}", @"HKEY_LOCAL_MACHINE\Software", sRootKey);
         }
 
         public T GetCommonActivationRegValue<T>(string ValueName, object defaultVal)
