@@ -1,7 +1,8 @@
 // Stand-in for the product's servers, served on http://127.0.0.1:8765/ (HttpListener). It answers what the engine calls:
 //   POST product/getklist, product/getstatus, aserv/geturlsnew.aspx : the driver and component catalogue (data/catalogue.xml),
 //        in the engine's form: JSON DriversModel{Drivers} carrying CryptographyHelper-encrypted XML both ways;
-//   GET  update/*.xml, update/*.txt : the update XML (offers, updates, phone, patching, nag configuration) and its side files;
+//   GET  update/*.xml, update/*.txt : the update XML (offers, updates, phone, patching, nag configuration), action centre, phone;
+//   GET  aserv/getcountry.aspx, aserv/getip.aspx, aserv/getparams.aspx?ip= : country code, caller's IP, campaign parameters (INI);
 //   GET  plans/?cnc=..&pro=.. : plan prices for a country (data/plans.json), always unpaid;
 //   POST act/FindRegStatusNew, act/SerialInstallNew : activation, which always refuses the key;
 //   POST vendor/getimage, GET images/* : the vendor image; POST logs/upload : the driver log upload;
@@ -87,6 +88,12 @@ namespace ServerStandIn
                     Reply(oResp, GetVendorImage(ReadBody(oCtx.Request)));
                 else if (sPath == "logs/upload")
                     Reply(oResp, TakeUpload(oCtx.Request));
+                else if (sPath == "aserv/getcountry.aspx")
+                    SendFile(oCtx, Path.Combine(sDataDir, "country.txt"), false);
+                else if (sPath == "aserv/getip.aspx")
+                    Reply(oResp, oCtx.Request.RemoteEndPoint.Address.ToString());
+                else if (sPath == "aserv/getparams.aspx")
+                    SendFile(oCtx, Path.Combine(sDataDir, "params.ini"), false);
                 else if (sPath.StartsWith("update/"))
                     SendFile(oCtx, Path.Combine(sDataDir, Path.GetFileName(sPath)), false);
                 else if (sPath.StartsWith("files/") || sPath.StartsWith("images/"))

@@ -37,10 +37,5 @@ namespace TALREVIK.Tests
                 oKey?.DeleteValue(sName, false);
         }
 
-        /// <summary>Sets an internal static field (the service URLs the clients read once from app.config).</summary>
-        public static void SetStatic(Type oType, string sField, object oValue)
-        {
-            oType.GetField(sField, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, oValue);
-        }
     }
 }

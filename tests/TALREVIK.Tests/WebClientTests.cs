@@ -41,7 +41,7 @@ namespace TALREVIK.Tests
         public void ActivationWithoutServerIsNoInternetAndUnknownResult()
         {
             var oManager = new ServiceManager();
-            TestRegistry.SetStatic(typeof(ServiceManager), "ServiceUrl", DeadUrl);
+            ServiceManager.ServiceUrl = DeadUrl;
             try
             {
                 cRetModel oRet;
@@ -66,7 +66,7 @@ namespace TALREVIK.Tests
                 Assert.Equal(34.95m, oPlan.plan[0].tprice);
                 Assert.Equal(cEnumsAll.eAppModelType.TRIAL, GlobalObjects.AppModelType);
 
-                TestRegistry.SetStatic(typeof(cPlanService), "ServiceUrl", DeadUrl + "plans");
+                cPlanService.ServiceUrl = DeadUrl + "plans";
                 oPlan = oService.GetPlanPrice(143, "FR");
                 Assert.Equal("GB", oPlan.ccode);
 
