@@ -9,7 +9,15 @@ namespace TALREVIK.Tests
     {
         public readonly StandInServer Server = new StandInServer();
 
-        public StandInFixture() { Server.Start(); }
+        public StandInFixture()
+        {
+            Server.Start();
+            // what the main window fills at start (hardware details come from WMI on the Windows host)
+            if (BelbeRio.Base.GlobalObjects.oHardwareDetails == null)
+                BelbeRio.Base.GlobalObjects.oHardwareDetails = new BelbeRio.Utility.cHardwareDetails { OS = "Microsoft Windows 10 Pro", ComputerName = Environment.MachineName };
+            if (BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.CurrentLanguage.ShortNameAbv == null)
+                BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.CurrentLanguage.ShortNameAbv = "En";
+        }
 
         public void Dispose() { Server.Stop(); }
     }

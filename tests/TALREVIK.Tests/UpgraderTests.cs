@@ -4,6 +4,7 @@ using System.Linq;
 using BelbeRio.Base;
 using BelbeRio.NagBase;
 using BelbeRio.Upgrader;
+using BelbeRio.Utility;
 using Microsoft.Win32;
 using Xunit;
 
