@@ -9,7 +9,15 @@ namespace TALREVIK.Tests
     {
         public readonly StandInServer Server = new StandInServer();
 
-        public StandInFixture() { Server.Start(); }
+        public StandInFixture()
+        {
+            Server.Start();
+            // what the main window fills at start (hardware details come from WMI on the Windows host)
+            if (BelbeRio.Base.GlobalObjects.oHardwareDetails == null)
+                BelbeRio.Base.GlobalObjects.oHardwareDetails = new BelbeRio.Utility.cHardwareDetails { OS = "Microsoft Windows 10 Pro", ComputerName = Environment.MachineName };
+            if (BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.CurrentLanguage.ShortNameAbv == null)
+                BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.CurrentLanguage.ShortNameAbv = "En";
+        }
 
         public void Dispose() { Server.Stop(); }
     }
@@ -25,15 +33,17 @@ namespace TALREVIK.Tests
         /// <summary>Deletes a value of the product's HKLM key (GlobalObjects' "common" values).</summary>
         public static void DeleteCommonValue(string sName)
         {
-            string sKey = BelbeRio.Base.GlobalObjects.GetCommonAppDataKey().Substring(@"HKEY_LOCAL_MACHINE\".Length);
-            using (var oKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(sKey, true))
+            DeleteValue(BelbeRio.Base.GlobalObjects.GetCommonAppDataKey(), sName);
+        }
+
+        /// <summary>Deletes a value under a full HKEY_LOCAL_MACHINE\ or HKEY_CURRENT_USER\ key path.</summary>
+        public static void DeleteValue(string sFullKey, string sName)
+        {
+            int nSep = sFullKey.IndexOf('\\');
+            var oRoot = sFullKey.Substring(0, nSep) == "HKEY_CURRENT_USER" ? Microsoft.Win32.Registry.CurrentUser : Microsoft.Win32.Registry.LocalMachine;
+            using (var oKey = oRoot.OpenSubKey(sFullKey.Substring(nSep + 1), true))
                 oKey?.DeleteValue(sName, false);
         }
 
-        /// <summary>Sets an internal static field (the service URLs the clients read once from app.config).</summary>
-        public static void SetStatic(Type oType, string sField, object oValue)
-        {
-            oType.GetField(sField, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, oValue);
-        }
     }
 }

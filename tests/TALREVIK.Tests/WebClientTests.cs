@@ -23,13 +23,25 @@ namespace TALREVIK.Tests
 
             Assert.Equal(CEnumServ.eRetVal.Success, oManager.GetActivationStatus(ePro.WELRIVEL, "AAAA-BBBB-CCCC-DDDD", out oRet));
             Assert.Equal((int)CEnumServ.eRetVal.KEY_NOT_EXIST, oRet.RetCode);
+
+            try
+            {
+                GlobalObjects.LicManager.GetActivationDetailsFromReg();
+                Assert.NotEqual(eRegStats.Registered, GlobalObjects.LicManager.regDetails.RegStatus);
+                Assert.False(GlobalObjects.AvailableSusbscription.IsSubscribed);
+            }
+            finally
+            {
+                TestRegistry.DeleteValue(GlobalObjects.LicManager.GetCommonActivationRegKey(), GlobalConstants.ACTIVATIONVERIFYREGVALUE);
+                TestRegistry.DeleteValue(GlobalObjects.LicManager.GetUserActivationRegKey(), GlobalConstants.ACTIVATIONVERIFYREGVALUE);
+            }
         }
 
         [Fact]
         public void ActivationWithoutServerIsNoInternetAndUnknownResult()
         {
             var oManager = new ServiceManager();
-            TestRegistry.SetStatic(typeof(ServiceManager), "ServiceUrl", DeadUrl);
+            ServiceManager.ServiceUrl = DeadUrl;
             try
             {
                 cRetModel oRet;
@@ -54,7 +66,7 @@ namespace TALREVIK.Tests
                 Assert.Equal(34.95m, oPlan.plan[0].tprice);
                 Assert.Equal(cEnumsAll.eAppModelType.TRIAL, GlobalObjects.AppModelType);
 
-                TestRegistry.SetStatic(typeof(cPlanService), "ServiceUrl", DeadUrl + "plans");
+                cPlanService.ServiceUrl = DeadUrl + "plans";
                 oPlan = oService.GetPlanPrice(143, "FR");
                 Assert.Equal("GB", oPlan.ccode);
 
