@@ -1,4 +1,6 @@
+using System.Text.RegularExpressions;
 using System.Windows.Input;
+using BelbeRio.Base;
 using TALREVIK.ViewModel.Utils;
 using Xunit;
 
@@ -22,6 +24,39 @@ namespace TALREVIK.Tests
         public void DelegateCommandWithoutPredicateCanAlwaysExecute()
         {
             Assert.True(new DelegateCommand(p => { }).CanExecute(null));
+        }
+
+        [Fact]
+        public void CheckoutBrowserEmulationIsStoredAsMajorVersionTimesThousandAndDefaultRemovesIt()
+        {
+            try
+            {
+                Assert.True(InternetExplorerBrowserEmulation.SetBrowserEmulationVersion(BrowserEmulationVersion.Version10));
+                Assert.Equal(BrowserEmulationVersion.Version10, InternetExplorerBrowserEmulation.GetBrowserEmulationVersion());
+            }
+            finally
+            {
+                InternetExplorerBrowserEmulation.SetBrowserEmulationVersion(BrowserEmulationVersion.Default);
+            }
+            Assert.Equal(BrowserEmulationVersion.Default, InternetExplorerBrowserEmulation.GetBrowserEmulationVersion());
+        }
+
+        [Fact]
+        public void ActivationKeyPatternFromTheStringTableTakesOnlyFiveGroupsOfFive()
+        {
+            string pattern = StringDecryptor.GetString("FgoDUqnzzO2jPOFUrImlXvPHtSS8wO0nrfo6+jK3bVXd2sfRO171/XNSyxiuSaZbu95NaoGPE6JlBCLV4mD/uA==");
+
+            Assert.Matches(new Regex(pattern, RegexOptions.IgnoreCase), "abcde-12345-FGHIJ-67890-KLMNO");
+            Assert.DoesNotMatch(new Regex(pattern, RegexOptions.IgnoreCase), "ABCDE-12345-FGHIJ-67890");
+            Assert.DoesNotMatch(new Regex(pattern, RegexOptions.IgnoreCase), "ABCDE-12345-FGHIJ-67890-KLMN!");
+        }
+
+        [Fact]
+        public void TroubleshootEntriesReadTheirLabelsFromTheirAttributes()
+        {
+            Assert.Equal("IDS_TROUBLE_CLEAN_UNPLUG_TITLE", cUIEnum.eTroubleShoot.CleanUnplugged.TitleOf());
+            Assert.Equal("IDS_TROUBLE_CLEAN_UNPLUG_DESC", cUIEnum.eTroubleShoot.CleanUnplugged.DescriptionOf());
+            Assert.Equal("?", cUIEnum.eTroubleShoot.CleanUnplugged.GeneralOf());
         }
     }
 }
