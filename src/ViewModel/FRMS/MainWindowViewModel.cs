@@ -22,7 +22,7 @@ namespace TALREVIK.ViewModel.FRMS
 		/// Shows any requested Slider NAG panel.
 		/// </summary>
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void ShowSliderNags(BelbeRio.Base.cEnumsAll.eNotifierDialogName oNotifierDialogName)
+		private void ShowSliderNags(TALREVIK.ViewModel.eNotifierDialogName oNotifierDialogName)
 		{
 			oSliderUserControl = null;
 			try
@@ -35,10 +35,10 @@ namespace TALREVIK.ViewModel.FRMS
 				{
 					#region Activate Now...
 					//-----------------------------------
-					case BelbeRio.Base.cEnumsAll.eNotifierDialogName.ActivateNow:
+					case TALREVIK.ViewModel.eNotifierDialogName.ActivateNow:
 						oDisplayMargin = TALREVIK.ViewsModel.Utils.cSliderUtils.eDiplayMargin.TopMarginOnly;
 						oSliderUserControl = oActivateNow;
-						goto case BelbeRio.Base.cEnumsAll.eNotifierDialogName.Unknown;
+						goto case TALREVIK.ViewModel.eNotifierDialogName.Unknown;
 
 					//-----------------------------------
 
@@ -46,13 +46,13 @@ namespace TALREVIK.ViewModel.FRMS
 
 					#region About Us...
 					//-----------------------------------
-					case BelbeRio.Base.cEnumsAll.eNotifierDialogName.AboutUs:
+					case TALREVIK.ViewModel.eNotifierDialogName.AboutUs:
 						oSliderUserControl = oAboutUs;
 						oAboutUsViewModel.IntializeControls();
 						oAboutUsViewModel.oAboutUsModel.LoadLanguageStrings();
 						oDisplayMargin =
 							TALREVIK.ViewsModel.Utils.cSliderUtils.eDiplayMargin.TopBottomMargin;
-						goto case BelbeRio.Base.cEnumsAll.eNotifierDialogName.Unknown;
+						goto case TALREVIK.ViewModel.eNotifierDialogName.Unknown;
 
 					//-----------------------------------
 
@@ -60,12 +60,12 @@ namespace TALREVIK.ViewModel.FRMS
 
 					#region Finish...
 					//-----------------------------------
-					case BelbeRio.Base.cEnumsAll.eNotifierDialogName.Finish:
+					case TALREVIK.ViewModel.eNotifierDialogName.Finish:
 						oSliderUserControl = oFinish;
 						oFinishViewModel.InitData();
 						oDisplayMargin =
 							TALREVIK.ViewsModel.Utils.cSliderUtils.eDiplayMargin.TopBottomMargin;
-						goto case BelbeRio.Base.cEnumsAll.eNotifierDialogName.Unknown;
+						goto case TALREVIK.ViewModel.eNotifierDialogName.Unknown;
 
 					//-----------------------------------
 
@@ -74,10 +74,10 @@ namespace TALREVIK.ViewModel.FRMS
 					#region Scan Result...
 
 					//-----------------------------------
-					case BelbeRio.Base.cEnumsAll.eNotifierDialogName.ScanResult:
+					case TALREVIK.ViewModel.eNotifierDialogName.ScanResult:
 						oDisplayMargin = TALREVIK.ViewsModel.Utils.cSliderUtils.eDiplayMargin.TopBottomMargin;
 						oSliderUserControl = oScanResult;
-						goto case BelbeRio.Base.cEnumsAll.eNotifierDialogName.Unknown;
+						goto case TALREVIK.ViewModel.eNotifierDialogName.Unknown;
 
 					//-----------------------------------
 
@@ -85,7 +85,7 @@ namespace TALREVIK.ViewModel.FRMS
 
 					#region All remaining cases, one common place to do it and return
 					//-----------------------------------
-					case BelbeRio.Base.cEnumsAll.eNotifierDialogName.Unknown:
+					case TALREVIK.ViewModel.eNotifierDialogName.Unknown:
 						TALREVIK.ViewsModel.Utils.cSliderUtils.OpenCloseSliderNag(oSliderUserControl, bIsBottom, oDisplayMargin, null, bIsClearExisting);
 						return;
 
@@ -375,7 +375,7 @@ namespace TALREVIK.ViewModel.FRMS
 						{
 							cUIThread.UIThread(Application.Current.Dispatcher, () =>
 							{
-								ShowSliderNags(BelbeRio.Base.cEnumsAll.eNotifierDialogName.MinimizeToTray);
+								ShowSliderNags(TALREVIK.ViewModel.eNotifierDialogName.MinimizeToTray);
 							});
 						}
 						else
@@ -390,7 +390,7 @@ namespace TALREVIK.ViewModel.FRMS
 						{
 							cUIThread.UIThread(Application.Current.Dispatcher, () =>
 							{
-								ShowSliderNags(BelbeRio.Base.cEnumsAll.eNotifierDialogName.ActivateNow);
+								ShowSliderNags(TALREVIK.ViewModel.eNotifierDialogName.ActivateNow);
 							});
 						}
 						else
@@ -419,7 +419,7 @@ namespace TALREVIK.ViewModel.FRMS
 				{
 					cUIThread.UIThread(Application.Current.Dispatcher, () =>
 					{
-						ShowSliderNags(BelbeRio.Base.cEnumsAll.eNotifierDialogName.MinimizeToTray);
+						ShowSliderNags(TALREVIK.ViewModel.eNotifierDialogName.MinimizeToTray);
 					});
 				}
 				else

@@ -24,6 +24,8 @@ namespace TALREVIK.ViewModel
         SingleDrvDetailPopup,
         ScanCompletePopup,
         ComponentDetailPopup,
-        SingleCmponentDetailPopup
+        SingleCmponentDetailPopup,
+        MinimizeToTray,
+        InformationBox
     }
 }

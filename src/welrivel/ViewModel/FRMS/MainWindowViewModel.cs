@@ -593,7 +593,7 @@ namespace TALREVIK.ViewModel.FRMS
                         }
                         if (!GlobalObjects.IsDTNInstalled())
                         {
-                            UIGlobalObjects.oNotificationManager.ShowPopup(cNotificationManager.ePopupType.TrayNotifierDeviceDetect, BelbeRio.Base.cCouponDownLoder.eDiscount.Unknown, new BelbeRio.DriverLib.DetectedDeviceInfo
+                            UIGlobalObjects.oNotificationManager.ShowPopup(cNotificationManager.ePopupType.TrayNotifierDeviceDetect, TALREVIK.ViewModel.eDiscount.Unknown, new BelbeRio.DriverLib.DetectedDeviceInfo
                             {
                                 detDeviceName = strSoundDeviceIDPath,
                                 detDeviceIconPath = strPortableDeviceIconPath
