@@ -111,6 +111,11 @@ namespace BelbeRio.Upgrader
 
         public string Path { get; set; }
 
+        /// <summary>
+        ///     File looked for in the Path folder (the offer's installed exe).
+        /// </summary>
+        public string FileName { get; set; }
+
         public int IsReg { get; set; }
 
         public bool CheckPathAsExists { get; set; }

@@ -1,0 +1,46 @@
+using System;
+using ServerStandIn;
+using Xunit;
+
+namespace TALREVIK.Tests
+{
+    /// <summary>Starts the server stand-in on 127.0.0.1:8765 once for the tests that talk to it.</summary>
+    public sealed class StandInFixture : IDisposable
+    {
+        public readonly StandInServer Server = new StandInServer();
+
+        public StandInFixture() { Server.Start(); }
+
+        public void Dispose() { Server.Stop(); }
+    }
+
+    [CollectionDefinition("StandIn")]
+    public class StandInCollection : ICollectionFixture<StandInFixture> { }
+}
+
+namespace TALREVIK.Tests
+{
+    internal static class TestRegistry
+    {
+        /// <summary>Deletes a value of the product's HKLM key (GlobalObjects' "common" values).</summary>
+        public static void DeleteCommonValue(string sName)
+        {
+            DeleteValue(BelbeRio.Base.GlobalObjects.GetCommonAppDataKey(), sName);
+        }
+
+        /// <summary>Deletes a value under a full HKEY_LOCAL_MACHINE\ or HKEY_CURRENT_USER\ key path.</summary>
+        public static void DeleteValue(string sFullKey, string sName)
+        {
+            int nSep = sFullKey.IndexOf('\\');
+            var oRoot = sFullKey.Substring(0, nSep) == "HKEY_CURRENT_USER" ? Microsoft.Win32.Registry.CurrentUser : Microsoft.Win32.Registry.LocalMachine;
+            using (var oKey = oRoot.OpenSubKey(sFullKey.Substring(nSep + 1), true))
+                oKey?.DeleteValue(sName, false);
+        }
+
+        /// <summary>Sets an internal static field (the service URLs the clients read once from app.config).</summary>
+        public static void SetStatic(Type oType, string sField, object oValue)
+        {
+            oType.GetField(sField, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, oValue);
+        }
+    }
+}
