@@ -1014,7 +1014,7 @@ namespace TALREVIK.ViewModel.NG
                     // Rollback driver
                     cUIThread.UIThread(Application.Current.Dispatcher, () =>
                     {
-                        ((MainWindowViewModel)((FrameworkElement)App.oMainWindowReference).DataContext).oMainScanner.oDriverScanner.RollbackDriver(DriverDeviceInstanceID, out bRestartReq);
+                        ((MainWindowViewModel)((FrameworkElement)App.oMainWindowReference).DataContext).oMainScanner.oDriverScanner.RollbackDriver(DriverDeviceInstanceID, ref bRestartReq);
                     });
 
                 }
@@ -1023,7 +1023,7 @@ namespace TALREVIK.ViewModel.NG
                     // Uninstall driver
                     cUIThread.UIThread(Application.Current.Dispatcher, () =>
                     {
-                        ((MainWindowViewModel)((FrameworkElement)App.oMainWindowReference).DataContext).oMainScanner.oDriverScanner.UninstallDriver(DriverDeviceInstanceID, out bRestartReq, false);
+                        ((MainWindowViewModel)((FrameworkElement)App.oMainWindowReference).DataContext).oMainScanner.oDriverScanner.UninstallDriver(DriverDeviceInstanceID, ref bRestartReq, false);
                     });
                 }
             }
@@ -1619,7 +1619,7 @@ namespace TALREVIK.ViewModel.NG
                     {
                         lstDriverErrorDetails.All(x =>
                         {
-                            ((MainWindowViewModel)((FrameworkElement)App.oMainWindowReference).DataContext).oMainScanner.oDriverScanner.UninstallDriver(x.DeviceInstanceId, out bReboot, true);
+                            ((MainWindowViewModel)((FrameworkElement)App.oMainWindowReference).DataContext).oMainScanner.oDriverScanner.UninstallDriver(x.DeviceInstanceId, ref bReboot, true);
                             return true;
                         });
 

@@ -26,6 +26,7 @@ using BelbeRio.DriverLib;
 using BelbeRio.Settings;
 using TALREVIK.ViewModel.Dialogs;
 using TALREVIK.ViewModel.Utils;
+using TALREVIK.Utils;
 using Microsoft.VisualBasic.ApplicationServices;
 using Newtonsoft.Json;
 using TAFactory.IconPack;
@@ -726,7 +727,7 @@ namespace TALREVIK.ViewModel.UC.GenSettings
                 }
                 else
                 {
-                    var Result = GlobalObjects.oTaskScheduler.DeleteSchedule(GlobalObjects.GetScheduleName());
+                    GlobalObjects.oTaskScheduler.DeleteSchedule(GlobalObjects.GetScheduleName());
                     ScheduleString = StringLoader.GetString("Global_Na");
                     cDialogNotifier.ShowDialog(GlobalObjects.GetProductNameDesc(), StringLoader.GetString("SchedulingTurnedOff"), MessageDialogType.OK, oCurrentViewModelView);
                 }

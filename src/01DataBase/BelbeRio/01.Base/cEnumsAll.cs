@@ -3,6 +3,9 @@ namespace BelbeRio.Base
 {
     public class cEnumsAll
     {
+        // common registry value of the install notice's "don't show again" box: the one GlobalObjects.GetImpInstdlgValue reads
+        public const string g_UpdateOnExit = "ImpInstdlg";
+
         [Flags]
         public enum AnimateWindowFlags
         {

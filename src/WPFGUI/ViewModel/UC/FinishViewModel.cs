@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Text;
 using System.Windows.Input;
 using TALREVIK.ViewModel.Utils;
+using TALREVIK.Utils;
 using System.Windows.Forms;
 using TALREVIK.Model.UC;
 using TALREVIK.ViewModel.Dialogs;

@@ -1,6 +1,7 @@
 using TALREVIK.ViewModel.NG;
 using TALREVIK.ViewModel.UC;
 using TALREVIK.ViewModel.Utils;
+using TALREVIK.Views.UC;
 using TALREVIK.Views.Dialogs;
 using TALREVIK.Views.NG;
 using BelbeRio.Base;

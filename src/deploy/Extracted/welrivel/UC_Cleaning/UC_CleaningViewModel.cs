@@ -4,6 +4,7 @@ using TALREVIK.UIClasses;
 using TALREVIK.ViewModel.Dialogs;
 using TALREVIK.ViewModel.FRMS;
 using TALREVIK.ViewModel.Utils;
+using TALREVIK.Views.Controls.CircularProgressBar;
 using System;
 using System.Linq;
 using System.Text;
@@ -391,7 +392,7 @@ namespace TALREVIK.ViewModel.UC
             try
             {
                 GlobalObjects.oAppNagTracking = cEnumsAll.eAppNagTracking.From_DriverInstallWindow;
-                UIGlobalObjects.DecidePaymentFlow("",App.oDiscountCoupon,BelbeRio.Base.eUtmContentType.Unknown, AppPurchasePlan.PremiumPlus);
+                UIGlobalObjects.DecidePaymentFlow("",App.oDiscountCoupon,eUtmContentType.Unknown, AppPurchasePlan.PremiumPlus);
             }
             catch (Exception ex) { GlobalObjects.AppLogger.LogException("OpenBuyNowInstallDiscount", ex); }
         }

@@ -364,7 +364,7 @@ namespace TALREVIK.ViewModel.UC
                     strProratedInfo = "3";
                 }
 
-                AppNagTracking nT = GlobalObjects.oAppNagTracking;
+                cEnumsAll.eAppNagTracking nT = GlobalObjects.oAppNagTracking;
                 string productUtilityTitle = EnumHelper.TitleOf(nT);
                 string sEncodedstr = string.Format("{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}|{8}|{9}|{10}|{11}", 1, 1, GlobalObjects.GetProductId(), NativeWin32Calls.GetMACAddress().GetCrcInt64(), GlobalObjects.GetUTMSource(),
                                      GlobalObjects.GetUTMCAM(), GlobalObjects.GetUTMMedium(), GlobalObjects.GetPIXEL(), GlobalObjects.GetUTMXBASE(), GlobalObjects.GetCommonRegValue<string>(GlobalObjects.sUTM_CUSTOM, string.Empty),
