@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 
 namespace BelbeRio.Base
 {
-    public partial class StringLoader
+    public class StringLoader
     {
 
         cIniReader oIniParser;
