@@ -520,6 +520,12 @@ namespace BelbeRio.Base
 
         private static bool IsProductInstalled(string sDisplayName)
         {
+            return GetInstalledProductValue(sDisplayName, "DisplayName") != null;
+        }
+
+        /// <summary>A value of the Uninstall entry whose DisplayName holds sDisplayName, or null when no such product is installed.</summary>
+        public static string GetInstalledProductValue(string sDisplayName, string sValueName)
+        {
             foreach (RegistryView oView in new[] { RegistryView.Registry64, RegistryView.Registry32 })
             {
                 try
@@ -535,7 +541,7 @@ namespace BelbeRio.Base
                             {
                                 string sName = oApp?.GetValue("DisplayName") as string;
                                 if (!string.IsNullOrEmpty(sName) && sName.IndexOf(sDisplayName, StringComparison.OrdinalIgnoreCase) >= 0)
-                                    return true;
+                                    return oApp.GetValue(sValueName) as string ?? "";
                             }
                         }
                     }
@@ -545,7 +551,7 @@ namespace BelbeRio.Base
                     AppLogger.LogException("IsProductInstalled " + sDisplayName, ex);
                 }
             }
-            return false;
+            return null;
         }
 
         public static bool IsDTNInstalled() { return IsProductInstalled("Driver Tray Notifier"); }

@@ -480,6 +480,25 @@ namespace BelbeRio.Base
 			}
 		}
 		
+		/// <summary>Driver or component, by the item found.</summary>
+		[XmlIgnore]
+		public cEnumsAll.eScanType type => DriverFoundItem != null ? cEnumsAll.eScanType.Driver : cEnumsAll.eScanType.BITCPComponent;
+
+		/// <summary>Outdated or up to date, by the item found.</summary>
+		[XmlIgnore]
+		public cEnumsAll.eScanResultStatus scanResultStatus => (DriverFoundItem != null ? DriverFoundItem.IsOutdated : GameComponentFoundItem != null && GameComponentFoundItem.IsOutdated) ? cEnumsAll.eScanResultStatus.OutDated : cEnumsAll.eScanResultStatus.UpToDate;
+
+		[XmlIgnore]
+		public cEnumsAll.eBITDrvSeverity Severity => scanResultStatus == cEnumsAll.eScanResultStatus.OutDated ? cEnumsAll.eBITDrvSeverity.Drv_Outdated : cEnumsAll.eBITDrvSeverity.Sev_Normal;
+
+		/// <summary>Chosen for the update (the item's check box).</summary>
+		[XmlIgnore]
+		public bool selected => Check;
+
+		/// <summary>Left for later: the item is on the ignore list.</summary>
+		[XmlIgnore]
+		public bool fixLater => DriverFoundItem != null ? DriverFoundItem.IsIgnored : GameComponentFoundItem != null && GameComponentFoundItem.IsIgnored;
+
 		public event PropertyChangedEventHandler PropertyChanged;
 		
 		private void OnPropertyChanged(string info)

@@ -562,7 +562,7 @@ namespace TALREVIK.ViewModel.FRMS
 				{
 					BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.LangID = oCountryNameModel.ID;
 					BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.CurrentLanguage =
-						BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.LsLanguageSettings.FirstOrDefault(x => x.eLangId == oCountryNameModel.ID);
+						BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.LsLanguageSettings.FirstOrDefault(x => (int)x.eLangId == oCountryNameModel.ID);
 					BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.SetGeneralSettings();
 					BelbeRio.Base.GlobalObjects.SetCommonRegValue<int>(BelbeRio.Base.cRegistryKeyValueStrings._IsLanguageChange, 1, Microsoft.Win32.RegistryValueKind.DWord);
 					ChangeThemeAccordingToLanguage();
@@ -666,7 +666,7 @@ namespace TALREVIK.ViewModel.FRMS
 					&& BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.LsScanSettings.Count > 0)
 				{
 					BelbeRio.Base.Scan_Type_Results oCategoryObject =
-						BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.LsScanSettings.FirstOrDefault(x => x.SubType == oCat);
+						BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.LsScanSettings.FirstOrDefault(x => x.SubCatagory == oCat);
 					if (oCategoryObject != null)
 					{
 						bIsSelected = oCategoryObject.SelectedState;

@@ -419,6 +419,30 @@ namespace BelbeRio.Base
             Fourth,
             Repeat
         }
+        public enum eLanguageShortName
+        {
+            en
+        }
+        public enum eScanType
+        {
+            Driver,
+            BITCPComponent
+        }
+        public enum eScanResultStatus
+        {
+            UpToDate,
+            OutDated,
+            NotFound,
+            ToBeUpdated,
+            Updated,
+            FixingFailed
+        }
+        public enum eBITDrvSeverity
+        {
+            Sev_Normal,
+            Drv_Outdated,
+            Sev_Critical
+        }
         public enum ePPINagType
         {
             None,

@@ -73,7 +73,7 @@ namespace TALREVIK.ViewModel.FRMS
 						switch (GlobalObjects.GetShowPPINagType())
 						{
 							case cEnumsAll.ePPINagType.None:
-							case cEnumsAll.ePPINagType.ToasterNag:
+							case cEnumsAll.ePPINagType.TrayNag:
 								UIGlobalObjects.oNotificationManager.ShowPopup(cNotificationManager.ePopupType.StartupToaster2);
 								break;
 							case cEnumsAll.ePPINagType.CenterNag:

@@ -244,39 +244,6 @@ namespace TALREVIK.ViewModel.FRMS
 			}
 		}
 
-		private sealed class LanguageChangeClosure
-		{
-			public MainWindowViewModel owner;
-
-			public CountryNameModel origValue;
-
-			[MethodImpl(MethodImplOptions.NoInlining)]
-			public LanguageChangeClosure()
-			{
-			}
-
-			[MethodImpl(MethodImplOptions.NoInlining)]
-			internal void OnLanguageChanged()
-			{
-				GlobalObjects.GENERAL_SETTINGS.LangAbv = owner.SelectedLanguage.ShortNameAbv;
-				GlobalObjects.GENERAL_SETTINGS.CountryAbv = owner.SelectedLanguage.SelectedCountryName.sCountryAbv.ToLower();
-				TALREVIK.Model.Common.cPlanModel.SELECTEDLANG = owner.SelectedLanguage.ShortNameAbv;
-				TALREVIK.ViewModel.Common.cLicenceManger.oCurrent.SettingsChanged(owner.SelectedLanguage.ShortNameAbv);
-				uint num = Convert.ToUInt32("0" + owner.SelectedLanguage.SelectedCountryName.ID);
-				cGeneralSettings.SwitchOffLanguage(GlobalObjects.GENERAL_SETTINGS.LangAbv, num);
-				if (!cGeneralSettings.bFilesCopiedToOffLang)
-				{
-					IEnumerable<LanguageSettings> source = GlobalObjects.GENERAL_SETTINGS.LanguageList.Where((LanguageSettings x) => x.ShortNameAbv == GlobalObjects.GENERAL_SETTINGS.LangAbv);
-					cGeneralSettings.SetLanguageList(source.FirstOrDefault());
-				}
-				cGeneralSettings.SaveAllSettings();
-				cDatabaseMgr.LoadLanguage(GlobalObjects.GENERAL_SETTINGS.LangAbv);
-				owner.ResourceTranslator.RefreshAllResources();
-				owner._SelectedLanguage = origValue;
-				owner.OnPropertyChanged("SelectedLanguage");
-			}
-		}
-
 		[Serializable]
 		private sealed class CachedLambdas
 		{
@@ -671,6 +638,20 @@ namespace TALREVIK.ViewModel.FRMS
 			{
 				x.LocalSavePath = Path.Combine(GlobalObjects.GetOffSavePath(), x.Key);
 			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void oDriverScanner_RestoreComplete(int count, bool bRestartReq, int failedcount)
+		{
+			RestoreCompletedClosure oClosure = new RestoreCompletedClosure { owner = this, count = count, bRestartReq = bRestartReq, failedcount = failedcount };
+			cUIThread.UIThread(Application.Current.Dispatcher, oClosure.OnRestoreCompleted);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void oDriverScanner_BackupComplete(int count, string BackupDate, int bkpFailCount, int backupSuccess, bool bAbort)
+		{
+			BackupCompletedClosure oClosure = new BackupCompletedClosure { owner = this, count = count, bkpFailCount = bkpFailCount, backupSuccess = backupSuccess, bAbort = bAbort };
+			cUIThread.UIThread(Application.Current.Dispatcher, oClosure.OnBackupCompleted);
 		}
 
 		private sealed class RestoreCompletedClosure

@@ -361,7 +361,7 @@ namespace TALREVIK.ViewModel.FRMS
                         {
                             ShowMainWindow();
                             cWindowsUtils.ClosePPINagWindow();
-                            MainWindowModel cMainWindow = GlobalObjects.CMainWindow;
+                            MainWindowViewModel cMainWindow = GlobalObjects.CMainWindow;
                             if (cMainWindow != null)
                             {
                                 cMainWindow.ChangeScreen(cEnumsAll.eMainScreen.Scan, TALREVIK.ViewModel.Utils.cEventHandler.eResultChildScreen.Overview, false, null, true);
@@ -371,7 +371,7 @@ namespace TALREVIK.ViewModel.FRMS
                         {
                             ShowMainWindow();
                             cWindowsUtils.ClosePPINagWindow();
-                            MainWindowModel mainWindowModel = GlobalObjects.CMainWindow;
+                            MainWindowViewModel mainWindowModel = GlobalObjects.CMainWindow;
                             if (mainWindowModel != null)
                             {
                                 mainWindowModel.ChangeScreen(cEnumsAll.eMainScreen.Settings, TALREVIK.ViewModel.Utils.cEventHandler.eResultChildScreen.Overview, false, null, true);
@@ -386,7 +386,7 @@ namespace TALREVIK.ViewModel.FRMS
                                 {
                                     item.ToUpper()
                                 };
-                                MainWindowModel spotlightWindowModel = GlobalObjects.CMainWindow;
+                                MainWindowViewModel spotlightWindowModel = GlobalObjects.CMainWindow;
                                 if (spotlightWindowModel != null)
                                 {
                                     spotlightWindowModel.GotoPageFromSpotlight(spotlightParams);
@@ -403,7 +403,7 @@ namespace TALREVIK.ViewModel.FRMS
                                 {
                                     pageParams.Add(lsParams[1]);
                                 }
-                                MainWindowModel pageWindowModel = GlobalObjects.CMainWindow;
+                                MainWindowViewModel pageWindowModel = GlobalObjects.CMainWindow;
                                 if (pageWindowModel != null)
                                 {
                                     pageWindowModel.GotoPageFromSpotlight(pageParams);

@@ -683,8 +683,8 @@ namespace TALREVIK.ViewModel.FRMS
         /// <summary>
         /// Settings Grid
         /// </summary>        
-        private object _SettingsGrid;
-        public object SettingsGrid
+        private Grid _SettingsGrid;
+        public Grid SettingsGrid
         {
             get
             {

@@ -403,7 +403,7 @@ namespace TALREVIK.ViewModel.FRMS
             {
                 if (GlobalObjects.GENERAL_SETTINGS.PlaySound == true && GlobalObjects.GENERAL_SETTINGS.CurrentLanguage.ShortNameAbv == eLanguageShortName.en.ToString())
                 {
-                    string getOSFullName = cSecurity.GetOSNamefromRegistry();
+                    string getOSFullName = OSVersionInfo.Name;
                     if (string.IsNullOrEmpty(getOSFullName))
                         getOSFullName = new ComputerInfo().OSFullName;
                     if (nOutdatedDriver > 0 && GameComponets > 0)

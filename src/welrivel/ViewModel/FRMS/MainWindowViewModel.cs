@@ -454,12 +454,12 @@ namespace TALREVIK.ViewModel.FRMS
                         return;
                     }
                     string strAppUserPath = GlobalObjects.GetAPP_USER_PATH();
-                    int iRemoved = lstUpgrades.RemoveAll(x => !IsTargetInsideFolder(strAppUserPath, x.dnTargetPath));
+                    int iRemoved = lstUpgrades.RemoveAll(x => !IsTargetInsideFolder(strAppUserPath, x.Key));
                     if (iRemoved > 0)
                     {
                         GlobalObjects.AppLogger.WriteLogVerbose("Skipped " + iRemoved + " upgrade entries with a target path outside the user folder.");
                     }
-                    lstUpgrades.ForEach(x => x.strDownloadFilePath = Path.Combine(strAppUserPath, x.dnTargetPath));
+                    lstUpgrades.ForEach(x => x.LocalSavePath = Path.Combine(strAppUserPath, x.Key));
                     //Add to upgrade list
                     oUpgradeManager.LsUpdatesToDownload = lstUpgrades;
                     e.Result = oUpgradeManager;

@@ -8,7 +8,6 @@ using BelbeRio.Settings;
 using BelbeRio.Upgrader;
 using BelbeRio.Utility;
 using ICSharpCode.SharpZipLib.Zip;
-using IWshRuntimeLibrary;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using System;
@@ -177,16 +176,9 @@ namespace TALREVIK.ViewModel.FRMS
             this.oCleaningViewModel.SelectedOutdatedGameCount--;
           }
           this.oCleaningViewModel.TotalCleanValue = this.oCleaningViewModel.SelectedOutdatedDriverCount + this.oCleaningViewModel.SelectedOutdatedGameCount;
-          this.oMainScanner.Data.Where((ScanResult x) => x.ScanFoundItem.ToList().TrueForAll((ScanResultRecord y) => y.oRecordType != eRecordType.Updates)).ToList().All(delegate (ScanResult x)
+          this.oMainScanner.Data.Where((ScanResult x) => x.scanResultStatus != cEnumsAll.eScanResultStatus.OutDated).ToList().All(delegate (ScanResult x)
           {
-            x.TotalScanResult = x.ScanFoundItem.Where(delegate (ScanResultRecord y)
-            {
-              if (y.oRecordType != eRecordType.Updates)
-              {
-                y.DismissState = eDismissState.Ignore;
-              }
-              return y.DismissState != eDismissState.Ignore;
-            }).Count();
+            x.Check = false;
             return true;
           });
         }

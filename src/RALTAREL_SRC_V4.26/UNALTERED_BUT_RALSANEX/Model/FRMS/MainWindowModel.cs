@@ -52,6 +52,21 @@ namespace TALREVIK.Model.FRMS
             }
         }
 
+        /// <summary>What the engine is doing, as the main window shows it (e.g. stopping a driver install).</summary>
+        public cUIEnum.eMainEngineState EngineState
+        {
+            get
+            {
+                return _EngineState;
+            }
+            set
+            {
+                _EngineState = value;
+                OnPropertyChanged("EngineState");
+            }
+        }
+        private cUIEnum.eMainEngineState _EngineState;
+
         public string TestMessage
         {
             get

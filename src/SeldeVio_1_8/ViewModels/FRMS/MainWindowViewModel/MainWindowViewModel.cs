@@ -649,7 +649,7 @@ namespace TALREVIK.ViewModel.FRMS
                     {
                         if (BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.GetLastScanDetails().TotalErrorCount == 0 && oMainScanner.Data != null)
                         {
-                            if (oMainScanner.Data.Count(mst => mst.DriverStatus == BelbeRio.Base.eDriverStatus.Outdated) > 0)
+                            if (oMainScanner.Data.Count(mst => mst.DriverFoundItem != null && mst.DriverFoundItem.IsOutdated) > 0)
                             {
                                 bool bIsRescan = false;
                                 BelbeRio.Settings.ScanStatus oScanStatus = BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.GetLastScanStaus();

@@ -15,37 +15,24 @@ namespace TALREVIK.ViewModel.FRMS
 
     using TALREVIK.UIClasses;
     using TALREVIK.ViewModel.Utils;
-    using TALREVIK.ViewModel.UserControls;
-    using TALREVIK.ViewModel.Common;
     using BelbeRio.Base;
     using BelbeRio.Settings;
-    using TALREVIK.Models.Common;
     using TALREVIK.Views.FRMS;
-    using TALREVIK.Views.UserControls;
     using TALREVIK.Model.Common;
     using TALREVIK.ViewModel.Dialogs;
     using Microsoft.Win32;
     using Newtonsoft.Json;
-    using BelbeRio.Common;
     using TALREVIK.ViewModel.UC;
     using System.Threading.Tasks;
     using BelbeRio.Utility;
     using System.Web.Configuration;
     using BelbeRio;
     using System.Windows.Shell;
-    using TALREVIK.Views.Utils;
     using System.ServiceProcess;
-    using TALREVIK.Ext;
-    using TALREVIK.ViewModel.UserControls.Frames;
-    using TALREVIK.Views.UserControls.Frames;
-    using BelbeRio.Revert;
-    using BelbeRio.WebUtility;
     using BelbeRio.NagBase;
-    using TALREVIK.Views.Dialog;
     using Microsoft.Win32.TaskScheduler;
     using BelbeRio.Upgrader;
     using ICSharpCode.SharpZipLib.Zip;
-    using BelbeRio.Cleaner;
     using TALREVIK.DUEngine.UIClasses;
 
     public partial class MainWindowViewModel : cBaseWindowModel
@@ -85,7 +72,7 @@ namespace TALREVIK.ViewModel.FRMS
 
                 cWindowsUtils.CloseOtherOpenWindows();
 
-                cUIThread.UIThread(System.Windows.Application.Current.Dispatcher, new Action(this.RealTimeMonitorItemFound_OnUIThread));
+                cUIThread.UIThread(System.Windows.Application.Current.Dispatcher, new System.Action(this.RealTimeMonitorItemFound_OnUIThread));
 
                 
                 UIGlobalObjects.oNotificationManager.ShowPopup(oRealtimeMonitorType, oResult);

@@ -455,7 +455,7 @@ namespace TALREVIK.ViewModel.FRMS
                             break;
                         }
 
-                        int oDriverUpdateCount = this.oMainScanner.Data.Where(item => item.DeviceInfo != null && item.DeviceInfo.Items != null && item.Type == cEnumsAll.eSubCleanGroupType.DUUI_DRIVERS).Count();
+                        int oDriverUpdateCount = this.oMainScanner.Data.Where(item => item.DriverFoundItem != null).Count();
 
                         eNotifierDlgResult nn = eNotifierDlgResult.Unknown;
 

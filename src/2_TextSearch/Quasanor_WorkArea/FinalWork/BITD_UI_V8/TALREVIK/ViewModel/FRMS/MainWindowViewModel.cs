@@ -495,7 +495,7 @@ namespace TALREVIK.ViewModel.FRMS {
                                 oUpgradeManager.InstallUpdates();
                             } else {
                                 cUIThread.UIThread(Application.Current.Dispatcher, () => {
-                                    ActionUpgrade();
+                                    ShowMainWindowAndUpdator();
                                 });
                             }
                         }
