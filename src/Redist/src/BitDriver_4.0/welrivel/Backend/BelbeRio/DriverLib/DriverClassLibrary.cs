@@ -169,7 +169,7 @@ namespace BelbeRio.DriverLib
                         finalDocument.LoadXml("<SystemDriverResponse xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\"></SystemDriverResponse>");
                         finalDocument.DocumentElement.AppendChild(finalDocument.ImportNode(postResponseDoc.DocumentElement, true));
 
-                        var objSysDriverResponse = InfFileParser.XmlUpdateDeSerialize<SystemDriverResponse>(finalDocument.InnerXml);
+                        var objSysDriverResponse = InfFileParser.XmlUpdateDeSerialize<SystemDriverResponse>(postResponseDoc.OuterXml);
                         GlobalObjects.AppLogger.WriteLogVerbose("objSysDriverResponse: DriversRes={0}", objSysDriverResponse.DriversRes.Count);
 
                         DriverInformation driver = null;
@@ -284,7 +284,7 @@ namespace BelbeRio.DriverLib
                         finalDocument.DocumentElement.AppendChild(finalDocument.ImportNode(postResponseDoc.DocumentElement, true));
 
 
-                        var resultComponents = InfFileParser.XmlUpdateDeSerialize<ComponentResult>(finalDocument.InnerXml);
+                        var resultComponents = InfFileParser.XmlUpdateDeSerialize<ComponentResult>(postResponseDoc.OuterXml);
                         GlobalObjects.AppLogger.WriteLogVerbose("objSysDriverResponse: DriversRes={0}", resultComponents.ComponentResponseResult.Count);
 
 
