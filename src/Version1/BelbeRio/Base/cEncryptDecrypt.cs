@@ -40,7 +40,7 @@ namespace BelbeRio.Base
         /// Encrypts and returns a Base64 string
         /// </summary>
         /// <param name="clearText"></param>
-        private static string Encrypt(string clearText, string sPassword)
+        internal static string Encrypt(string clearText, string sPassword)
         {
             byte[] clearBytes = Encoding.Unicode.GetBytes(clearText);
 
@@ -48,6 +48,19 @@ namespace BelbeRio.Base
                 new byte[] { 0x00, 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x09, 0x0a, 0x0b, 0x0c });
 
             return Convert.ToBase64String(Encrypt(clearBytes, pdb.GetBytes(32), pdb.GetBytes(16)));
+        }
+
+        /// <summary>
+        /// Decrypts a Base64 string made by Encrypt(string, string)
+        /// </summary>
+        internal static string Decrypt(string cipherText, string sPassword)
+        {
+            byte[] cipherBytes = Convert.FromBase64String(cipherText);
+
+            PasswordDeriveBytes pdb = new PasswordDeriveBytes(sPassword,
+                new byte[] { 0x00, 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08, 0x09, 0x0a, 0x0b, 0x0c });
+
+            return Encoding.Unicode.GetString(Decrypt(cipherBytes, pdb.GetBytes(32), pdb.GetBytes(16)));
         }
 
 
