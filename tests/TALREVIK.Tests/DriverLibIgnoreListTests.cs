@@ -30,12 +30,24 @@ namespace TALREVIK.Tests
         {
             File.Delete(GlobalObjects.GetDriverScanResultPath());
             File.Delete(GlobalObjects.GetComponentScanResultPath());
+            DeleteProductValues(StatusValues);
+        }
+
+        /// <summary>Deletes the given values of the product's HKLM key (the scan status and settings the tests write).</summary>
+        internal static void DeleteProductValues(params string[] values)
+        {
             string key = GlobalObjects.GetCommonAppDataKey().Substring(@"HKEY_LOCAL_MACHINE\".Length);
-            using (RegistryKey product = Registry.LocalMachine.OpenSubKey(key, true))
+            try
             {
-                if (product != null)
-                    foreach (string value in StatusValues)
-                        product.DeleteValue(value, false);
+                using (RegistryKey product = Registry.LocalMachine.OpenSubKey(key, true))
+                {
+                    if (product != null)
+                        foreach (string value in values)
+                            product.DeleteValue(value, false);
+                }
+            }
+            catch (IOException)
+            {
             }
         }
 

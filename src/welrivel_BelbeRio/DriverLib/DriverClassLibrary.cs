@@ -42,7 +42,8 @@ namespace BelbeRio.DriverLib
                 DriverInfo = info;
                 InstallerPath = System.IO.Path.Combine(GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder, sFolder);
                 InstallerName = new Uri(info.Url).Segments.Last();
-                ExtractionPath = System.IO.Path.Combine(System.IO.Path.Combine(GlobalObjects.GetInstallTempPath(), sFolder), info.Url.Remove(info.Url.LastIndexOf('/')).Substring(info.Url.LastIndexOf('/') + 1));
+                string sParentUrl = info.Url.Remove(info.Url.LastIndexOf('/'));
+                ExtractionPath = System.IO.Path.Combine(System.IO.Path.Combine(GlobalObjects.GetInstallTempPath(), sFolder), sParentUrl.Substring(sParentUrl.LastIndexOf('/') + 1));
             }
 
             public bool Succeeded { get { return IsPackageInstalled; } }
@@ -66,7 +67,8 @@ namespace BelbeRio.DriverLib
                 ComponentInfo = info;
                 InstallerPath = System.IO.Path.Combine(GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder, sFolder);
                 InstallerName = new Uri(info.url).Segments.Last();
-                ExtractionPath = System.IO.Path.Combine(System.IO.Path.Combine(GlobalObjects.GetInstallTempPath(), sFolder), info.url.Remove(info.url.LastIndexOf('/')).Substring(info.url.LastIndexOf('/') + 1));
+                string sParentUrl = info.url.Remove(info.url.LastIndexOf('/'));
+                ExtractionPath = System.IO.Path.Combine(System.IO.Path.Combine(GlobalObjects.GetInstallTempPath(), sFolder), sParentUrl.Substring(sParentUrl.LastIndexOf('/') + 1));
             }
 
             public bool Succeeded { get { return IsPackageInstalled; } }
