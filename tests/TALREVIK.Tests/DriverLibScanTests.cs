@@ -3,6 +3,7 @@ using System.ComponentModel;
 using BelbeRio.Base;
 using BelbeRio.DriverLib;
 using BelbeRio.Utility;
+using Microsoft.Win32;
 using Xunit;
 
 namespace TALREVIK.Tests
@@ -49,6 +50,38 @@ namespace TALREVIK.Tests
             Assert.True(started);
             Assert.Equal(ServiceReturnCode.Error, result);
             Assert.Equal(5, Assert.Single(list).DriverId);
+        }
+
+
+        [Fact]
+        public void DeviceErrorsAreTheDevicesWithAProblemCode()
+        {
+            var library = new DriverClassLibrary();
+            library.DriverList.Add(new DriverInformation { DriverId = 1, DriverName = "Working" });
+            library.DriverList.Add(new DriverInformation { DriverId = 2, DriverName = "Disabled", nodeStatus = 22 });
+
+            Assert.Equal(2, Assert.Single(library.ScanDeviceErrors()).DriverId);
+        }
+
+        [Fact]
+        public void ADeviceIsListableWithAnInstalledInfOrWhenConnectedAndProblemFree()
+        {
+            const string key = @"SYSTEM\CurrentControlSet\Control\Class\{4d36e96c-e325-11ce-bfc1-08002be10318}\0077";
+            var library = new DriverClassLibrary();
+            using (RegistryKey driverKey = Registry.LocalMachine.CreateSubKey(key))
+                driverKey.SetValue("InfPath", "oem12.inf");
+            try
+            {
+                Assert.True(library.IsValidDriverKeyAndNodeStatus(@"{4d36e96c-e325-11ce-bfc1-08002be10318}\0077", false, 0));
+                Assert.False(library.IsValidDriverKeyAndNodeStatus(@"{4d36e96c-e325-11ce-bfc1-08002be10318}\0077", true, 28));
+                Assert.True(library.IsValidDriverKeyAndNodeStatus("", true, 0));
+                Assert.False(library.IsValidDriverKeyAndNodeStatus("", false, 0));
+                Assert.False(library.IsValidDriverKeyAndNodeStatus(@"{4d36e96c-e325-11ce-bfc1-08002be10318}\0078", false, 0));
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(key, false);
+            }
         }
     }
 }
