@@ -153,7 +153,6 @@ namespace BelbeRio.DriverLib
                         }
                         var backupDriverInformation = DriverList.Where(driverObj => driverObj.InstallId == driverInformation.InstallId && driverObj.DriverId == driverInformation.DriverId && driverObj.DriverName == driverInformation.DriverName).FirstOrDefault();
                         backupDriverInformation.backupInfPath = backupDriver.InfFile;
-                        backupDriverInformation.BackupFolder = backupDriver.BkpFolder;
                     }
                     catch (Exception exc)
                     {

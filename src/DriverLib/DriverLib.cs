@@ -488,11 +488,11 @@ namespace BelbeRio.DriverLib
                         noOfDriverInstalled++;
                     }
 
-                    AddInformationToHistory(DriverList.FirstOrDefault(it => string.Equals(it.BackupFolder, drvInformation.BkpFolder)), OPERATION_TYPE.RESTORE);
+                    AddInformationToHistory(DriverList.FirstOrDefault(it => string.Equals(it.backupInfPath, drvInformation.InfFile)), OPERATION_TYPE.RESTORE);
 
                     if (DriverList != null && DriverList.Count > 0)
                     {
-                        var selectedDriver = DriverList.FirstOrDefault(it => string.Equals(it.BackupFolder, drvInformation.BkpFolder));
+                        var selectedDriver = DriverList.FirstOrDefault(it => string.Equals(it.backupInfPath, drvInformation.InfFile));
                         if (selectedDriver != null && selectedDriver.AvailableDate != DateTime.MinValue)
                         {
                             if (selectedDriver.InstalledDate <= selectedDriver.AvailableDate)

@@ -40,9 +40,9 @@ namespace TALREVIK.Tests
             };
         }
 
-        private static object[] Restore(BackupDriver backup, List<string> progress)
+        private static object[] Restore(BackupDriver backup, List<string> progress, DriverClassLibrary library = null)
         {
-            var library = new DriverClassLibrary();
+            library = library ?? new DriverClassLibrary();
             object[] completed = null;
             library.RestoreProgress += (pos, total, name) => progress.Add(pos + "/" + total + " " + name);
             library.RestoreComplete += (count, reboot, failed) => completed = new object[] { count, failed };
@@ -62,7 +62,13 @@ namespace TALREVIK.Tests
         [Fact]
         public void AChangedDriverWithoutItsBackupArchiveCountsAsAFailedRestore()
         {
-            Assert.Equal(new object[] { 1, 1 }, Restore(Backup("9.0.0.1"), new List<string>()));
+            BackupDriver backup = Backup("9.0.0.1");
+            var library = new DriverClassLibrary();
+            var device = new DriverInformation { DriverId = 6, backupInfPath = backup.InfFile, InstalledDate = new DateTime(2021, 6, 21), AvailableDate = new DateTime(2023, 1, 1) };
+            library.DriverList.Add(device);
+
+            Assert.Equal(new object[] { 1, 1 }, Restore(backup, new List<string>(), library));
+            Assert.True(device.IsOutdated);
         }
     }
 }

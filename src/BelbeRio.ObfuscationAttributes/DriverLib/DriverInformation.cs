@@ -64,7 +64,6 @@ namespace BelbeRio.DriverLib
         public Base.eSubTypes SubType { get; set; }
         public bool IsOutdateItemChecked { get; set; }
         public OutdateDetection OutdateDetection { get; set; }
-        public string BackupFolder { get; set; }
 
         public DriverInformation()
         {
