@@ -15,7 +15,7 @@ namespace BelbeRio.DriverLib
         public string msOfficeVersion { get; set; }        
     }
 
-    [XmlRoot(ElementName = "di")]
+    [XmlRoot(ElementName = "SystemDriverResponse")]
     public class ComponentResult
     {        
         [XmlArray(ElementName = "ds")]

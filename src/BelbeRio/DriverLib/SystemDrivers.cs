@@ -80,7 +80,7 @@ namespace BelbeRio.DriverLib
     }
 
     [Serializable]
-    [XmlRoot(ElementName = "di")]
+    [XmlRoot(ElementName = "SystemDriverResponse")]
     public class SystemDriverResponse
     {
         private List<DriversResponse> _driversRes;

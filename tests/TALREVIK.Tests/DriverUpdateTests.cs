@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using BelbeRio.DriverLib;
+using BelbeRio.Utility;
+using Xunit;
+
+namespace TALREVIK.Tests
+{
+    [Collection("StandIn")]
+    public class DriverUpdateTests
+    {
+        private const string VcGuid = "{D992C12E-CAB2-426F-BDE3-FB8C53950B0D}";
+
+        private static DriverInformation Device(int nId, string sHwId, string sCompatId, DateTime dtInstalled, string sVersion)
+        {
+            return new DriverInformation { DriverId = nId, DriverName = "device " + nId, HardwareIds = new List<string> { sHwId },
+                CompatibleIds = new List<string> { sCompatId }, InstalledDate = dtInstalled, InstalledVersion = sVersion, InstalledPublisher = "maker" };
+        }
+
+        [Fact]
+        public void CatalogueMarksOutdatedDriversWithTheirDownloadUrls()
+        {
+            var lsDrivers = new List<DriverInformation>
+            {
+                Device(1, @"PCI\VEN_8086&DEV_9A49&SUBSYS_22D817AA", @"PCI\VEN_8086&DEV_9A49", new DateTime(2021, 5, 1), "27.20.100.9316"),
+                Device(2, @"PCI\VEN_10EC&DEV_8168&SUBSYS_86771043", @"PCI\VEN_10EC&DEV_8168", new DateTime(2020, 2, 3), "10.38.1.2020"),
+                Device(3, @"HDAUDIO\FUNC_01&VEN_10EC&DEV_0257", @"HDAUDIO\FUNC_01", new DateTime(2024, 2, 1), "6.0.9700.1"),
+                Device(4, @"USB\VID_FFFF&PID_0001", @"USB\Class_FF", new DateTime(2019, 1, 1), "1.0.0.0"),
+            };
+            var oLib = new DriverClassLibrary();
+            BackgroundWorker oWorker = null;
+            object[] oArgs = { lsDrivers, oWorker };
+            var eRet = (ServiceReturnCode)typeof(DriverClassLibrary).GetMethod("GetLatestDrivers", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(oLib, oArgs);
+
+            Assert.Equal(ServiceReturnCode.Success, eRet);
+            Assert.Equal(new[] { true, true, false, false }, lsDrivers.Select(x => x.IsOutdated).ToArray());
+            DriverInformation oGraphics = lsDrivers[0], oLan = lsDrivers[1];
+            Assert.StartsWith("http://127.0.0.1:8765/files/intel_graphics.cab?e=", oGraphics.Url);
+            Assert.Equal(ControlExtensions.GetMD5Hash(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "files", "intel_graphics.cab")), oGraphics.Md5);
+            Assert.Equal(new DateTime(2024, 3, 14), oGraphics.AvailableDate);
+            // the rank says which id matched: a hardware id below 0x2000, a compatible id from there
+            Assert.Equal(oGraphics.HardwareIds[0], oGraphics.AvailableHardwareId);
+            Assert.Equal(oLan.CompatibleIds[0], oLan.AvailableHardwareId);
+        }
+
+        [Fact]
+        public void CatalogueComponentsNotInstalledAreOfferedWithTheirUrls()
+        {
+            var lsComponents = new List<ComponentInformation>();
+            BackgroundWorker oWorker = null;
+            Assert.Equal(ServiceReturnCode.Success, new DriverClassLibrary().GetLatestComponents(ref lsComponents, ref oWorker));
+
+            ComponentInformation oVc = lsComponents.Single(x => x.Guid == VcGuid);
+            Assert.True(oVc.IsOutdated);
+            Assert.Equal("Available", oVc.Severity);
+            Assert.Equal("14.40.33810", oVc.AvailableVersion);
+            Assert.StartsWith("http://127.0.0.1:8765/files/vc_redist.x64.exe?e=", oVc.url);
+            Assert.Equal(2, lsComponents.Count);
+        }
+    }
+}
