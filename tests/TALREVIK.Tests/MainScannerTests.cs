@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Threading;
+using BelbeRio.Base;
+using BelbeRio.DriverLib;
+using Xunit;
+
+namespace TALREVIK.Tests
+{
+    [Collection("StandIn")]
+    public class MainScannerTests
+    {
+        [Fact]
+        public void AsyncScanRunsOnAWorkerAndReportsItsEnd()
+        {
+            var oScanner = new MainScanner();
+            var lsEvents = new List<string>();
+            var oDone = new ManualResetEventSlim();
+            oScanner.MainScanInitiated += () => lsEvents.Add("initiated");
+            oScanner.oDriverScanner.DriverScanComplete += (eCode, bCancelled) => lsEvents.Add("driver scan " + eCode);
+            oScanner.ProcessCompleted += (s, e) => lsEvents.Add("completed");
+            oScanner.ScanComplete += () => { lsEvents.Add("scan complete"); oDone.Set(); };
+
+            oScanner.AsyncScan();
+            Assert.True(oDone.Wait(60000));
+            // the device list is the Windows host's (SetupAPI): here the enumeration fails and the scan ends with it
+            Assert.Equal(new[] { "initiated", "driver scan Error", "completed", "scan complete" }, lsEvents.ToArray());
+            Assert.Empty(oScanner.Data);
+            Assert.Equal(0, oScanner.Stop);
+        }
+
+        [Fact]
+        public void FixAllIssuesTakesOnlyCheckedOutdatedItemsAndAlwaysReportsTheEnd()
+        {
+            var oScanner = new MainScanner();
+            oScanner.Data.AddRange(new[]
+            {
+                new ScanResult { DriverFoundItem = new DriverInformation { DriverId = 1, IsOutdated = true, IsOutdateItemChecked = true } },
+                new ScanResult { DriverFoundItem = new DriverInformation { DriverId = 2, IsOutdated = true } },
+                new ScanResult { DriverFoundItem = new DriverInformation { DriverId = 3, IsOutdated = true, IsOutdateItemChecked = true, IsIgnored = true } },
+                new ScanResult { GameComponentFoundItem = new ComponentInformation { Id = 4, IsOutdated = true, IsOutdateItemComponentChecked = true } },
+            });
+            oScanner.RemoveData(oScanner.Data[3]);
+            int nToClean = -1, nCompleted = 0;
+            oScanner.StartClean += n => nToClean = n;
+            oScanner.CompleteCleanAll += bReboot => nCompleted++;
+
+            oScanner.StopCleaning();
+            oScanner.FixAllIssues(cEnumsAll.eFreeCleanSection.DriverUpdater);
+            Assert.Equal(1, nToClean);
+            Assert.Equal(1, nCompleted);
+        }
+
+        [Fact]
+        public void SubCategoriesBelongToTheirSections()
+        {
+            var oScanner = new MainScanner();
+            Assert.Equal(eSuperSections.DriverUpdater, oScanner.GetSuperCategoryfomSubCategory(eSubTypes.Driver_Updater));
+            Assert.Equal(eSuperSections.Game_Components, oScanner.GetSuperCategoryfomSubCategory(eSubTypes.Game_Components));
+            Assert.Equal(eSuperSections.None, oScanner.GetSuperCategoryfomSubCategory(eSubTypes.None));
+        }
+    }
+}
