@@ -15,7 +15,7 @@ namespace BelbeRio.DriverLib
         public string msOfficeVersion { get; set; }        
     }
 
-    [XmlRoot(ElementName = "SystemDriverResponse")]
+    [XmlRoot(ElementName = "di")]
     public class ComponentResult
     {        
         [XmlArray(ElementName = "ds")]

@@ -16,7 +16,6 @@ using System.Runtime.Serialization.Json;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
-using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using BelbeRio.Base;
@@ -155,7 +154,7 @@ namespace ServerStandIn
                     trustPub = (bool?)oEntry.Attribute("trusted") ?? false,
                 });
             }
-            return InnerList(oResult);
+            return InfFileParser.XmlSerialize(oResult);
         }
 
         private static bool IsNewer(XElement oEntry, DateTime dtInst, string sInstVersion)
@@ -192,7 +191,7 @@ namespace ServerStandIn
                     compType = (int)oEntry.Attribute("type"),
                 });
             }
-            return InnerList(oResult);
+            return InfFileParser.XmlSerialize(oResult);
         }
 
         /// <summary>Gives each posted download URL a fresh expiry.</summary>
@@ -205,14 +204,6 @@ namespace ServerStandIn
                 oUrl.Url = FileUrl(sBase, sFile);
             }
             return InfFileParser.XmlSerialize(oUrls);
-        }
-
-        /// <summary>The client wraps the answer's root element in its own response root: send the list element alone.</summary>
-        private static string InnerList<T>(T oResult)
-        {
-            XmlDocument oDoc = new XmlDocument();
-            oDoc.LoadXml(InfFileParser.XmlSerialize(oResult));
-            return oDoc.DocumentElement.FirstChild.OuterXml;
         }
 
         private static string FileUrl(string sBase, string sFile)

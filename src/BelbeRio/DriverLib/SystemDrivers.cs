@@ -80,7 +80,7 @@ namespace BelbeRio.DriverLib
     }
 
     [Serializable]
-    [XmlRoot(ElementName = "SystemDriverResponse")]
+    [XmlRoot(ElementName = "di")]
     public class SystemDriverResponse
     {
         private List<DriversResponse> _driversRes;
