@@ -61,5 +61,22 @@ namespace TALREVIK.Tests
             Assert.StartsWith("http://127.0.0.1:8765/files/vc_redist.x64.exe?e=", oVc.url);
             Assert.Equal(2, lsComponents.Count);
         }
+
+        [Fact]
+        public void ExpiredDownloadUrlsAreRenewedByTheServer()
+        {
+            DriverInformation oDriver = Device(7, @"PCI\VEN_8086&DEV_9A49", @"PCI\VEN_8086", new DateTime(2021, 5, 1), "1.0.0.0");
+            oDriver.IsOutdated = true;
+            oDriver.Url = "http://127.0.0.1:8765/files/intel_graphics.cab?e=1000&s=0";
+            var oLib = new DriverClassLibrary { DriverList = new List<DriverInformation> { oDriver } };
+            try
+            {
+                typeof(DriverClassLibrary).GetMethod("UpdateAmazonDriverUrls", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(oLib, null);
+                Assert.StartsWith("http://127.0.0.1:8765/files/intel_graphics.cab?e=", oDriver.Url);
+                long nExpiry = long.Parse(oDriver.Url.Split('=', '&')[1]);
+                Assert.True(nExpiry > (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds);
+            }
+            finally { File.Delete(BelbeRio.Base.GlobalObjects.GetDriverScanResultPath()); }
+        }
     }
 }
