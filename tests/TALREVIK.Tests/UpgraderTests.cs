@@ -103,6 +103,19 @@ namespace TALREVIK.Tests
         }
 
         [Fact]
+        public void ActionCentreIsFetchedAndKept()
+        {
+            File.Delete(GlobalObjects.GetACTXMlPath());
+            try
+            {
+                cActCenterDetails oDetails = new UpgradeManager().GetDownloadedActData();
+                Assert.Equal("PC Optimizer", oDetails.LsItems.Single().ProductName);
+                Assert.True(File.Exists(GlobalObjects.GetACTXMlPath()));
+            }
+            finally { File.Delete(GlobalObjects.GetACTXMlPath()); }
+        }
+
+        [Fact]
         public void DownloadResumesAPartialFileAndRefusesABadMd5()
         {
             byte[] bServer = File.ReadAllBytes(ServerFile);
