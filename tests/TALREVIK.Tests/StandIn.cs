@@ -9,7 +9,15 @@ namespace TALREVIK.Tests
     {
         public readonly StandInServer Server = new StandInServer();
 
-        public StandInFixture() { Server.Start(); }
+        public StandInFixture()
+        {
+            Server.Start();
+            // what the main window fills at start (hardware details come from WMI on the Windows host)
+            if (BelbeRio.Base.GlobalObjects.oHardwareDetails == null)
+                BelbeRio.Base.GlobalObjects.oHardwareDetails = new BelbeRio.Utility.cHardwareDetails { OS = "Microsoft Windows 10 Pro", ComputerName = Environment.MachineName };
+            if (BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.CurrentLanguage.ShortNameAbv == null)
+                BelbeRio.Base.GlobalObjects.GENERAL_SETTINGS.CurrentLanguage.ShortNameAbv = "En";
+        }
 
         public void Dispose() { Server.Stop(); }
     }
@@ -37,10 +45,5 @@ namespace TALREVIK.Tests
                 oKey?.DeleteValue(sName, false);
         }
 
-        /// <summary>Sets an internal static field (the service URLs the clients read once from app.config).</summary>
-        public static void SetStatic(Type oType, string sField, object oValue)
-        {
-            oType.GetField(sField, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, oValue);
-        }
     }
 }
