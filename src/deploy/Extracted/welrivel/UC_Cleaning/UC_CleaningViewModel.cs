@@ -392,7 +392,7 @@ namespace TALREVIK.ViewModel.UC
             try
             {
                 GlobalObjects.oAppNagTracking = cEnumsAll.eAppNagTracking.From_DriverInstallWindow;
-                UIGlobalObjects.DecidePaymentFlow("",App.oDiscountCoupon,eUtmContentType.Unknown, AppPurchasePlan.PremiumPlus);
+                UIGlobalObjects.DecidePaymentFlow("",App.oDiscountCoupon,TALREVIK.ViewModel.eUtmContentType.Unknown, AppPurchasePlan.PremiumPlus);
             }
             catch (Exception ex) { GlobalObjects.AppLogger.LogException("OpenBuyNowInstallDiscount", ex); }
         }
