@@ -30,6 +30,7 @@ namespace TALREVIK.Tests
         public void Dispose()
         {
             GlobalObjects.LicManager.regDetails = oSavedDetails;
+            TestRegistry.DeleteCommonValue("utm_source");
             File.Delete(sUpdateXml);
             if (sSavedXml != null)
                 File.WriteAllText(sUpdateXml, sSavedXml);
@@ -63,6 +64,7 @@ namespace TALREVIK.Tests
         {
             File.WriteAllText(sUpdateXml,
                 "<UDETAILS><TNGCONF><NGTMENBL>true</NGTMENBL><TSTRTTM>5</TSTRTTM><TNXTTM>45</TNXTTM>" +
+                "<APPDIS>1</APPDIS><APPSRCDIS><SRC>standin</SRC><SRSDIS>3</SRSDIS></APPSRCDIS>" +
                 "<NGDTRNG><DSTRT>0</DSTRT><DEND>3</DEND>" +
                 "<NCONF><NGORDER>2</NGORDER><NGTYPE>3</NGTYPE><DOCRNC>1</DOCRNC><NDVLDT>false</NDVLDT></NCONF>" +
                 "<NCONF><NGORDER>1</NGORDER><NGTYPE>1</NGTYPE><DOCRNC>2</DOCRNC><NDVLDT>true</NDVLDT></NCONF></NGDTRNG>" +
@@ -70,7 +72,12 @@ namespace TALREVIK.Tests
                 "<NCONF><NGORDER>1</NGORDER><NGTYPE>4</NGTYPE><DOCRNC>1</DOCRNC><NDVLDT>false</NDVLDT></NCONF></NGDTRNG>" +
                 "</TNGCONF></UDETAILS>");
 
-            Assert.Equal(45, new cNagBase().GetTimerNagNotifier().TimerNextTime);
+            cNagNotifier oNotifier = new cNagBase().GetTimerNagNotifier();
+            Assert.Equal(45, oNotifier.TimerNextTime);
+            // the discount the offers carry: the XML's, or its campaign source's when the install came from that source
+            Assert.Equal(eAppDiscount.Discount_10, new cNagBase().GetApplicationDiscount(oNotifier));
+            GlobalObjects.SetCommonRegValue("utm_source", "standin", Microsoft.Win32.RegistryValueKind.String);
+            Assert.Equal(eAppDiscount.Discount_25, new cNagBase().GetApplicationDiscount(oNotifier));
             Assert.Equal("Startup,Discount,Startup", Ticks(1, 5));
             // nothing found: the toaster is skipped; the next tick has nothing left to show
             Assert.Equal("Discount,None", Ticks(1, 0));
