@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using BelbeRio.Base;
+using BelbeRio.Utility;
 using TALREVIK.ViewModel;
+using TALREVIK.ViewModel.FRMS;
 using TALREVIK.ViewModel.Utils;
 
 namespace TALREVIK
@@ -16,37 +19,48 @@ namespace TALREVIK
 
         public static List<string> LOCAL_CURR_PARAMS = new List<string>();
 
+        private static bool bInstanceStarted;
+
+        /// <summary>
+        /// Keeps the arguments, hands them to a running instance and stops, or takes the instance mutex, loads the licence details
+        /// and then the settings (the driver settings' defaults read the licence), and opens the main window with its view model.
+        /// </summary>
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
             LOCAL_CURR_PARAMS = e.Args.ToList();
-            BelbeRio.Base.GlobalObjects.SaveCommandLineParams(LOCAL_CURR_PARAMS);
-            bool bStart = true;
-            StartEngine(e.Args, ref bStart);
-            if (!bStart)
+            GlobalObjects.SaveCommandLineParams(LOCAL_CURR_PARAMS);
+            if (OneInstanceController.isAppInstanceRunning())
             {
+                OneInstanceController.ShowFirstInstance(string.Join(" ", e.Args));
                 Shutdown();
                 return;
             }
+            bInstanceStarted = OneInstanceController.StartInstance();
+            GlobalObjects.LicManager.GetActivationDetailsFromReg();
+            GlobalObjects.GENERAL_SETTINGS.GetAllSettings();
+
             Views.FRMS.MainWindow oMainWindow = new Views.FRMS.MainWindow();
             oMainWindowReference = oMainWindow;
             MainWindow = oMainWindow;
+            MainWindowViewModel oMainWindowViewModel = new MainWindowViewModel();
+            oMainWindow.DataContext = oMainWindowViewModel;
+            GlobalObjects.CMainWindow = oMainWindowViewModel;
+            // A silent start opens minimised; WindowLoadCompleted then sends it to the tray.
             oMainWindow.Show();
         }
 
         protected override void OnExit(ExitEventArgs e)
         {
-            StopEngine();
+            if (bInstanceStarted)
+                OneInstanceController.Stop();
             base.OnExit(e);
         }
 
-        /// <summary>Single-instance check and the engine's initialisation (App.Engine.cs); bStart false: another instance runs.</summary>
-        partial void StartEngine(string[] args, ref bool bStart);
-
-        partial void StopEngine();
-
+        /// <summary>A second start's arguments (its program path first), handed on by the main window's message hook.</summary>
         public bool SignalExternalCommandLineArgs(IList<string> args)
         {
+            (MainWindow?.DataContext as MainWindowViewModel)?.InstaneManager_MessageReceived(args.Skip(1).ToList());
             return true;
         }
     }
