@@ -11,7 +11,7 @@ namespace TALREVIK.Tests
         {
             string url = GlobalObjects.BuildUrl(GlobalObjects.GetURLBuyNow(), true, (int)eDiscount.Dis_20, "", "", false, ((int)AppPurchasePlan.PremiumPlus).ToString());
 
-            Assert.StartsWith("http://127.0.0.1:8123/buynow.aspx?", url);
+            Assert.StartsWith("http://127.0.0.1:8765/buynow.aspx?", url);
             Assert.Contains("&disc=20", url);
             Assert.Contains("&plan=4", url);
         }
@@ -22,7 +22,7 @@ namespace TALREVIK.Tests
             string support = GlobalObjects.BuildUrl(GlobalObjects.GetURLSupport(), false, (int)eDiscount.Dis_20, "", "", false, "");
             string buy = GlobalObjects.BuildUrl(GlobalObjects.GetURLBuyNow(), true, (int)eDiscount.Unknown, "", "", false, "");
 
-            Assert.StartsWith("http://127.0.0.1:8123/support.aspx?", support);
+            Assert.StartsWith("http://127.0.0.1:8765/support.aspx?", support);
             Assert.DoesNotContain("disc=", support);
             Assert.DoesNotContain("disc=", buy);
         }

@@ -25,7 +25,7 @@ namespace TALREVIK.Tests
         {
             File.Delete(m_sDbFile);
             foreach (var oText in m_dicTexts)
-                GlobalObjects.LOCAL_STRINGS[oText.Key] = oText.Value;
+                GlobalObjects.LOCAL_STRINGS[oText.Key.ToUpper()] = oText.Value; // keys upper-cased as the loaders store them
         }
 
         public void Dispose()
@@ -33,7 +33,7 @@ namespace TALREVIK.Tests
             System.Data.SQLite.SQLiteConnection.ClearAllPools();
             File.Delete(m_sDbFile);
             foreach (string sKey in m_dicTexts.Keys)
-                GlobalObjects.LOCAL_STRINGS.Remove(sKey);
+                GlobalObjects.LOCAL_STRINGS.Remove(sKey.ToUpper());
         }
 
         private static void AddOperation(cSQliteCore oCore, string sInstallId, string sName, string sCategory, string sType, DateTime dtWhen)
