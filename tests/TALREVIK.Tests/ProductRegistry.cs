@@ -4,7 +4,10 @@ using Microsoft.Win32;
 
 namespace TALREVIK.Tests
 {
-    /// <summary>Removes the product's registry keys (HKLM, HKCU and the licence key) before and after a test.</summary>
+    /// <summary>Empties the product's registry keys (HKLM, HKCU and the licence key) before and after a test.</summary>
+    /// <remarks>Mono keeps a registry key as a directory holding values.xml and caches each key it has opened, per process;
+    /// deleting the key's directory makes any other process that holds it fail its next write (values.xml has no folder left)
+    /// and its next enumeration. So the keys stay and only their values and subkeys go.</remarks>
     public class ProductRegistry : IDisposable
     {
         public ProductRegistry()
@@ -14,18 +17,26 @@ namespace TALREVIK.Tests
 
         public static void Clear()
         {
-            DeleteTree(GlobalObjects.GetCommonAppDataKey());
-            DeleteTree(GlobalObjects.GetCommonVARAppDataKey());
-            DeleteTree(new LicenseManager().GetCommonActivationRegKey());
-            DeleteTree(new LicenseManager().GetUserActivationRegKey());
+            Empty(GlobalObjects.GetCommonAppDataKey());
+            Empty(GlobalObjects.GetCommonVARAppDataKey());
+            Empty(new LicenseManager().GetCommonActivationRegKey());
+            Empty(new LicenseManager().GetUserActivationRegKey());
         }
 
-        private static void DeleteTree(string sFullKey)
+        private static void Empty(string sFullKey)
         {
             int nSep = sFullKey.IndexOf('\\');
             string sRoot = sFullKey.Substring(0, nSep).ToUpperInvariant();
             RegistryKey oRoot = sRoot == "HKEY_CURRENT_USER" ? Registry.CurrentUser : Registry.LocalMachine;
-            oRoot.DeleteSubKeyTree(sFullKey.Substring(nSep + 1), false);
+            using (RegistryKey oKey = oRoot.OpenSubKey(sFullKey.Substring(nSep + 1), true))
+            {
+                if (oKey == null)
+                    return;
+                foreach (string sSub in oKey.GetSubKeyNames())
+                    oKey.DeleteSubKeyTree(sSub, false);
+                foreach (string sValue in oKey.GetValueNames())
+                    oKey.DeleteValue(sValue, false);
+            }
         }
 
         public void Dispose()
