@@ -6,7 +6,7 @@ namespace TALREVIK.Views.Splash {
   using BelbeRio.Base;
   
   
-  public class WindowSplash : Window, System.Windows.Markup.IComponentConnector {
+  public partial class WindowSplash : Window {
     
     public delegate void delCloseThis(bool bIsClose);
     
@@ -20,8 +20,6 @@ namespace TALREVIK.Views.Splash {
     
     private delCloseThis oj;
 
-    private bool _contentLoaded;
-    
     [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public WindowSplash() {
       this.InitializeComponent();
@@ -81,30 +79,6 @@ namespace TALREVIK.Views.Splash {
     [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void UpdateStatusTextWithStatus(string Text, TypeOfMessage tom) {
       cUIThread.UIThread(Application.Current.Dispatcher, new Action(() => {}));
-    }
-    
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-    [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    public void InitializeComponent() {
-      if (this._contentLoaded) {
-        return;
-      }
-      this._contentLoaded = true;
-      System.Uri resourceLocater = new System.Uri("/BITD UI;component/views/splash/windowsplash.xaml", System.UriKind.Relative);
-      System.Windows.Application.LoadComponent(this, resourceLocater);
-    }
-    
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-    [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-    void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-      switch (connectionId) {
-      default:
-        this._contentLoaded = true;
-        break;
-      }
     }
   }
 }
