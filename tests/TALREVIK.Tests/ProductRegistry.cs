@@ -7,7 +7,7 @@ namespace TALREVIK.Tests
     /// <summary>Empties the product's registry keys (HKLM, HKCU and the licence key) before and after a test.</summary>
     /// <remarks>Mono keeps a registry key as a directory holding values.xml and caches each key it has opened, per process;
     /// deleting the key's directory makes any other process that holds it fail its next write (values.xml has no folder left)
-    /// and its next enumeration. So the keys stay and only their values and subkeys go.</remarks>
+    /// and its next enumeration. So the keys stay and only their values and subkeys go, written through at once.</remarks>
     public class ProductRegistry : IDisposable
     {
         public ProductRegistry()
@@ -25,6 +25,9 @@ namespace TALREVIK.Tests
 
         private static void Empty(string sFullKey)
         {
+            // The licence key's path holds a doubled backslash ("SOFTWARE\\<hash>"); the registry API reads it as one, but Mono's
+            // OpenSubKey opens another, empty handle for the raw text.
+            sFullKey = sFullKey.Replace(@"\\", @"\");
             int nSep = sFullKey.IndexOf('\\');
             string sRoot = sFullKey.Substring(0, nSep).ToUpperInvariant();
             RegistryKey oRoot = sRoot == "HKEY_CURRENT_USER" ? Registry.CurrentUser : Registry.LocalMachine;
@@ -36,6 +39,8 @@ namespace TALREVIK.Tests
                     oKey.DeleteSubKeyTree(sSub, false);
                 foreach (string sValue in oKey.GetValueNames())
                     oKey.DeleteValue(sValue, false);
+                // Mono writes a key's values.xml on a timer; a key opened again before then reads the file's old values.
+                oKey.Flush();
             }
         }
 
