@@ -12,7 +12,6 @@ namespace BelbeRio.Base
         public const string WLE_5 = "DriverClassLibrary: UpdateComponentScanStausAfterAddToIgnoreList failed";
         public const string WLE_6 = "DriverClassLibrary: UpdateScanStausAfterRemoveFromIgnoreList failed";
         public const string WLE_7 = "DriverClassLibrary: UpdateComponentStausAfterRemoveFromIgnoreList failed";
-        public const string WLE_8 = "DriverClassLibrary: UpdateRescanScanStaus failed";
         public const string WLE_9 = "DriverClassLibrary: LoadDriverList failed";
         public const string WLE_10 = "DriverClassLibrary: SaveDriverList failed";
         public const string WLE_11 = "DriverClassLibrary: LoadComponentList failed";
@@ -22,7 +21,6 @@ namespace BelbeRio.Base
         public const string WLE_15 = "StartKeepAwakeTimer failed";
         public const string WLE_16 = "StopKeepAwakeTimer: stopping";
         public const string WLE_17 = "StopKeepAwakeTimer: stopped";
-        public const string WLE_18 = "StopKeepAwakeTimer: already stopped";
         public const string WLE_19 = "StopKeepAwakeTimer: no timer running";
         public const string WLE_20 = "StopKeepAwakeTimer failed";
         public const string WLE_21 = "GetDeviceIcon failed for class {0}";

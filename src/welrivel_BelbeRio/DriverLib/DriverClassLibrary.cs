@@ -34,8 +34,6 @@ namespace BelbeRio.DriverLib
 
         private class DriverUpdate
         {
-            public DriverUpdate() { }
-
             public DriverUpdate(int id, DriverInformation info)
             {
                 string sFolder = RemoveSpecialChar(info.DriverName, info.DriverId.ToString()).Replace("v.", "_");
@@ -59,8 +57,6 @@ namespace BelbeRio.DriverLib
 
         private class ComponentUpdate
         {
-            public ComponentUpdate() { }
-
             public ComponentUpdate(int id, ComponentInformation info)
             {
                 string sFolder = RemoveSpecialChar(info.DisplayName, info.Id.ToString()).Replace("v.", "_");
