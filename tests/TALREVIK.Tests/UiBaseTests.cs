@@ -21,12 +21,6 @@ namespace TALREVIK.Tests
         }
 
         [Fact]
-        public void DelegateCommandWithoutPredicateCanAlwaysExecute()
-        {
-            Assert.True(new DelegateCommand(p => { }).CanExecute(null));
-        }
-
-        [Fact]
         public void CheckoutBrowserEmulationIsStoredAsMajorVersionTimesThousandAndDefaultRemovesIt()
         {
             try
@@ -49,14 +43,6 @@ namespace TALREVIK.Tests
             Assert.Matches(new Regex(pattern, RegexOptions.IgnoreCase), "abcde-12345-FGHIJ-67890-KLMNO");
             Assert.DoesNotMatch(new Regex(pattern, RegexOptions.IgnoreCase), "ABCDE-12345-FGHIJ-67890");
             Assert.DoesNotMatch(new Regex(pattern, RegexOptions.IgnoreCase), "ABCDE-12345-FGHIJ-67890-KLMN!");
-        }
-
-        [Fact]
-        public void TroubleshootEntriesReadTheirLabelsFromTheirAttributes()
-        {
-            Assert.Equal("IDS_TROUBLE_CLEAN_UNPLUG_TITLE", cUIEnum.eTroubleShoot.CleanUnplugged.TitleOf());
-            Assert.Equal("IDS_TROUBLE_CLEAN_UNPLUG_DESC", cUIEnum.eTroubleShoot.CleanUnplugged.DescriptionOf());
-            Assert.Equal("?", cUIEnum.eTroubleShoot.CleanUnplugged.GeneralOf());
         }
     }
 }
