@@ -100,6 +100,7 @@ namespace TALREVIK.ViewModel.UC
         {
             try
             {
+                this.IsItemSelected = bCheck;
                 if (this.oScanResultModel.DriverUpdaterResultDetail.Count > 0)
                 {
                     this.oScanResultModel.DriverUpdaterResultDetail.All(x =>
