@@ -405,6 +405,7 @@ namespace TALREVIK.ViewModel.FRMS
 				oMainScanner.initVars();
 				CurrentCleanProgress = new cProgressArgs();
 				oCleaningViewModel.FullResetScanstatus();
+				EnableCancelCleanButton();
 				cUIThread.UIThread(Application.Current.Dispatcher, (Action)(() => Splash_OnClean(false)));
 
 				oMainScanner.FixAllIssues(oSection);
@@ -455,7 +456,7 @@ namespace TALREVIK.ViewModel.FRMS
 				SaveLastScanResults(false);
 				LoadLastScanResults();
 				GlobalObjects.GENERAL_SETTINGS.GetLastScanDetails();
-				ChangeScreen(cEnumsAll.eMainScreen.Finish, cEventHandler.eResultChildScreen.Overview, false, null, false);
+				cUIThread.UIThread(Application.Current.Dispatcher, (Action)(() => ChangeScreen(cEnumsAll.eMainScreen.Finish, cEventHandler.eResultChildScreen.Overview, false, null, false)));
 			}
 			catch (Exception ex)
 			{
