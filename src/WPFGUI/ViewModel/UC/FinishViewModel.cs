@@ -180,7 +180,9 @@ namespace TALREVIK.ViewModel.UC
         #region Constructor
         public FinishViewModel()
         {
-
+            bgInstallApp = new System.ComponentModel.BackgroundWorker();
+            bgInstallApp.DoWork += new DoWorkEventHandler(bgInstallApp_DoWork);
+            bgInstallApp.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgInstallApp_RunWorkerCompleted);
         }
         #endregion
 
@@ -577,7 +579,7 @@ namespace TALREVIK.ViewModel.UC
                 {
                     ScheduleName = GlobalObjects.GetLogonRebbotScheduleName(),
                     FileName = GlobalObjects.GetExecutablePath(),
-                    Args = "-clean",
+                    Args = GlobalObjects.FLAG_REBOOTREQUIRED,
                     oScheduleType = TaskTriggerType.Logon
                 }, false);
                 GlobalObjects.oHelper.Shutdown(cEnumsAll.eShutDownType.ForcedReboot);

@@ -226,6 +226,9 @@ namespace TALREVIK.ViewModel.FRMS
                 bgRegCleaner.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgRegCleaner_RunWorkerCompleted);
                 bgGetPlans = new BackgroundWorker();
                 bgGetPlans.DoWork += new DoWorkEventHandler(bgGetPlans_DoWork);
+                bgInstallApp = new BackgroundWorker();
+                bgInstallApp.DoWork += new DoWorkEventHandler(bgInstallApp_DoWork);
+                bgInstallApp.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgInstallApp_RunWorkerCompleted);
                 #endregion
 
                 #region Initialize Timer.
