@@ -143,7 +143,7 @@ namespace BelbeRio.DriverLib
                             driverHelper.CompressBackup(strBackupTempPath, backuppath);
 
                             GlobalObjects.AppLogger.WriteLogVerbose("Compression Done DriverId {0}, backuppath {1}", driverInformation.DriverId, backuppath); 
-                            backupDriver.InfFile = Path.Combine(Path.GetDirectoryName(backuppath), Path.GetFileName(driverInformation.InstalledInf));
+                            backupDriver.InfFile = Path.ChangeExtension(backuppath, null);
                             backup.Drivers.Add(backupDriver);
                         }
                         else

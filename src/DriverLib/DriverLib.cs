@@ -406,7 +406,7 @@ namespace BelbeRio.DriverLib
                         }
                         else
                         {
-                            fileName = infName + @"\driver-backup.zvfx";
+                            fileName = infName + Driver_INP_File_Ext;
                         }
 
                         if (File.Exists(fileName))

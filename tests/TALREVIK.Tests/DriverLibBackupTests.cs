@@ -31,7 +31,7 @@ namespace TALREVIK.Tests
                 "[SourceDisksFiles]\r\nsample.sys=1\r\n");
             File.WriteAllText(Path.Combine(package, "sample.sys"), "driver binary");
             File.WriteAllText(Path.Combine(package, "sample.cat"), "catalogue");
-            backupFolder = Path.Combine(root, "Backup");
+            backupFolder = Path.Combine(root, "C:", "Backup"); // a colon in the folder as in a Windows drive letter
             GlobalObjects.GENERAL_SETTINGS.urlDriverBackupFolder = backupFolder;
         }
 
@@ -58,7 +58,7 @@ namespace TALREVIK.Tests
         }
 
         [Fact]
-        public void BackupSelectedDriversPacksTheDriverStorePackageAndWritesTheBackupList()
+        public void BackupSelectedDriversPacksTheDriverStorePackageThatRestoreDriverOpens()
         {
             var library = new DriverClassLibrary();
             DriverInformation device = Device("Sample: Network Adapter");
@@ -88,8 +88,14 @@ namespace TALREVIK.Tests
             BackupDriver entry = backup.Drivers.Single();
             Assert.Equal(device.InstallId, entry.InstId);
             Assert.Equal(@"PCI\VEN_8086&DEV_1234", entry.HardwareId);
-            Assert.Equal(Path.Combine(dateFolder, "oem7.inf"), entry.InfFile);
+            Assert.Equal(Path.ChangeExtension(archive, null), entry.InfFile);
             Assert.Equal(entry.InfFile, device.backupInfPath);
+
+            // as the restore page hands on the entries of Driver.xml; here it stops after the unpacking, at the '\\' path split
+            library.RestoreProgress += (pos, total, name) => { };
+            library.RestoreComplete += (count, reboot, failed) => { };
+            library.RestoreDriver(ref worker, IntPtr.Zero, backup.Drivers, false);
+            Assert.True(File.Exists(Path.Combine(entry.InfFile, "sample.inf")));
         }
 
         private const string Helper_Ext = BelbeRio.DriverLib.Helper.DriverHelper.BACKUP_FILE_EXT;

@@ -36,9 +36,8 @@ namespace BelbeRio.DriverLib
                 string drvRepositoryPath = null;
 
                 driverInformation.DriverName = RemoveSpecialChar(driverInformation.DriverName, driverInformation.DriverId.ToString());
-                driverBackUpPath = Path.Combine(driverBackUpPath, driverInformation.DriverName.Replace(Constants.FORWARD_SLASH, Constants.HYPEN));
+                driverBackUpPath = Path.Combine(driverBackUpPath, driverInformation.DriverName.Replace(Constants.FORWARD_SLASH, Constants.HYPEN).Replace(Constants.COLON, Constants.HYPEN));
 
-                driverBackUpPath = driverBackUpPath.Replace(Constants.COLON, Constants.HYPEN);
                 if (!Directory.Exists(driverBackUpPath))
                     Directory.CreateDirectory(driverBackUpPath);
 
@@ -93,7 +92,7 @@ namespace BelbeRio.DriverLib
                                             }
                                             else
                                             {
-                                                SetupPath = Path.Combine(@"HKLM\SOFTWARE\Win16Inf", Path.GetFileName(driverInformation.InstalledInf));
+                                                SetupPath = Path.Combine(@"HKEY_LOCAL_MACHINE\SOFTWARE\Win16Inf", Path.GetFileName(driverInformation.InstalledInf));
                                                 GlobalObjects.AppLogger.WriteLogVerbose("SetupPath ={0}", SetupPath);
                                                 sourcePath = Microsoft.Win32.Registry.GetValue(SetupPath, Constants.SOURCE_PATH, null);
                                                 GlobalObjects.AppLogger.WriteLogVerbose("SetupPath Source ={0}", sourcePath == null ? String.Empty : sourcePath.ToString());
@@ -182,7 +181,7 @@ namespace BelbeRio.DriverLib
                             else
                             {
                                 //search in win16inf
-                                objSourcePath = Microsoft.Win32.Registry.GetValue(Path.Combine(@"HKLM\SOFTWARE\Win16Inf", Path.GetFileName(driverInformation.InstalledInf)),
+                                objSourcePath = Microsoft.Win32.Registry.GetValue(Path.Combine(@"HKEY_LOCAL_MACHINE\SOFTWARE\Win16Inf", Path.GetFileName(driverInformation.InstalledInf)),
                                                                                 Constants.SOURCE_PATH,
                                                                                 null);
                                 sourcePath = String.Empty;

@@ -512,6 +512,7 @@ namespace TALREVIK.ViewModel.FRMS
                         break;
                     case cEnumsAll.eMainScreen.Restore:
                         this.oLeftMenuMainScreen = cEnumsAll.eMainScreen.Restore;
+                        LoadRestoreSettings();
                         cUIThread.UIThread(Application.Current.Dispatcher, () =>
                         {
                             this.oRestoreDlg.oleftMenu.lblProductText.SetResourceReference(TextBlock.TextProperty, string.Format("lblProductText_{0}", GlobalObjects.PRODUCT_TYPE_SHORT_STRING));
