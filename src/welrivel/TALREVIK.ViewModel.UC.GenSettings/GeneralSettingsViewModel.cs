@@ -1489,7 +1489,7 @@ namespace TALREVIK.ViewModel.UC.GenSettings
                     });
                     return true;
                 });
-                if ((LsIgnoreListdata != null) && (LsIgnoreListdata.Count > 0)) { IsEnableDisableIgnoreList = true;} else { IsEnableDisableIgnoreList = false;}
+                if (((LsIgnoreListdata != null) && (LsIgnoreListdata.Count > 0)) || ((LsComponentIgnoreListdata != null) && (LsComponentIgnoreListdata.Count > 0))) { IsEnableDisableIgnoreList = true;} else { IsEnableDisableIgnoreList = false;}
 
 
             }
@@ -1518,7 +1518,7 @@ namespace TALREVIK.ViewModel.UC.GenSettings
                     });
                     return true;
                 });
-                if ((LsComponentIgnoreListdata != null) && (LsComponentIgnoreListdata.Count > 0)) { IsEnableDisableIgnoreList = true; } else { IsEnableDisableIgnoreList = false; }
+                if (((LsComponentIgnoreListdata != null) && (LsComponentIgnoreListdata.Count > 0)) || ((LsIgnoreListdata != null) && (LsIgnoreListdata.Count > 0))) { IsEnableDisableIgnoreList = true; } else { IsEnableDisableIgnoreList = false; }
 
 
             }
