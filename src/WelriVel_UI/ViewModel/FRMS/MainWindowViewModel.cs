@@ -205,7 +205,7 @@ namespace TALREVIK.ViewModel.FRMS
                             GlobalObjects.AppLogger.LogException("/act", ex);
                         }
                     }
-                    else if (GlobalObjects.GENERAL_SETTINGS.AutoScan || GlobalObjects.GetCommandLineParams().Contains(GlobalObjects.FLAG_FIRSTLAUNCH_1) || GlobalObjects.GetCommandLineParams().Contains(GlobalObjects.FLAG_SILENTINSTALL))
+                    else if (GlobalObjects.GENERAL_SETTINGS.AutoScan || GlobalObjects.GetCommandLineParams().Contains(GlobalObjects.FLAG_FIRSTLAUNCH_1) || GlobalObjects.GetCommandLineParams().Contains(GlobalObjects.FLAG_SILENTINSTALL) || IsScheduleScanParam())
 					{
                         ChangeScreen(eMainScreen.Scan, eResultChildScreen.Overview);
                     }

@@ -476,7 +476,7 @@ namespace TALREVIK.ViewModel.FRMS
                 {
                     ScheduleName = GlobalObjects.GetActivationScheduleName(),
                     FileName = GlobalObjects.GetExecutablePath(),
-                    Args = "/" + GlobalObjects.cActivationReminder,
+                    Args = GlobalObjects.FLAG_AFTERACTIVATION,
                     oScheduleType = TaskTriggerType.Time,
                     timeTrigger = new TimeTrigger
                     {
