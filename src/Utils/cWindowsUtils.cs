@@ -37,7 +37,7 @@ namespace TALREVIK.ViewModel.Utils
                 {
                     Application.Current.Windows.OfType<Window>().ToList().ForEach(delegate(Window oWindow)
                     {
-                        if((oWindow != null) && !(String.IsNullOrEmpty(oWindow.Name)) && !(oWindow.Name.ToLower().Equals(sWindowName.ToLower())))
+                        if((oWindow != null) && (oWindow != App.oMainWindowReference) && !(String.IsNullOrEmpty(oWindow.Name)) && !(oWindow.Name.ToLower().Equals(sWindowName.ToLower())))
                         {
                             oWindow.Close();
                         }

@@ -333,7 +333,6 @@ namespace TALREVIK.ViewModel.FRMS
 
         #region UI_Params       
 
-        private WindowSplash oWindowSplash = new WindowSplash();
         private bool _IsActivation_IconMove;
         
         #region Telephone_Count_On_TaskBar

@@ -266,8 +266,6 @@ namespace TALREVIK.ViewModel.FRMS
                 //initialize all windows properly
 
                 //Common UserControl Creation
-                oWindowSplash = new WindowSplash();
-
                 oOverview = new ucOverview();
                 oScan = new ucScaning();
                 oScanResult = new ucScanResult();
@@ -287,9 +285,6 @@ namespace TALREVIK.ViewModel.FRMS
                 //initialize all windows properly
 
                 //Common UserControl ViewModel
-                oSplashViewModel = (SplashViewModel)oWindowSplash.DataContext;
-                oSplashViewModel.CallMainWindowEvent += new System.EventHandler(CallMainWindowEvent);
-
                 oOverviewViewModel = (OverviewViewModel)oOverview.DataContext;
                 oOverviewViewModel.CallMainWindowEvent += new System.EventHandler(CallMainWindowEvent);
 
