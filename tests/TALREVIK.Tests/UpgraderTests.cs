@@ -34,6 +34,8 @@ namespace TALREVIK.Tests
         {
             WithCountry("us", () =>
             {
+                // the build's own version, older than the stand-in's offer
+                Assert.Equal("8.0.0.0", GlobalObjects.GetApplicationVersion());
                 var oManager = new UpgradeManager();
                 Assert.Equal(eUpgradeStats.AppAvailable, oManager.CheckForUpdates());
                 cUpgrade oUpdate = oManager.LsUpdatesToDownload.Single();

@@ -60,5 +60,11 @@ namespace TALREVIK.Views.FRMS
             e.Cancel = true;
             ViewModel.CloseApp();
         }
+
+        /// <summary>The offered (optional) update: the same start as a mandatory one, the updater dialog over the main window.</summary>
+        private void upgbtn_Click(object sender, RoutedEventArgs e)
+        {
+            ViewModel.ShowMainWindowAndUpdator();
+        }
     }
 }

@@ -602,7 +602,7 @@ namespace TALREVIK.ViewModel.FRMS
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ShowMainWindowAndUpdator()
+        internal void ShowMainWindowAndUpdator()
         {
             this.ShowMainWindow();
             cWindowsUtils.ShowUpdator(this.oUpgradeManager);
