@@ -614,6 +614,8 @@ namespace TALREVIK.ViewModel.FRMS
                         break;
 
                     case cEnumsAll.eMainScreen.FeedBack:
+                        cDialogNotifier.ShowBlurDialog(eNotifierDialogName.FeedBack, true);
+                        break;
                     case cEnumsAll.eMainScreen.CheckForUpdate:
                         break;
                     default:
