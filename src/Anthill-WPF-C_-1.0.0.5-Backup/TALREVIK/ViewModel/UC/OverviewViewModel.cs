@@ -478,6 +478,7 @@ namespace TALREVIK.ViewModel.UC
             try
             {
                 LoadLanguageStrings(null);
+                ocHardwareDetails = GlobalObjects.oHardwareDetails;
                 cUIThread.UIThread(App.Current.Dispatcher, delegate
                 {
                     IntializeChart();
