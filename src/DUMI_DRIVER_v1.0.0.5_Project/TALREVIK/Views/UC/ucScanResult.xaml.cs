@@ -77,5 +77,13 @@ namespace TALREVIK.Views.UC
         {
             ((ViewModel.FRMS.MainWindowViewModel)App.oMainWindowReference.DataContext).oScanResultViewModel.IsItemSelected = true;
         }
+
+        /// <summary>
+        /// Search Event - the typed text filters the results (main window's SearchTextContentCommand)
+        /// </summary>
+        private void SearchTextBoxControl_Search(object sender, RoutedEventArgs e)
+        {
+            ((ViewModel.FRMS.MainWindowViewModel)App.oMainWindowReference.DataContext).SearchTextContentCommand.Execute(SearchTextBoxControl.Text);
+        }
     }
 }

@@ -985,10 +985,12 @@ namespace TALREVIK.ViewModel.UC
         {
             try
             {
-                this.oScanResultModel.ComponentResultView.Filter = o => ((ScanResultModel.ResultComponentItemModel)o).DisplayName.ToLower().Contains(strInputText.ToLower());
-                this.oScanResultModel.DriverUpdateResultView.Filter = o => ((ScanResultModel.ResultDriverItemModel)o).strDriverName.ToLower().Contains(strInputText.ToLower());
+                if (this.oScanResultModel.ComponentResultView != null)
+                    this.oScanResultModel.ComponentResultView.Filter = o => ((ScanResultModel.ResultComponentItemModel)o).DisplayName.ToLower().Contains(strInputText.ToLower());
+                if (this.oScanResultModel.DriverUpdateResultView != null)
+                    this.oScanResultModel.DriverUpdateResultView.Filter = o => ((ScanResultModel.ResultDriverItemModel)o).strDriverName.ToLower().Contains(strInputText.ToLower());
 
-                if (this.oScanResultModel.ComponentResultView.Cast<ScanResultModel.ResultComponentItemModel>().Count() <= 0)
+                if (this.oScanResultModel.ComponentResultView == null || this.oScanResultModel.ComponentResultView.Cast<ScanResultModel.ResultComponentItemModel>().Count() <= 0)
                 {
                     this.ScanResultExpander = cUIEnum.eExpanderState.Collapsed;
                 }
