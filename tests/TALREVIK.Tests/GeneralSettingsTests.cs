@@ -32,6 +32,8 @@ namespace TALREVIK.Tests
 
                 GeneralSettings oRead = new GeneralSettings();
                 oRead.GetAllSettings();
+                // the trial bar's issue count (ShowBottomIssueStatus) at the start and after a scan or an update
+                Assert.Equal(7UL, GlobalObjects.ulLastScanTotalIssue);
                 Assert.False(oRead.AutoLaunch);
                 Assert.True(oRead.AutoScan);
                 Assert.False(oRead.SkipUAC);

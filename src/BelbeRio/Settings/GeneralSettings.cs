@@ -227,6 +227,7 @@ namespace BelbeRio.Settings
                 {
                     oLastScanDetails = (cLastScanSettings)ControlExtensions.ByteArrayToObject(bytes);
                 }
+                GlobalObjects.ulLastScanTotalIssue = (ulong)oLastScanDetails.TotalErrorCount;
                 
             }
             catch (Exception ex)

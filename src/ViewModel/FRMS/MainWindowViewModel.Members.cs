@@ -45,7 +45,7 @@ namespace TALREVIK.ViewModel.FRMS
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Update()
         {
-            ChangeScreen(cEnumsAll.eMainScreen.Cleaning);
+            ChangeScreen(cEnumsAll.eMainScreen.Cleaning, TALREVIK.ViewModel.Utils.cEventHandler.eResultChildScreen.Overview, false, eDriverInstallationType.InstallAll);
         }
 
         /// <summary>A start from the Windows search (SPOTLIGHT) opens the overview; PAGE opens the page named after it.</summary>
