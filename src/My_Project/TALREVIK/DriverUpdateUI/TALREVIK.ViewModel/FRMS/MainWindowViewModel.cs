@@ -615,6 +615,8 @@ namespace TALREVIK.ViewModel.FRMS
                         break;
 
                     case cEnumsAll.eMainScreen.FeedBack:
+                        cDialogNotifier.ShowBlurDialog(eNotifierDialogName.FeedBack, true);
+                        break;
                     case cEnumsAll.eMainScreen.CheckForUpdate:
                         break;
                     default:
