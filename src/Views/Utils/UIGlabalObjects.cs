@@ -271,7 +271,7 @@ namespace TALREVIK.UIClasses
     }
     public class LCMWeb : cActManager
     {
-        public RegDetails regDetails { get; set; }
+        public RegDetails regDetails { get { return GlobalObjects.LicManager.regDetails; } set { GlobalObjects.LicManager.regDetails = value; } }
 
         private static string MaskKey(string sKey)
         {
