@@ -121,6 +121,7 @@ namespace TALREVIK.ViewModel.FRMS
 					TimerSilentActivation.Enabled = !GlobalObjects.SkipNotifierIfVM || !GlobalObjects.oHardwareDetails.IsVirtualMachine;
 					#endregion	
                 }
+				UIGlobalObjects.oNotificationManager.ShowStartupPopups();
 				#region    --System Notifier
                 if (GlobalObjects.GENERAL_SETTINGS.AutoLaunch == true)
                 {
