@@ -17,13 +17,15 @@ namespace TALREVIK.Tests
             GlobalObjects.LicManager.GetActivationDetailsFromReg();
             GeneralSettings oSaved = new GeneralSettings
             {
-                AutoLaunch = false, AutoScan = true, SkipUAC = false, PlaySound = false, TurnOffNotification = true,
+                AutoLaunch = false, AutoScan = true, SkipUAC = false, PlaySound = false, TurnOffNotification = true, CloseOnExist = true,
                 AutoRestorePoint = false, ScanDriver = false, urlDriverDownloadFolder = "/tmp/dl", urlDriverBackupFolder = "/tmp/bk",
                 CurrentLanguage = new LanguageSettings { ShortNameAbv = "De", eLangId = cEnumsAll.LangId.German_Standard }
             };
             try
             {
                 Assert.True(oSaved.SetGeneralSettings());
+                // the main window's close reads the checkbox under this name
+                Assert.Equal(1, GlobalObjects.GetCommonRegValue<int>(cRegistryKeyValueStrings._CloseToSystemTray, 0));
                 Assert.True(oSaved.SetDriverSettings());
                 Assert.True(oSaved.SetUpdateSettings(new cUpdateSettings { AutoUpdate = true, UseProxy = true, IPAddress = "127.0.0.1", Port = 3128, FailedRetry = 5 }));
                 Assert.True(oSaved.SetDriverSettings(new cDriverSetting { AccelerateDownload = true, CreateFullDrivers = true }));

@@ -403,7 +403,7 @@ namespace BelbeRio.Settings
 				AutoLaunch =  Convert.ToBoolean(GlobalObjects.GetCommonRegValue<int>("AutoLaunch", 1));
 				AutoScan = Convert.ToBoolean(GlobalObjects.GetCommonRegValue<int>("AutoScan", 0));
                 SkipUAC = Convert.ToBoolean(GlobalObjects.GetUserRegValue<int>("SkipUAC", 1));
-                CloseOnExist = Convert.ToBoolean(GlobalObjects.GetCommonRegValue<int>("CloseOnExist", 0));
+                CloseOnExist = Convert.ToBoolean(GlobalObjects.GetCommonRegValue<int>("DoNotCloseToTray", 0));
                 ScanCompressFile = Convert.ToBoolean(GlobalObjects.GetCommonRegValue<int>("ScanCompressFile", 0));
                 UnknownFileType = Convert.ToBoolean(GlobalObjects.GetCommonRegValue<int>("UnknownFileType", 0));
                 PlaySound = Convert.ToBoolean(GlobalObjects.GetCommonRegValue<int>("PlaySound", 1));
@@ -430,7 +430,7 @@ namespace BelbeRio.Settings
                 GlobalObjects.SetCommonRegValue("AutoLaunch", Convert.ToInt32(AutoLaunch), RegistryValueKind.DWord);
                 GlobalObjects.SetCommonRegValue("AutoScan", Convert.ToInt32(AutoScan), RegistryValueKind.DWord);
                 GlobalObjects.SetUserRegValue("SkipUAC", Convert.ToInt32(SkipUAC), RegistryValueKind.DWord);
-                GlobalObjects.SetCommonRegValue("CloseOnExist", Convert.ToInt32(CloseOnExist), RegistryValueKind.DWord);
+                GlobalObjects.SetCommonRegValue("DoNotCloseToTray", Convert.ToInt32(CloseOnExist), RegistryValueKind.DWord);
                 GlobalObjects.SetCommonRegValue("ScanCompressFile", Convert.ToInt32(ScanCompressFile), RegistryValueKind.DWord);
                 GlobalObjects.SetCommonRegValue("UnknownFileType", Convert.ToInt32(UnknownFileType), RegistryValueKind.DWord);
                 GlobalObjects.SetCommonRegValue("PlaySound", Convert.ToInt32(PlaySound), RegistryValueKind.DWord);
