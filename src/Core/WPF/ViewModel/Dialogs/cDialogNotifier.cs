@@ -314,6 +314,10 @@ namespace TALREVIK.ViewModel.Dialogs
                             wActiveNow.Owner = Application.Current.MainWindow;
                             wActiveNow.ShowDialog();
                             oNotifierDlgResult = oWindowPopupNagViewModel_ActiveNow.oNotifierDlgResult;
+                            if (oNotifierDlgResult == eNotifierDlgResult.BuyNowWithDiscount)
+                            {
+                                TALREVIK.UIClasses.UIGlobalObjects.DecidePaymentFlow("", App.oDiscountCoupon, eUtmContentType.Unknown, AppPurchasePlan.PremiumPlus);
+                            }
                         }
                         catch (Exception ex)
                         {
