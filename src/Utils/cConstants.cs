@@ -20,9 +20,6 @@ namespace TALREVIK.Utils
 
         internal const string C_BUNDLE_PARAM = "/bundle";
 
-        // Backup bookkeeping file kept in the backup folder.
-        internal const string C_CONST_BACKUP_LOG_INI = "BackupLog.ini";
-
         // Common registry value set before the language restart ("-auxRestarting"); the main window writes the same flag on a language change.
         internal const string STR_RESTART_APP = "IsLanguageChange";
 

@@ -29,7 +29,6 @@ namespace BelbeRio.Base
         private const int PRODUCT_ID = 101;
         public const string PRODUCT_TYPE_SHORT_STRING = "BITDU";
         public static bool PREREGISTEREDBUILD = false;
-        public static bool IsSpeedUpPro;
         #endregion
 
         #region A. Service objects and plain values
@@ -55,7 +54,6 @@ namespace BelbeRio.Base
         public static bool APP_BUSY;
         public static bool SCAN_RUNNING;
         public static bool ISREBOOTCLEANINGREQUIRED;
-        public static bool ISREBOOT;
         public static bool BACKUP_DRIVER;
         public static bool IS_SPLASH_CLOSE;
         public static bool AppMinimizedToShellTray;
@@ -491,22 +489,6 @@ namespace BelbeRio.Base
             return Assembly.GetExecutingAssembly().GetName().Version.ToString();
         }
 
-        /// <summary>File version of a program beside this one; the application version when it is absent.</summary>
-        public static string GetProductVersion(string sFileName)
-        {
-            try
-            {
-                string sPath = Path.Combine(GetApplicationStartupPath(), sFileName);
-                if (File.Exists(sPath))
-                    return FileVersionInfo.GetVersionInfo(sPath).FileVersion ?? GetApplicationVersion();
-            }
-            catch (Exception ex)
-            {
-                AppLogger.LogException("GetProductVersion", ex);
-            }
-            return GetApplicationVersion();
-        }
-
         public static string GetOSVersion()
         {
             return Environment.OSVersion.Version.ToString();
@@ -558,13 +540,6 @@ namespace BelbeRio.Base
         public static bool IsInstall_ITL_TS() { return IsProductInstalled("ITL Total Security"); }
         public static bool IsInstall_Bit_SafeAnti_Mlwr() { return IsProductInstalled("Bit Safe Anti-Malware"); }
 
-        /// <summary>Whether to offer SpeedUp Pro after a finished job: only when it is not installed and some item succeeded.</summary>
-        public static bool GetSpeedupProIsExists(int nSucceeded, int nFailed)
-        {
-            IsSpeedUpPro = IsProductInstalled("SpeedUp Pro");
-            return !IsSpeedUpPro && nSucceeded > 0;
-        }
-
         public static bool GetBundleAppInstalledStatus()
         {
             return GetCommonRegValue<int>("BundleAppInstalled", 0) == 1;
@@ -613,12 +588,6 @@ namespace BelbeRio.Base
             return System.Net.WebUtility.HtmlDecode(Regex.Replace(sHtml, "<.*?>", string.Empty));
         }
 
-        public static bool IsPositiveNumber(string sValue)
-        {
-            double dValue;
-            return double.TryParse(sValue, NumberStyles.Float, CultureInfo.InvariantCulture, out dValue) && dValue >= 0;
-        }
-
         public static string GetLineNumber(Exception ex)
         {
             try
@@ -630,29 +599,6 @@ namespace BelbeRio.Base
             {
             }
             return string.Empty;
-        }
-
-        public static int GetCurrentEpochTime()
-        {
-            return (int)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
-        }
-
-        /// <summary>Total size in bytes of the files in a folder (and its subfolders when bRecursive).</summary>
-        public static double GetDirectorySize(string sPath, string sRootPath, bool bRecursive)
-        {
-            double dSize = 0;
-            try
-            {
-                if (!Directory.Exists(sPath))
-                    return 0;
-                foreach (string sFile in Directory.GetFiles(sPath, "*", bRecursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly))
-                    dSize += new FileInfo(sFile).Length;
-            }
-            catch (Exception ex)
-            {
-                AppLogger.LogException("GetDirectorySize " + sRootPath, ex);
-            }
-            return dSize;
         }
 
         public static bool ExistsFileOrFolder(string sPath)

@@ -114,8 +114,6 @@ namespace TALREVIK.ViewModel.Utils
             [BelbeRio.Base.Title("IDS_NOTIFY_TITLE4")]
             DriverInstallStarted,
             [BelbeRio.Base.Title("IDS_STATUS_UNK")]
-            ScanStopped,
-            [BelbeRio.Base.Title("IDS_STATUS_UNK")]
             ToDO = NotStarted
         };
         public enum eDriverScanCompletedlevel

@@ -25,7 +25,6 @@ namespace TALREVIK.ViewModel
         ScanCompletePopup,
         ComponentDetailPopup,
         SingleCmponentDetailPopup,
-        MinimizeToTray,
-        InformationBox
+        MinimizeToTray
     }
 }

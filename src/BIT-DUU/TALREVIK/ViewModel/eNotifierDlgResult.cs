@@ -13,7 +13,6 @@ namespace TALREVIK.ViewModel
         ShieldBlock,
         Install,
         DontInstall,
-        BuyNowWithDiscount,
-        StartTrialNow
+        BuyNowWithDiscount
     }
 }

@@ -14,56 +14,6 @@ namespace BelbeRio.Utility
 {
     public class Serializer
     {
-        #region INI Methods
-        /// <summary>
-        /// Reads the key=value lines of an INI file (section headers and ; comments skipped); empty when the file is absent
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public Dictionary<string, StringBuilder> LoadIniFileContent(string sFileName)
-        {
-            Dictionary<string, StringBuilder> oResult = new Dictionary<string, StringBuilder>();
-            try
-            {
-                if (!File.Exists(sFileName))
-                    return oResult;
-                foreach (string sLine in File.ReadAllLines(sFileName))
-                {
-                    string sTrim = sLine.Trim();
-                    int nEq = sTrim.IndexOf('=');
-                    if (sTrim.StartsWith("[") || sTrim.StartsWith(";") || nEq <= 0)
-                        continue;
-                    oResult[sTrim.Substring(0, nEq).Trim()] = new StringBuilder(sTrim.Substring(nEq + 1).Trim());
-                }
-            }
-            catch (Exception exc)
-            {
-                BelbeRio.Base.GlobalObjects.AppLogger.LogException("Serializer::LoadIniFileContent " + sFileName, exc);
-            }
-            return oResult;
-        }
-
-        /// <summary>
-        /// Writes a dictionary as the key=value lines of a one-section INI file
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public bool WriteIniFromDictionary(string sFileName, Dictionary<string, StringBuilder> oValues)
-        {
-            try
-            {
-                StringBuilder sbIni = new StringBuilder("[Info]").AppendLine();
-                foreach (KeyValuePair<string, StringBuilder> oPair in oValues)
-                    sbIni.Append(oPair.Key).Append('=').Append(oPair.Value).AppendLine();
-                File.WriteAllText(sFileName, sbIni.ToString());
-                return true;
-            }
-            catch (Exception exc)
-            {
-                BelbeRio.Base.GlobalObjects.AppLogger.LogException("Serializer::WriteIniFromDictionary " + sFileName, exc);
-            }
-            return false;
-        }
-        #endregion
-
         #region Binary Methods
         /// <summary>
         /// Serialize a binary formatted file from an object
