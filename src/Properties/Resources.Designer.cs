@@ -37,19 +37,6 @@ namespace TALREVIK.Properties
 			}
 		}
 
-		[EditorBrowsable(EditorBrowsableState.Advanced)]
-		internal static CultureInfo Culture
-		{
-			get
-			{
-				return resourceCulture;
-			}
-			set
-			{
-				resourceCulture = value;
-			}
-		}
-
 		internal static Icon _1
 		{
 			get

@@ -22,10 +22,7 @@ namespace BelbeRio.Utility
         public enum RestoreType
         {
             ApplicationInstall = 0,
-            ApplicationUninstall = 1,
-            DeviceDriverInstall = 10,
-            ModifySettings = 12,
-            CancelledOperation = 13
+            DeviceDriverInstall = 10
         }
 
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]

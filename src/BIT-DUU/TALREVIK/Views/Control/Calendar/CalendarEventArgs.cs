@@ -1,5 +1,3 @@
-using System;
-using System.Collections;
 using System.Windows;
 
 namespace TALREVIK.Views.Controls.Calendar
@@ -9,16 +7,6 @@ namespace TALREVIK.Views.Controls.Calendar
     /// </summary>
     public class DisplayModeChangedEventArgs : RoutedEventArgs
     {
-        public DisplayType OldMode { get; private set; }
-
-        public DisplayType NewMode { get; private set; }
-
-        public DisplayModeChangedEventArgs(RoutedEvent routedEvent, DisplayType oldMode, DisplayType newMode)
-            : base(routedEvent)
-        {
-            OldMode = oldMode;
-            NewMode = newMode;
-        }
     }
 
     /// <summary>
@@ -26,16 +14,6 @@ namespace TALREVIK.Views.Controls.Calendar
     /// </summary>
     public class SelectedDateChangedEventArgs : RoutedEventArgs
     {
-        public DateTime? OldDate { get; private set; }
-
-        public DateTime? NewDate { get; private set; }
-
-        public SelectedDateChangedEventArgs(RoutedEvent routedEvent, DateTime? oldDate, DateTime? newDate)
-            : base(routedEvent)
-        {
-            OldDate = oldDate;
-            NewDate = newDate;
-        }
     }
 
     /// <summary>
@@ -43,15 +21,5 @@ namespace TALREVIK.Views.Controls.Calendar
     /// </summary>
     public class SelectedDatesChangedEventArgs : RoutedEventArgs
     {
-        public IList AddedDates { get; private set; }
-
-        public IList RemovedDates { get; private set; }
-
-        public SelectedDatesChangedEventArgs(RoutedEvent routedEvent, IList addedDates, IList removedDates)
-            : base(routedEvent)
-        {
-            AddedDates = addedDates;
-            RemovedDates = removedDates;
-        }
     }
 }
