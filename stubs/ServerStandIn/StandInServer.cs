@@ -5,7 +5,7 @@
 //   GET  aserv/getcountry.aspx, aserv/getip.aspx, aserv/getparams.aspx?ip= : country code, caller's IP, campaign parameters (INI);
 //   GET  plans/?cnc=..&pro=.. : plan prices for a country (data/plans.json), always unpaid;
 //   POST act/FindRegStatusNew, act/SerialInstallNew : activation, which always refuses the key;
-//   POST vendor/getimage, GET images/* : the vendor image; POST logs/upload : the driver log upload;
+//   POST vendor/getimage, GET images/* : the vendor image; POST logs/upload : the driver log upload, kept under uploads/ beside the stand-in;
 //   GET/HEAD files/* : downloads, with byte ranges for resumed downloads.
 using System;
 using System.Collections.Generic;
@@ -36,6 +36,9 @@ namespace ServerStandIn
         /// <summary>Number of log files uploaded, and the last one's text.</summary>
         public int nUploads;
         public string sLastUpload;
+
+        /// <summary>The folder the uploaded log files are kept in (uploads/ beside the stand-in).</summary>
+        public readonly string sUploadDir = Path.Combine(Path.GetDirectoryName(typeof(StandInServer).Assembly.Location), "uploads");
 
         public StandInServer(string sPrefix = DefaultPrefix, string sDataPath = null)
         {
@@ -258,12 +261,43 @@ namespace ServerStandIn
             return ToJson(new SystemImageViewModel { Logo = (string)oVendor.Attribute("logo"), Model = (string)oVendor.Attribute("model") });
         }
 
+        /// <summary>Keeps the posted file (the multipart form WebClient.UploadFile sends) under uploads/ as
+        /// &lt;time&gt;-&lt;number&gt;-&lt;its name&gt; and acknowledges it with the name it is kept under and its size.</summary>
         private string TakeUpload(HttpListenerRequest oReq)
         {
-            string sBody = ReadBody(oReq);
-            Interlocked.Increment(ref nUploads);
-            sLastUpload = sBody;
-            return ToJson(new DriversModel { Drivers = "uploaded " + sBody.Length });
+            byte[] bBody;
+            using (var oMem = new MemoryStream())
+            {
+                oReq.InputStream.CopyTo(oMem);
+                bBody = oMem.ToArray();
+            }
+            string sName = "upload.log";
+            int nStart = 0, nLength = bBody.Length;
+            string sType = oReq.ContentType ?? "";
+            int nAt = sType.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase);
+            if (sType.StartsWith("multipart/form-data") && nAt >= 0)
+            {
+                string sText = Encoding.GetEncoding(28591).GetString(bBody);
+                string sBoundary = "--" + sType.Substring(nAt + 9).Trim('"');
+                int nHead = sText.IndexOf(sBoundary);
+                int nData = nHead < 0 ? -1 : sText.IndexOf("\r\n\r\n", nHead);
+                int nEnd = nData < 0 ? -1 : sText.IndexOf("\r\n" + sBoundary, nData);
+                if (nEnd < 0)
+                    throw new InvalidDataException("log upload: no file part");
+                int nFile = sText.IndexOf("filename=\"", nHead, nData - nHead);
+                if (nFile >= 0)
+                    sName = Path.GetFileName(sText.Substring(nFile + 10, sText.IndexOf('"', nFile + 10) - nFile - 10));
+                nStart = nData + 4;
+                nLength = nEnd - nStart;
+            }
+            int nNumber = Interlocked.Increment(ref nUploads);
+            Directory.CreateDirectory(sUploadDir);
+            string sKept = string.Format("{0:yyyyMMdd-HHmmss}-{1}-{2}", DateTime.UtcNow, nNumber, sName);
+            using (var oFile = File.Create(Path.Combine(sUploadDir, sKept)))
+                oFile.Write(bBody, nStart, nLength);
+            sLastUpload = Encoding.UTF8.GetString(bBody, nStart, nLength);
+            Console.WriteLine("log upload kept as {0} ({1} bytes)", Path.Combine(sUploadDir, sKept), nLength);
+            return ToJson(new DriversModel { Drivers = string.Format("received {0} ({1} bytes)", sKept, nLength) });
         }
 
         #endregion
