@@ -6,56 +6,56 @@ using TALREVIK.Views.Splash;
 
 namespace TALREVIK.ViewModel.FRMS
 {
-    // Members that the other MainWindowViewModel partials call and that no partial holds.
-    public partial class MainWindowViewModel
-    {
-        /// <summary>Show_Splash's backing field.</summary>
-        private bool asz;
+	// Members that the other MainWindowViewModel partials call and that no partial holds.
+	public partial class MainWindowViewModel
+	{
+		/// <summary>Show_Splash's backing field.</summary>
+		private bool asz;
 
-        /// <summary>A scan that ends (false) closes the splash that the start may still show.</summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void Splash_OnScan(bool bShow)
-        {
-            if (!bShow)
-                cSplash.CloseSplashScreen();
-        }
+		/// <summary>A scan that ends (false) closes the splash that the start may still show.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Splash_OnScan(bool bShow)
+		{
+			if (!bShow)
+				cSplash.CloseSplashScreen();
+		}
 
-        /// <summary>An update that starts (false) closes the splash that the start may still show.</summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void Splash_OnClean(bool bShow)
-        {
-            if (!bShow)
-                cSplash.CloseSplashScreen();
-        }
+		/// <summary>An update that starts (false) closes the splash that the start may still show.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Splash_OnClean(bool bShow)
+		{
+			if (!bShow)
+				cSplash.CloseSplashScreen();
+		}
 
-        /// <summary>The UI-thread step before an event-log toast; like the USB toast's, it has nothing to do once the other windows are closed.</summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void RealTimeMonitorItemFound_OnUIThread()
-        {
-        }
+		/// <summary>The UI-thread step before an event-log toast; like the USB toast's, it has nothing to do once the other windows are closed.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void RealTimeMonitorItemFound_OnUIThread()
+		{
+		}
 
-        /// <summary>The trial status bar's scan button.</summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void Start()
-        {
-            ChangeScreen(cEnumsAll.eMainScreen.Scan);
-        }
+		/// <summary>The trial status bar's scan button.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Start()
+		{
+			ChangeScreen(cEnumsAll.eMainScreen.Scan);
+		}
 
-        /// <summary>The trial status bar's update button.</summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void Update()
-        {
-            ChangeScreen(cEnumsAll.eMainScreen.Cleaning);
-        }
+		/// <summary>The trial status bar's update button.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Update()
+		{
+			ChangeScreen(cEnumsAll.eMainScreen.Cleaning);
+		}
 
-        /// <summary>A start from the Windows search (SPOTLIGHT) opens the overview; PAGE opens the page named after it.</summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal void GotoPageFromSpotlight(List<string> lsParams)
-        {
-            cEnumsAll.eMainScreen oScreen = cEnumsAll.eMainScreen.Overview;
-            if (lsParams.Count > 1 && !Enum.TryParse(lsParams[1], true, out oScreen))
-                oScreen = cEnumsAll.eMainScreen.Overview;
-            ChangeScreen(oScreen);
-        }
-    }
+		/// <summary>A start from the Windows search (SPOTLIGHT) opens the overview; PAGE opens the page named after it.</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void GotoPageFromSpotlight(List<string> lsParams)
+		{
+			cEnumsAll.eMainScreen oScreen = cEnumsAll.eMainScreen.Overview;
+			if (lsParams.Count > 1 && !Enum.TryParse(lsParams[1], true, out oScreen))
+				oScreen = cEnumsAll.eMainScreen.Overview;
+			ChangeScreen(oScreen);
+		}
+	}
 }
