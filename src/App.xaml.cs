@@ -60,7 +60,9 @@ namespace TALREVIK
         /// <summary>A second start's arguments (its program path first), handed on by the main window's message hook.</summary>
         public bool SignalExternalCommandLineArgs(IList<string> args)
         {
-            (MainWindow?.DataContext as MainWindowViewModel)?.InstaneManager_MessageReceived(args.Skip(1).ToList());
+            MainWindowViewModel oViewModel = MainWindow != null ? MainWindow.DataContext as MainWindowViewModel : null;
+            if (oViewModel != null)
+                oViewModel.InstaneManager_MessageReceived(args.Skip(1).ToList());
             return true;
         }
     }

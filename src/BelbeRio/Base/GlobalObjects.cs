@@ -521,7 +521,7 @@ namespace BelbeRio.Base
                         {
                             using (RegistryKey oApp = oUninstall.OpenSubKey(sSub))
                             {
-                                string sName = oApp?.GetValue("DisplayName") as string;
+                                string sName = oApp == null ? null : oApp.GetValue("DisplayName") as string;
                                 if (!string.IsNullOrEmpty(sName) && sName.IndexOf(sDisplayName, StringComparison.OrdinalIgnoreCase) >= 0)
                                     return oApp.GetValue(sValueName) as string ?? "";
                             }

@@ -482,22 +482,37 @@ namespace BelbeRio.Base
 		
 		/// <summary>Driver or component, by the item found.</summary>
 		[XmlIgnore]
-		public cEnumsAll.eScanType type => DriverFoundItem != null ? cEnumsAll.eScanType.Driver : cEnumsAll.eScanType.BITCPComponent;
+		public cEnumsAll.eScanType type
+		{
+			get { return DriverFoundItem != null ? cEnumsAll.eScanType.Driver : cEnumsAll.eScanType.BITCPComponent; }
+		}
 
 		/// <summary>Outdated or up to date, by the item found.</summary>
 		[XmlIgnore]
-		public cEnumsAll.eScanResultStatus scanResultStatus => (DriverFoundItem != null ? DriverFoundItem.IsOutdated : GameComponentFoundItem != null && GameComponentFoundItem.IsOutdated) ? cEnumsAll.eScanResultStatus.OutDated : cEnumsAll.eScanResultStatus.UpToDate;
+		public cEnumsAll.eScanResultStatus scanResultStatus
+		{
+			get { return (DriverFoundItem != null ? DriverFoundItem.IsOutdated : GameComponentFoundItem != null && GameComponentFoundItem.IsOutdated) ? cEnumsAll.eScanResultStatus.OutDated : cEnumsAll.eScanResultStatus.UpToDate; }
+		}
 
 		[XmlIgnore]
-		public cEnumsAll.eBITDrvSeverity Severity => scanResultStatus == cEnumsAll.eScanResultStatus.OutDated ? cEnumsAll.eBITDrvSeverity.Drv_Outdated : cEnumsAll.eBITDrvSeverity.Sev_Normal;
+		public cEnumsAll.eBITDrvSeverity Severity
+		{
+			get { return scanResultStatus == cEnumsAll.eScanResultStatus.OutDated ? cEnumsAll.eBITDrvSeverity.Drv_Outdated : cEnumsAll.eBITDrvSeverity.Sev_Normal; }
+		}
 
 		/// <summary>Chosen for the update (the item's check box).</summary>
 		[XmlIgnore]
-		public bool selected => Check;
+		public bool selected
+		{
+			get { return Check; }
+		}
 
 		/// <summary>Left for later: the item is on the ignore list.</summary>
 		[XmlIgnore]
-		public bool fixLater => DriverFoundItem != null ? DriverFoundItem.IsIgnored : GameComponentFoundItem != null && GameComponentFoundItem.IsIgnored;
+		public bool fixLater
+		{
+			get { return DriverFoundItem != null ? DriverFoundItem.IsIgnored : GameComponentFoundItem != null && GameComponentFoundItem.IsIgnored; }
+		}
 
 		public event PropertyChangedEventHandler PropertyChanged;
 		

@@ -16,9 +16,15 @@ namespace TALREVIK.ViewModel.Utils
 
         public ulong IssueCount { get; private set; }
 
-        public ICommand StartCommand => new DelegateCommand(o => oStart?.Invoke());
+        public ICommand StartCommand
+        {
+            get { return new DelegateCommand(o => { if (oStart != null) oStart(); }); }
+        }
 
-        public ICommand UpdateCommand => new DelegateCommand(o => oUpdate?.Invoke());
+        public ICommand UpdateCommand
+        {
+            get { return new DelegateCommand(o => { if (oUpdate != null) oUpdate(); }); }
+        }
 
         /// <summary>Shows the bar (hidden while a scan runs, and for a registered copy) with the issue count and the two actions.</summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

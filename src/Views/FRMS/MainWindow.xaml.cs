@@ -18,12 +18,15 @@ namespace TALREVIK.Views.FRMS
             InitializeComponent();
             Loaded += MainWindow_Loaded;
             SourceInitialized += MainWindow_SourceInitialized;
-            Activated += (s, e) => ViewModel?.WindowActiveInactive(true);
-            Deactivated += (s, e) => ViewModel?.WindowActiveInactive(false);
+            Activated += (s, e) => { if (ViewModel != null) ViewModel.WindowActiveInactive(true); };
+            Deactivated += (s, e) => { if (ViewModel != null) ViewModel.WindowActiveInactive(false); };
             Closing += MainWindow_Closing;
         }
 
-        private MainWindowViewModel ViewModel => DataContext as MainWindowViewModel;
+        private MainWindowViewModel ViewModel
+        {
+            get { return DataContext as MainWindowViewModel; }
+        }
 
         private void MainWindow_Loaded(object sender, RoutedEventArgs e)
         {

@@ -111,7 +111,7 @@ namespace BelbeRio.Utility
         /// </summary>
         public void LogException(Exception ex)
         {
-            LogException(ex?.TargetSite != null ? ex.TargetSite.DeclaringType + "." + ex.TargetSite.Name : "Exception", ex);
+            LogException(ex != null && ex.TargetSite != null ? ex.TargetSite.DeclaringType + "." + ex.TargetSite.Name : "Exception", ex);
         }
 
         public void LogException(string message, Exception ex)
