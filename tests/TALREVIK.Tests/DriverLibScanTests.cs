@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using BelbeRio.Base;
@@ -35,20 +36,22 @@ namespace TALREVIK.Tests
         }
 
         [Fact]
-        public void ScanOnAHostWithoutTheDeviceApiEndsWithAnError()
+        public void ScanWithoutTheCatalogueKeepsTheLastListAndSaysNoInternet()
         {
+            DeviceHost.Use();
             var library = new DriverClassLibrary();
             library.DriverList.Add(new DriverInformation { DriverId = 5 });
-            bool started = false;
+            var scanned = new List<string>();
             ServiceReturnCode? result = null;
-            library.DriverScanStart += () => started = true;
+            library.DriverScanProgress += (pos, total, name, stage, driver) => { if (stage == 0) scanned.Add(name); };
             library.DriverScanComplete += (code, cancelled) => result = code;
             var worker = new BackgroundWorker { WorkerSupportsCancellation = true };
 
             List<DriverInformation> list = library.ScanDrivers(ref worker);
 
-            Assert.True(started);
-            Assert.Equal(ServiceReturnCode.Error, result);
+            // the device file's drivers are read, but the catalogue (the server stand-in, not started for this collection) doesn't answer
+            Assert.Equal(new[] { "Intel(R) Iris(R) Xe Graphics", "Realtek High Definition Audio" }, scanned);
+            Assert.Equal(ServiceReturnCode.NoInternet, result);
             Assert.Equal(5, Assert.Single(list).DriverId);
         }
 
@@ -56,6 +59,9 @@ namespace TALREVIK.Tests
         [Fact]
         public void DeviceErrorsAreTheDevicesWithAProblemCode()
         {
+            // the device list can't be read here, so the list kept is the one filtered (once read, RefreshDrivers drops the
+            // devices that have a problem code before this filter sees them)
+            Environment.SetEnvironmentVariable("DEVICEAPI_DEVICES", "missing.txt");
             var library = new DriverClassLibrary();
             library.DriverList.Add(new DriverInformation { DriverId = 1, DriverName = "Working" });
             library.DriverList.Add(new DriverInformation { DriverId = 2, DriverName = "Disabled", nodeStatus = 22 });

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using BelbeRio.Base;
 using BelbeRio.DriverLib;
@@ -12,6 +13,7 @@ namespace TALREVIK.Tests
         [Fact]
         public void AsyncScanRunsOnAWorkerAndReportsItsEnd()
         {
+            DeviceHost.Use();
             var oScanner = new MainScanner();
             var lsEvents = new List<string>();
             var oDone = new ManualResetEventSlim();
@@ -22,9 +24,10 @@ namespace TALREVIK.Tests
 
             oScanner.AsyncScan();
             Assert.True(oDone.Wait(60000));
-            // the device list is the Windows host's (SetupAPI): here the enumeration fails and the scan ends with it
-            Assert.Equal(new[] { "initiated", "driver scan Error", "completed", "scan complete" }, lsEvents.ToArray());
-            Assert.Empty(oScanner.Data);
+            Assert.Equal(new[] { "initiated", "driver scan Success", "completed", "scan complete" }, lsEvents.ToArray());
+            // the device file's display and audio drivers are older than the catalogue's; the network adapter, whose INF is missing, is left out
+            Assert.Equal(new[] { "Intel(R) Iris(R) Xe Graphics", "Realtek High Definition Audio" },
+                oScanner.Data.Where(x => x.DriverFoundItem != null && x.DriverFoundItem.IsOutdated).Select(x => x.DriverFoundItem.DriverName).ToArray());
             Assert.Equal(0, oScanner.Stop);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using ServerStandIn;
 using Xunit;
 
@@ -28,6 +29,21 @@ namespace TALREVIK.Tests
 
 namespace TALREVIK.Tests
 {
+    /// <summary>Points the device API stand-in (stubs/DeviceApi) at the tests' device file (Devices/devices.txt) and a new
+    /// call log, whose path it returns; and forgets the last update's date, within 48 hours of which a scan after an update
+    /// that left nothing outdated skips the catalogue (ScanOptimize).</summary>
+    internal static class DeviceHost
+    {
+        public static string Use()
+        {
+            string sLog = Path.Combine(Path.GetTempPath(), "deviceapi_" + Guid.NewGuid().ToString("N") + ".log");
+            Environment.SetEnvironmentVariable("DEVICEAPI_DEVICES", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Devices", "devices.txt"));
+            Environment.SetEnvironmentVariable("DEVICEAPI_LOG", sLog);
+            TestRegistry.DeleteCommonValue("UpdateDate");
+            return sLog;
+        }
+    }
+
     internal static class TestRegistry
     {
         /// <summary>Deletes a value of the product's HKLM key (GlobalObjects' "common" values).</summary>
