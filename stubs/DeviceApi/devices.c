@@ -31,7 +31,7 @@ static char *add_id(char *list, const char *value)
     return list;
 }
 
-/* The device file: "[device]" starts a device, "key = value" lines fill it, '#' starts a comment. A relative inf path is
+/* The device file (none named: no devices): "[device]" starts a device, "key = value" lines fill it, '#' starts a comment. A relative inf path is
    taken from the device file's folder. */
 int load_devices(device **out)
 {
@@ -42,7 +42,9 @@ int load_devices(device **out)
     FILE *f;
 
     *out = NULL;
-    if (!path || !(f = fopen(path, "r"))) {
+    if (!path || !*path)
+        return 0;
+    if (!(f = fopen(path, "r"))) {
         errno = ERROR_FILE_NOT_FOUND;
         return -1;
     }

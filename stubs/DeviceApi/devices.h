@@ -79,7 +79,7 @@ typedef struct {
     DWORD statechange;
 } devset;
 
-int load_devices(device **out);          /* reads DEVICEAPI_DEVICES anew; -1 when it can't be read (errno set) */
+int load_devices(device **out);          /* reads DEVICEAPI_DEVICES anew (unset: no devices); -1 when it can't be read */
 void free_devices(device *dev, int n);
 devset *new_set(void);                   /* NULL when the file can't be read */
 void free_set(devset *set);

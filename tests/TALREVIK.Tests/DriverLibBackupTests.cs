@@ -22,6 +22,8 @@ namespace TALREVIK.Tests
 
         public DriverLibBackupTests()
         {
+            // a host without devices (no device file for the device API stand-in): the backup takes the list's driver details
+            Environment.SetEnvironmentVariable("DEVICEAPI_DEVICES", null);
             string windows = Path.Combine(root, "Windows");
             Environment.SetEnvironmentVariable("SystemRoot", windows);
             package = Path.Combine(windows, "System32", Constants.DRIVER_STORE_FOLDER_NAME, "sample.inf_amd64_0123abcd");

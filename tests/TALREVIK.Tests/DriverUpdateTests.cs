@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using BelbeRio.Base;
 using BelbeRio.DriverLib;
 using BelbeRio.Utility;
 using Xunit;
@@ -76,7 +77,41 @@ namespace TALREVIK.Tests
                 long nExpiry = long.Parse(oDriver.Url.Split('=', '&')[1]);
                 Assert.True(nExpiry > (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds);
             }
-            finally { File.Delete(BelbeRio.Base.GlobalObjects.GetDriverScanResultPath()); }
+            finally { File.Delete(GlobalObjects.GetDriverScanResultPath()); }
+        }
+
+        [Fact]
+        public void UpdateOfAFoundDriverStopsAtTheExtractionBeforeTheInstallCall()
+        {
+            string sLog = DeviceHost.Use();
+            // what the program loads at start (App.OnStartup); restore points off, as a user sets them (WMI is the Windows host's)
+            GlobalObjects.LicManager.GetActivationDetailsFromReg();
+            GlobalObjects.GENERAL_SETTINGS.GetAllSettings();
+            GlobalObjects.GENERAL_SETTINGS.AutoRestorePoint = false;
+            GlobalObjects.oHardwareDetails.processorDetails = new cProcessorDetails { ProcessorName = "x64 CPU" };
+            string sOldDownloads = GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder;
+            string sDownloads = GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder = Path.Combine(Path.GetTempPath(), "dlup_" + Guid.NewGuid().ToString("N"));
+            var oLib = new DriverClassLibrary();
+            BackgroundWorker oWorker = null;
+            oLib.ScanDrivers(ref oWorker);
+            var lsStages = new List<INSTALL_STAGES>();
+            oLib.DriverInstallProgress += (pos, total, name, stage, type, pct, id, size, done, retry, error) => lsStages.Add(stage);
+            // the audio driver's publisher isn't trusted: the user agrees to install it
+            oLib.DriverInstallUntrusted += (n, m) => { oLib.InstallUntrustedDrivers = true; oLib.InstallUntrustedConfirmed = true; };
+            try
+            {
+                int nAudio = oLib.DriverList.Single(x => x.DriverName == "Realtek High Definition Audio").DriverId;
+                Assert.False(oLib.UpdateDrivers(IntPtr.Zero, new List<int> { nAudio }, new List<int>(), ref oWorker));
+                // downloaded and backed up, the package goes to extraction, where 7z.exe isn't here (issue 14): no install call
+                Assert.Contains(INSTALL_STAGES.DOWNLOAD_SUCCESS, lsStages);
+                Assert.Equal(new[] { INSTALL_STAGES.INSTALLING, INSTALL_STAGES.INSTALL_FAILURE }, lsStages.SkipWhile(x => x != INSTALL_STAGES.INSTALLING).Take(2).ToArray());
+                Assert.False(File.Exists(sLog));
+            }
+            finally
+            {
+                GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder = sOldDownloads;
+                Directory.Delete(sDownloads, true);
+            }
         }
     }
 }
