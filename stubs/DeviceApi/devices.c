@@ -135,7 +135,11 @@ void free_set(devset *set)
 /* DevInst is the device's place in the file, from 1 */
 device *set_device(devset *set, const SP_DEVINFO_DATA *data)
 {
-    if (!set || !data || data->DevInst < 1 || (int)data->DevInst > set->ndev) {
+    if (!set || set == INVALID_SET) {
+        errno = ERROR_INVALID_HANDLE;
+        return NULL;
+    }
+    if (!data || data->DevInst < 1 || (int)data->DevInst > set->ndev) {
         errno = ERROR_NO_SUCH_DEVINST;
         return NULL;
     }

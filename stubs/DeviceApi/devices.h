@@ -79,6 +79,9 @@ typedef struct {
     DWORD statechange;
 } devset;
 
+#define INVALID_SET ((devset *)(intptr_t)-1)    /* INVALID_HANDLE_VALUE */
+#define ERROR_INVALID_HANDLE 6
+
 int load_devices(device **out);          /* reads DEVICEAPI_DEVICES anew (unset: no devices); -1 when it can't be read */
 void free_devices(device *dev, int n);
 devset *new_set(void);                   /* NULL when the file can't be read */

@@ -25,7 +25,7 @@ API devset *SetupDiGetClassDevsW(const GUID *ClassGuid, const WCHAR *Enumerator,
     int i;
     if (!set) {
         free(filter);
-        return (devset *)(intptr_t)-1;
+        return INVALID_SET;
     }
     for (i = 0; i < set->ndev; i++) {
         const char *id = set->dev[i].instance ? set->dev[i].instance : "";
@@ -39,13 +39,19 @@ API devset *SetupDiGetClassDevsW(const GUID *ClassGuid, const WCHAR *Enumerator,
 API devset *SetupDiCreateDeviceInfoList(const GUID *ClassGuid, void *hwndParent)
 {
     devset *set = new_set();
-    return set ? set : (devset *)(intptr_t)-1;
+    return set ? set : INVALID_SET;
 }
 
 API BOOL SetupDiOpenDeviceInfoW(devset *set, const WCHAR *DeviceInstanceId, void *hwndParent, DWORD OpenFlags, SP_DEVINFO_DATA *DeviceInfoData)
 {
-    char *id = from_wide(DeviceInstanceId);
-    int i = find_device(set->dev, set->ndev, id);
+    char *id;
+    int i;
+    if (!set || set == INVALID_SET) {
+        errno = ERROR_INVALID_HANDLE;
+        return 0;
+    }
+    id = from_wide(DeviceInstanceId);
+    i = find_device(set->dev, set->ndev, id);
     free(id);
     if (i < 0) {
         errno = ERROR_NO_SUCH_DEVINST;
@@ -59,6 +65,10 @@ API BOOL SetupDiOpenDeviceInfoW(devset *set, const WCHAR *DeviceInstanceId, void
 
 API intptr_t SetupDiEnumDeviceInfo(devset *set, int MemberIndex, SP_DEVINFO_DATA *DeviceInfoData)
 {
+    if (!set || set == INVALID_SET) {
+        errno = ERROR_INVALID_HANDLE;
+        return 0;
+    }
     if (MemberIndex < 0 || MemberIndex >= set->nmember) {
         errno = ERROR_NO_MORE_ITEMS;
         return 0;
@@ -69,7 +79,7 @@ API intptr_t SetupDiEnumDeviceInfo(devset *set, int MemberIndex, SP_DEVINFO_DATA
 
 API BOOL SetupDiDestroyDeviceInfoList(devset *set)
 {
-    if (set && set != (devset *)(intptr_t)-1)
+    if (set && set != INVALID_SET)
         free_set(set);
     return 1;
 }
