@@ -89,8 +89,10 @@ namespace TALREVIK.Tests
             GlobalObjects.GENERAL_SETTINGS.GetAllSettings();
             GlobalObjects.GENERAL_SETTINGS.AutoRestorePoint = false;
             GlobalObjects.oHardwareDetails.processorDetails = new cProcessorDetails { ProcessorName = "x64 CPU" };
-            string sOldDownloads = GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder;
-            string sDownloads = GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder = Path.Combine(Path.GetTempPath(), "dlup_" + Guid.NewGuid().ToString("N"));
+            string sOldDownloads = GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder, sOldBackups = GlobalObjects.GENERAL_SETTINGS.urlDriverBackupFolder;
+            string sRoot = Path.Combine(Path.GetTempPath(), "dlup_" + Guid.NewGuid().ToString("N"));
+            GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder = Path.Combine(sRoot, "Downloads");
+            GlobalObjects.GENERAL_SETTINGS.urlDriverBackupFolder = Path.Combine(sRoot, "Backup");
             var oLib = new DriverClassLibrary();
             BackgroundWorker oWorker = null;
             oLib.ScanDrivers(ref oWorker);
@@ -110,7 +112,8 @@ namespace TALREVIK.Tests
             finally
             {
                 GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder = sOldDownloads;
-                Directory.Delete(sDownloads, true);
+                GlobalObjects.GENERAL_SETTINGS.urlDriverBackupFolder = sOldBackups;
+                Directory.Delete(sRoot, true);
             }
         }
     }
