@@ -31,8 +31,8 @@ static char *add_id(char *list, const char *value)
     return list;
 }
 
-/* The device file (none named: no devices): "[device]" starts a device, "key = value" lines fill it, '#' starts a comment. A relative inf path is
-   taken from the device file's folder. */
+/* The device file (none named: no devices): "[device]" starts a device, "key = value" lines fill it, '#' at the start of a
+   line or after a blank starts a comment. A relative inf path is taken from the device file's folder. */
 int load_devices(device **out)
 {
     const char *path = getenv("DEVICEAPI_DEVICES");
@@ -55,6 +55,8 @@ int load_devices(device **out)
     else
         dir[0] = 0;
     while (fgets(line, sizeof line, f)) {
+        if ((value = strstr(line, " #")) || (value = strstr(line, "\t#")))
+            *value = 0;
         key = trim(line);
         if (*key == '#' || *key == 0)
             continue;
