@@ -797,7 +797,7 @@ namespace BelbeRio.DriverLib
                                                 GlobalObjects.AppLogger.WriteLogVerbose("Error Details {0}", error);
                                             }
 
-                                            Helper.FileExtractor.DeleteDirectory(driverUpdate.ExtractionPath.Substring(0, driverUpdate.ExtractionPath.LastIndexOf(@"\")));
+                                            Helper.FileExtractor.DeleteDirectory(Path.GetDirectoryName(driverUpdate.ExtractionPath));
                                         }
                                         catch (Exception ex)
                                         {
