@@ -4,6 +4,9 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using BelbeRio.Base;
+using BelbeRio.DBObjects;
 using BelbeRio.DriverLib;
 using BelbeRio.Utility;
 using Xunit;
@@ -76,7 +79,70 @@ namespace TALREVIK.Tests
                 long nExpiry = long.Parse(oDriver.Url.Split('=', '&')[1]);
                 Assert.True(nExpiry > (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds);
             }
-            finally { File.Delete(BelbeRio.Base.GlobalObjects.GetDriverScanResultPath()); }
+            finally { File.Delete(GlobalObjects.GetDriverScanResultPath()); }
+        }
+
+        [Fact]
+        public void AScannedOutdatedDriverIsDownloadedUnpackedAndInstalledOnItsDeviceAndABadMd5IsRefused()
+        {
+            string sCallLog = DeviceHost.Use();
+            string sRoot = Path.Combine(Path.GetTempPath(), "dlup_" + Guid.NewGuid().ToString("N"));
+            string sHistory = Path.Combine(GlobalObjects.GetDriverDataBasePath(), "DriverHistory.db");
+            File.Delete(sHistory);
+            cHardwareDetails oOldHardware = GlobalObjects.oHardwareDetails;
+            // the main window's hardware details (WMI on the Windows host)
+            GlobalObjects.oHardwareDetails = new cHardwareDetails { OS = "Windows 10 Pro", processorDetails = new cProcessorDetails() };
+            // as the program starts: licence details, settings, history database; then the user turns restore points off
+            GlobalObjects.LicManager.GetActivationDetailsFromReg();
+            GlobalObjects.GENERAL_SETTINGS.GetAllSettings();
+            new cSQliteCore().CreateDatabaseFile();
+            GlobalObjects.GENERAL_SETTINGS.AutoRestorePoint = false;
+            GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder = Path.Combine(sRoot, "Downloads");
+            GlobalObjects.GENERAL_SETTINGS.urlDriverBackupFolder = Path.Combine(sRoot, "Backup");
+            GlobalObjects.GENERAL_SETTINGS.SetDriverSettings();
+            GlobalObjects.GENERAL_SETTINGS.SetUpdateSettings(new BelbeRio.Settings.cUpdateSettings { AutoDetectIESettings = true, FailedRetry = 0 });
+            GlobalObjects.GENERAL_SETTINGS.GetUpdateSettings();
+            try
+            {
+                var oScanner = new MainScanner();
+                var oDone = new ManualResetEventSlim();
+                oScanner.ScanComplete += oDone.Set;
+                oScanner.AsyncScan();
+                Assert.True(oDone.Wait(60000));
+                DriverInformation oAudio = oScanner.Data.Single(x => x.DriverFoundItem != null && x.DriverFoundItem.DriverName == "Realtek High Definition Audio").DriverFoundItem;
+                DriverInformation oGraphics = oScanner.Data.Single(x => x.DriverFoundItem != null && x.DriverFoundItem.DriverName == "Intel(R) Iris(R) Xe Graphics").DriverFoundItem;
+                oAudio.IsOutdateItemChecked = oGraphics.IsOutdateItemChecked = true;
+                // the graphics package's MD5 as a faulty catalogue would give it
+                oGraphics.Md5 = new string('0', 32);
+                // the untrusted-driver warning answered as the main window does
+                oScanner.oDriverScanner.DriverInstallUntrusted += (nUpdated, nRemaining) =>
+                {
+                    oScanner.oDriverScanner.InstallUntrustedDrivers = true;
+                    oScanner.oDriverScanner.InstallUntrustedConfirmed = true;
+                };
+                int[] nResult = null;
+                oScanner.oDriverScanner.DriverInstallComplete += (nUpdated, nTotal, nFailed, bRestart, bAborted, bAllFailed, lsDrivers, lsComponents) => nResult = new[] { nUpdated, nFailed };
+
+                oScanner.FixAllIssues(cEnumsAll.eFreeCleanSection.DriverUpdater);
+
+                // one updated, one failed: the device stand-in was asked to install the unpacked audio INF on its hardware id only
+                Assert.Equal(new[] { 1, 1 }, nResult);
+                string sInstall = Assert.Single(File.ReadAllLines(sCallLog));
+                Assert.StartsWith(@"UpdateDriverForPlugAndPlayDevices HDAUDIO\FUNC_01&VEN_10EC&DEV_0257 ", sInstall);
+                Assert.EndsWith(Path.DirectorySeparatorChar + "hdxrt.inf flags=1 -> ok", sInstall);
+                // history: the backup taken before the update, and the update
+                Assert.Equal(new[] { oAudio.DriverName, oAudio.DriverName }, oScanner.oDriverScanner.GetDriverHistoryData().Select(h => h.DriverName));
+            }
+            finally
+            {
+                DriverLibIgnoreListTests.DeleteProductValues("UpdateSettings", "AutoRestorePoint", "urlDriverDownloadFolder", "urlDriverBackupFolder", "Rescan", "UpdateDate");
+                GlobalObjects.GENERAL_SETTINGS.GetAllSettings();
+                GlobalObjects.oHardwareDetails = oOldHardware;
+                File.Delete(sHistory);
+                File.Delete(sCallLog);
+                if (Directory.Exists(sRoot))
+                    Directory.Delete(sRoot, true);
+            }
         }
     }
 }
