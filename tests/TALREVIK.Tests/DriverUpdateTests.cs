@@ -4,7 +4,9 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using BelbeRio.Base;
+using BelbeRio.DBObjects;
 using BelbeRio.DriverLib;
 using BelbeRio.Utility;
 using Xunit;
@@ -81,39 +83,65 @@ namespace TALREVIK.Tests
         }
 
         [Fact]
-        public void UpdateOfAFoundDriverStopsAtTheExtractionBeforeTheInstallCall()
+        public void AScannedOutdatedDriverIsDownloadedUnpackedAndInstalledOnItsDeviceAndABadMd5IsRefused()
         {
-            string sLog = DeviceHost.Use();
-            // what the program loads at start (App.OnStartup); restore points off, as a user sets them (WMI is the Windows host's)
+            string sCallLog = DeviceHost.Use();
+            string sRoot = Path.Combine(Path.GetTempPath(), "dlup_" + Guid.NewGuid().ToString("N"));
+            string sHistory = Path.Combine(GlobalObjects.GetDriverDataBasePath(), "DriverHistory.db");
+            File.Delete(sHistory);
+            cHardwareDetails oOldHardware = GlobalObjects.oHardwareDetails;
+            // the main window's hardware details (WMI on the Windows host)
+            GlobalObjects.oHardwareDetails = new cHardwareDetails { OS = "Windows 10 Pro", processorDetails = new cProcessorDetails() };
+            // as the program starts: licence details, settings, history database; then the user turns restore points off
             GlobalObjects.LicManager.GetActivationDetailsFromReg();
             GlobalObjects.GENERAL_SETTINGS.GetAllSettings();
+            new cSQliteCore().CreateDatabaseFile();
             GlobalObjects.GENERAL_SETTINGS.AutoRestorePoint = false;
-            GlobalObjects.oHardwareDetails.processorDetails = new cProcessorDetails { ProcessorName = "x64 CPU" };
-            string sOldDownloads = GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder, sOldBackups = GlobalObjects.GENERAL_SETTINGS.urlDriverBackupFolder;
-            string sRoot = Path.Combine(Path.GetTempPath(), "dlup_" + Guid.NewGuid().ToString("N"));
             GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder = Path.Combine(sRoot, "Downloads");
             GlobalObjects.GENERAL_SETTINGS.urlDriverBackupFolder = Path.Combine(sRoot, "Backup");
-            var oLib = new DriverClassLibrary();
-            BackgroundWorker oWorker = null;
-            oLib.ScanDrivers(ref oWorker);
-            var lsStages = new List<INSTALL_STAGES>();
-            oLib.DriverInstallProgress += (pos, total, name, stage, type, pct, id, size, done, retry, error) => lsStages.Add(stage);
-            // the audio driver's publisher isn't trusted: the user agrees to install it
-            oLib.DriverInstallUntrusted += (n, m) => { oLib.InstallUntrustedDrivers = true; oLib.InstallUntrustedConfirmed = true; };
+            GlobalObjects.GENERAL_SETTINGS.SetDriverSettings();
+            GlobalObjects.GENERAL_SETTINGS.SetUpdateSettings(new BelbeRio.Settings.cUpdateSettings { AutoDetectIESettings = true, FailedRetry = 0 });
+            GlobalObjects.GENERAL_SETTINGS.GetUpdateSettings();
             try
             {
-                int nAudio = oLib.DriverList.Single(x => x.DriverName == "Realtek High Definition Audio").DriverId;
-                Assert.False(oLib.UpdateDrivers(IntPtr.Zero, new List<int> { nAudio }, new List<int>(), ref oWorker));
-                // downloaded and backed up, the package goes to extraction, where 7z.exe isn't here (issue 14): no install call
-                Assert.Contains(INSTALL_STAGES.DOWNLOAD_SUCCESS, lsStages);
-                Assert.Equal(new[] { INSTALL_STAGES.INSTALLING, INSTALL_STAGES.INSTALL_FAILURE }, lsStages.SkipWhile(x => x != INSTALL_STAGES.INSTALLING).Take(2).ToArray());
-                Assert.False(File.Exists(sLog));
+                var oScanner = new MainScanner();
+                var oDone = new ManualResetEventSlim();
+                oScanner.ScanComplete += oDone.Set;
+                oScanner.AsyncScan();
+                Assert.True(oDone.Wait(60000));
+                DriverInformation oAudio = oScanner.Data.Single(x => x.DriverFoundItem != null && x.DriverFoundItem.DriverName == "Realtek High Definition Audio").DriverFoundItem;
+                DriverInformation oGraphics = oScanner.Data.Single(x => x.DriverFoundItem != null && x.DriverFoundItem.DriverName == "Intel(R) Iris(R) Xe Graphics").DriverFoundItem;
+                oAudio.IsOutdateItemChecked = oGraphics.IsOutdateItemChecked = true;
+                // the graphics package's MD5 as a faulty catalogue would give it
+                oGraphics.Md5 = new string('0', 32);
+                // the untrusted-driver warning answered as the main window does
+                oScanner.oDriverScanner.DriverInstallUntrusted += (nUpdated, nRemaining) =>
+                {
+                    oScanner.oDriverScanner.InstallUntrustedDrivers = true;
+                    oScanner.oDriverScanner.InstallUntrustedConfirmed = true;
+                };
+                int[] nResult = null;
+                oScanner.oDriverScanner.DriverInstallComplete += (nUpdated, nTotal, nFailed, bRestart, bAborted, bAllFailed, lsDrivers, lsComponents) => nResult = new[] { nUpdated, nFailed };
+
+                oScanner.FixAllIssues(cEnumsAll.eFreeCleanSection.DriverUpdater);
+
+                // one updated, one failed: the device stand-in was asked to install the unpacked audio INF on its hardware id only
+                Assert.Equal(new[] { 1, 1 }, nResult);
+                string sInstall = Assert.Single(File.ReadAllLines(sCallLog));
+                Assert.StartsWith(@"UpdateDriverForPlugAndPlayDevices HDAUDIO\FUNC_01&VEN_10EC&DEV_0257 ", sInstall);
+                Assert.EndsWith(Path.DirectorySeparatorChar + "hdxrt.inf flags=1 -> ok", sInstall);
+                // history: the backup taken before the update, and the update
+                Assert.Equal(new[] { oAudio.DriverName, oAudio.DriverName }, oScanner.oDriverScanner.GetDriverHistoryData().Select(h => h.DriverName));
             }
             finally
             {
-                GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder = sOldDownloads;
-                GlobalObjects.GENERAL_SETTINGS.urlDriverBackupFolder = sOldBackups;
-                Directory.Delete(sRoot, true);
+                DriverLibIgnoreListTests.DeleteProductValues("UpdateSettings", "AutoRestorePoint", "urlDriverDownloadFolder", "urlDriverBackupFolder", "Rescan", "UpdateDate");
+                GlobalObjects.GENERAL_SETTINGS.GetAllSettings();
+                GlobalObjects.oHardwareDetails = oOldHardware;
+                File.Delete(sHistory);
+                File.Delete(sCallLog);
+                if (Directory.Exists(sRoot))
+                    Directory.Delete(sRoot, true);
             }
         }
     }
