@@ -31,13 +31,16 @@ namespace TALREVIK.Tests
         }
 
         [Fact]
-        public void MissingKeysAnswerNotAvailableKeysMatchInAnyCaseAndPlaceholdersTakeTheProductValues()
+        public void MissingKeysAnswerNotAvailableNuggetKeysGiveTheirOwnTextKeysMatchInAnyCaseAndPlaceholdersTakeTheProductValues()
         {
             GlobalObjects.LOCAL_STRINGS = new Dictionary<string, string>
             {
-                { "D008", "  Call PHONEVALUE about PRODUCTDESCRIPTION  " }
+                { "D008", "  Call PHONEVALUE about PRODUCTDESCRIPTION  " },
+                { "[[[NONE]]]", "Nothing" }
             };
             Assert.Equal(Constants.SQLStrings.ERROR_NA, StringLoader.GetString("NO_SUCH_KEY"));
+            Assert.Equal("Drivers Found : 0", StringLoader.GetString("[[[ Drivers Found : 0]]]"));
+            Assert.Equal("Nothing", StringLoader.GetString("[[[None]]]"));
             Assert.Equal(GlobalObjects.GetProductNameDesc(), StringLoader.GetString(Constants.CONFIG_SETTINGS.PRODUCTDESCRIPTION));
             Assert.Equal("Call " + GlobalObjects.GetPhoneNo() + " about " + GlobalObjects.GetProductNameDesc(), StringLoader.GetString("d008"));
         }

@@ -137,6 +137,8 @@ namespace BelbeRio.Base
         {
             if (Key == Constants.CONFIG_SETTINGS.PRODUCTDESCRIPTION)
                 return GlobalObjects.GetProductNameDesc();
+            if (Key.StartsWith("[[[") && Key.EndsWith("]]]") && !GlobalObjects.LOCAL_STRINGS.ContainsKey(Key.ToUpper()))
+                return Key.Substring(3, Key.Length - 6).Trim();
             Key = Key.ToUpper();
             if (GlobalObjects.LOCAL_STRINGS.ContainsKey(Key))
             {
