@@ -5,7 +5,6 @@ using System.Linq;
 using BelbeRio.Base;
 using BelbeRio.DriverLib;
 using BelbeRio.Settings;
-using Microsoft.Win32;
 using Xunit;
 
 namespace TALREVIK.Tests
@@ -30,25 +29,7 @@ namespace TALREVIK.Tests
         {
             File.Delete(GlobalObjects.GetDriverScanResultPath());
             File.Delete(GlobalObjects.GetComponentScanResultPath());
-            DeleteProductValues(StatusValues);
-        }
-
-        /// <summary>Deletes the given values of the product's HKLM key (the scan status and settings the tests write).</summary>
-        internal static void DeleteProductValues(params string[] values)
-        {
-            string key = GlobalObjects.GetCommonAppDataKey().Substring(@"HKEY_LOCAL_MACHINE\".Length);
-            try
-            {
-                using (RegistryKey product = Registry.LocalMachine.OpenSubKey(key, true))
-                {
-                    if (product != null)
-                        foreach (string value in values)
-                            product.DeleteValue(value, false);
-                }
-            }
-            catch (IOException)
-            {
-            }
+            TestRegistry.DeleteCommonValue(StatusValues);
         }
 
         private static DriverClassLibrary ScannedLibrary()

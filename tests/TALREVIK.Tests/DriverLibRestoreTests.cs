@@ -28,7 +28,7 @@ namespace TALREVIK.Tests
         {
             Registry.LocalMachine.DeleteSubKeyTree(ClassKey, false);
             File.Delete(GlobalObjects.GetDriverScanResultPath());
-            DriverLibIgnoreListTests.DeleteProductValues("OldMissingDrivers", "UpToDateDrivers", "Rescan");
+            TestRegistry.DeleteCommonValue("OldMissingDrivers", "UpToDateDrivers", "Rescan");
         }
 
         private static BackupDriver Backup(string version)

@@ -29,7 +29,7 @@ namespace TALREVIK.Tests
 
         public void Dispose()
         {
-            DriverLibIgnoreListTests.DeleteProductValues("UpdateSettings", "Rescan", "InternetConnection");
+            TestRegistry.DeleteCommonValue("UpdateSettings", "Rescan", "InternetConnection");
             GlobalObjects.GENERAL_SETTINGS.GetUpdateSettings();
             GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder = oldDownloads;
             GlobalObjects.oHardwareDetails = null;

@@ -135,7 +135,7 @@ namespace TALREVIK.Tests
             }
             finally
             {
-                DriverLibIgnoreListTests.DeleteProductValues("UpdateSettings", "AutoRestorePoint", "urlDriverDownloadFolder", "urlDriverBackupFolder", "Rescan", "UpdateDate");
+                TestRegistry.DeleteCommonValue("UpdateSettings", "AutoRestorePoint", "urlDriverDownloadFolder", "urlDriverBackupFolder", "Rescan", "UpdateDate");
                 GlobalObjects.GENERAL_SETTINGS.GetAllSettings();
                 GlobalObjects.oHardwareDetails = oOldHardware;
                 File.Delete(sHistory);

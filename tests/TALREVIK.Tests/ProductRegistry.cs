@@ -25,13 +25,7 @@ namespace TALREVIK.Tests
 
         private static void Empty(string sFullKey)
         {
-            // The licence key's path holds a doubled backslash ("SOFTWARE\\<hash>"); the registry API reads it as one, but Mono's
-            // OpenSubKey opens another, empty handle for the raw text.
-            sFullKey = sFullKey.Replace(@"\\", @"\");
-            int nSep = sFullKey.IndexOf('\\');
-            string sRoot = sFullKey.Substring(0, nSep).ToUpperInvariant();
-            RegistryKey oRoot = sRoot == "HKEY_CURRENT_USER" ? Registry.CurrentUser : Registry.LocalMachine;
-            using (RegistryKey oKey = oRoot.OpenSubKey(sFullKey.Substring(nSep + 1), true))
+            using (RegistryKey oKey = TestRegistry.OpenFullKey(sFullKey))
             {
                 if (oKey == null)
                     return;

@@ -46,20 +46,35 @@ namespace TALREVIK.Tests
 
     internal static class TestRegistry
     {
-        /// <summary>Deletes a value of the product's HKLM key (GlobalObjects' "common" values).</summary>
-        public static void DeleteCommonValue(string sName)
+        /// <summary>Deletes values of the product's HKLM key (GlobalObjects' "common" values).</summary>
+        public static void DeleteCommonValue(params string[] sNames)
         {
-            DeleteValue(BelbeRio.Base.GlobalObjects.GetCommonAppDataKey(), sName);
+            foreach (string sName in sNames)
+                DeleteValue(BelbeRio.Base.GlobalObjects.GetCommonAppDataKey(), sName);
         }
 
         /// <summary>Deletes a value under a full HKEY_LOCAL_MACHINE\ or HKEY_CURRENT_USER\ key path.</summary>
         public static void DeleteValue(string sFullKey, string sName)
         {
-            int nSep = sFullKey.IndexOf('\\');
-            var oRoot = sFullKey.Substring(0, nSep) == "HKEY_CURRENT_USER" ? Microsoft.Win32.Registry.CurrentUser : Microsoft.Win32.Registry.LocalMachine;
-            using (var oKey = oRoot.OpenSubKey(sFullKey.Substring(nSep + 1), true))
-                oKey?.DeleteValue(sName, false);
+            try
+            {
+                using (var oKey = OpenFullKey(sFullKey))
+                    oKey?.DeleteValue(sName, false);
+            }
+            catch (IOException)
+            {
+            }
         }
 
+        /// <summary>Opens a full HKEY_LOCAL_MACHINE\ or HKEY_CURRENT_USER\ key path for writing, or gives null.</summary>
+        public static Microsoft.Win32.RegistryKey OpenFullKey(string sFullKey)
+        {
+            // The licence key's path holds a doubled backslash ("SOFTWARE\\<hash>"); the registry API reads it as one, but Mono's
+            // OpenSubKey opens another, empty handle for the raw text.
+            sFullKey = sFullKey.Replace(@"\\", @"\");
+            int nSep = sFullKey.IndexOf('\\');
+            var oRoot = sFullKey.Substring(0, nSep).ToUpperInvariant() == "HKEY_CURRENT_USER" ? Microsoft.Win32.Registry.CurrentUser : Microsoft.Win32.Registry.LocalMachine;
+            return oRoot.OpenSubKey(sFullKey.Substring(nSep + 1), true);
+        }
     }
 }
