@@ -164,13 +164,13 @@ int find_device(device *dev, int n, const char *id)
     return -1;
 }
 
-int has_id(const device *d, const char *id)
+int has_id(const device *d, const char *id, int in_text)
 {
     const char *lists[] = { d->hardwareid, d->compatibleid }, *p;
     int k;
     for (k = 0; k < 2; k++)
         for (p = lists[k]; p && *p; p += strlen(p) + 1)
-            if (strcasecmp(p, id) == 0)
+            if (in_text ? strcasestr(id, p) != NULL : strcasecmp(p, id) == 0)
                 return 1;
     return 0;
 }

@@ -89,7 +89,7 @@ void free_set(devset *set);
 device *set_device(devset *set, const SP_DEVINFO_DATA *data);
 void fill_devinfo(devset *set, int index, SP_DEVINFO_DATA *data);
 int find_device(device *dev, int n, const char *id);    /* by instance id, -1 if none */
-int has_id(const device *d, const char *id);              /* a hardware or compatible id of the device */
+int has_id(const device *d, const char *id, int in_text); /* a hardware or compatible id of the device (in_text: named in id) */
 void parse_guid(const char *text, GUID *guid);
 
 char *from_wide(const WCHAR *text);                       /* UTF-16 to a malloc'd UTF-8 string ("" for NULL) */

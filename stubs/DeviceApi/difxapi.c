@@ -1,6 +1,5 @@
 /* Stand-in for DIFxAPI.dll (see devices.h): DriverPackageInstallW installs an INF on the device whose hardware or
    compatible id the INF names; written to DEVICEAPI_LOG and answered by that device's install (0 = success). */
-#define _GNU_SOURCE
 #include "devices.h"
 #include <errno.h>
 #include <stdio.h>
@@ -27,17 +26,6 @@ static char *read_inf(const char *path)
     return text;
 }
 
-static int named_in(const char *text, const device *d)
-{
-    const char *lists[] = { d->hardwareid, d->compatibleid }, *p;
-    int k;
-    for (k = 0; k < 2; k++)
-        for (p = lists[k]; p && *p; p += strlen(p) + 1)
-            if (strcasestr(text, p))
-                return 1;
-    return 0;
-}
-
 API DWORD DriverPackageInstallW(const WCHAR *DriverPackageInfPath, DWORD Flags, void *pInstallerInfo, BOOL *pNeedReboot)
 {
     char *inf = from_wide(DriverPackageInfPath), *text = read_inf(inf), what[1100];
@@ -45,7 +33,7 @@ API DWORD DriverPackageInstallW(const WCHAR *DriverPackageInfPath, DWORD Flags, 
     int n = load_devices(&dev), i;
     const char *result = text ? "no-device" : "no-inf";
     for (i = 0; text && i < n; i++)
-        if (named_in(text, &dev[i])) {
+        if (has_id(&dev[i], text, 1)) {
             result = dev[i].install;
             break;
         }

@@ -13,7 +13,7 @@ API BOOL UpdateDriverForPlugAndPlayDevicesW(void *hwndParent, const WCHAR *Hardw
     int n = load_devices(&dev), i;
     const char *result = "no-device";
     for (i = 0; i < n; i++)
-        if (has_id(&dev[i], id)) {
+        if (has_id(&dev[i], id, 0)) {
             result = dev[i].install;
             break;
         }

@@ -136,10 +136,11 @@ namespace ServerStandIn
         {
             SystemDrivers oSys = InfFileParser.XmlUpdateDeSerialize<SystemDrivers>(sXml);
             var oResult = new SystemDriverResponse();
+            XElement oCatalogue = Catalogue();
             foreach (Driver oDrv in oSys.Drivers)
             {
                 var lsIds = oDrv.HardwareIds.Concat(oDrv.CompatibleIds).Where(x => !string.IsNullOrEmpty(x)).Select(x => x.ToUpperInvariant()).ToList();
-                XElement oEntry = Catalogue().Elements("driver").FirstOrDefault(x => lsIds.Contains(((string)x.Attribute("hwid")).ToUpperInvariant()));
+                XElement oEntry = oCatalogue.Elements("driver").FirstOrDefault(x => lsIds.Contains(((string)x.Attribute("hwid")).ToUpperInvariant()));
                 if (oEntry == null || !IsNewer(oEntry, oDrv.DrvDate, oDrv.Version))
                     continue;
                 string sFile = (string)oEntry.Attribute("file");
@@ -256,8 +257,9 @@ namespace ServerStandIn
         {
             SystemInfoViewModel oInfo = FromJson<SystemInfoViewModel>(sBody);
             string sMaker = (oInfo.BoardManufacturer ?? "").Trim().ToLowerInvariant();
-            XElement oVendor = Catalogue().Elements("vendor").FirstOrDefault(x => sMaker.Contains((string)x.Attribute("match")))
-                ?? Catalogue().Elements("vendor").First(x => (string)x.Attribute("match") == "");
+            XElement oCatalogue = Catalogue();
+            XElement oVendor = oCatalogue.Elements("vendor").FirstOrDefault(x => sMaker.Contains((string)x.Attribute("match")))
+                ?? oCatalogue.Elements("vendor").First(x => (string)x.Attribute("match") == "");
             return ToJson(new SystemImageViewModel { Logo = (string)oVendor.Attribute("logo"), Model = (string)oVendor.Attribute("model") });
         }
 
