@@ -574,7 +574,7 @@ namespace BelbeRio.Base
         public static bool GetCTAStatus() { return GetCommonRegValue<int>("CTAStatus", 0) == 1; }
         public static cEnumsAll.ePPINagType GetShowPPINagType() { return (cEnumsAll.ePPINagType)GetCommonRegValue<int>("PPINagType", 0); }
         public static int GetFreeCleanCount() { return GetCommonRegValue<int>("FreeCleanCount", 0); }
-        public static int GetImpInstdlgValue() { return GetCommonRegValue<int>("ImpInstdlg", 0); }
+        public static int GetImpInstdlgValue() { return GetCommonRegValue<int>(cEnumsAll.g_UpdateOnExit, 0); }
 
         /// <summary>The pause between driver downloads for unregistered users (ms), set by the runtime params (DrvDnldTime).</summary>
         public static int GetDriverDownloadTime() { return GetCommonRegValue<int>("DrvDnldTime", 0); }

@@ -27,35 +27,10 @@ namespace TALREVIK.ViewModel.Utils
     {
         private const string C_BROWSER_EMULATION_KEY = @"Software\Microsoft\Internet Explorer\Main\FeatureControl\FEATURE_BROWSER_EMULATION";
 
-        private const string C_INTERNET_EXPLORER_KEY = @"SOFTWARE\Microsoft\Internet Explorer";
-
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static string GetProgramName()
         {
             return Path.GetFileName(Process.GetCurrentProcess().MainModule.FileName);
-        }
-
-        /// <summary>
-        /// Major version of the installed Internet Explorer (svcVersion from IE 10 on, else Version), 0 if unknown.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public static int GetInternetExplorerMajorVersion()
-        {
-            int nMajor = 0;
-            using (RegistryKey oKey = Registry.LocalMachine.OpenSubKey(C_INTERNET_EXPLORER_KEY))
-            {
-                if (oKey != null)
-                {
-                    object oValue = oKey.GetValue("svcVersion", null) ?? oKey.GetValue("Version", null);
-                    if (oValue != null)
-                    {
-                        string sVersion = oValue.ToString();
-                        int nDot = sVersion.IndexOf('.');
-                        int.TryParse((nDot > -1) ? sVersion.Substring(0, nDot) : sVersion, out nMajor);
-                    }
-                }
-            }
-            return nMajor;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -98,12 +73,12 @@ namespace TALREVIK.ViewModel.Utils
         }
 
         /// <summary>
-        /// Emulates the installed Internet Explorer's own mode (IE 7 when IE is older or unknown).
+        /// Emulates the installed Internet Explorer's own mode (GlobalObjects.IEVerion, read at start; IE 7 when IE is older or unknown).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool SetBrowserEmulationVersion()
         {
-            int nMajor = GetInternetExplorerMajorVersion();
+            int nMajor = BelbeRio.Base.GlobalObjects.IEVerion.Major;
             BrowserEmulationVersion eVersion = (nMajor >= 11) ? BrowserEmulationVersion.Version11 : (nMajor >= 7) ? (BrowserEmulationVersion)nMajor : BrowserEmulationVersion.Version7;
             return SetBrowserEmulationVersion(eVersion);
         }

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Media.Animation;
 using BelbeRio.Upgrader;
+using TALREVIK.ViewModel.Utils;
 
 namespace TALREVIK.Views.TrayNG
 {   
@@ -62,10 +63,18 @@ namespace TALREVIK.Views.TrayNG
                 }
                 else
                 {
-                    // the offer's markup is fetched and shown as it is
-                    string sPage = ((TALREVIK.ViewModel.TrayNG.WindowTrayNotifierWebViewModel)this.DataContext).GetOfferPage();
-                    if (!string.IsNullOrEmpty(sPage))
-                        this.wbOffer.NavigateToString(sPage);
+                    // the offer's markup is fetched off the UI thread and shown as it is
+                    TALREVIK.ViewModel.TrayNG.WindowTrayNotifierWebViewModel oViewModel = (TALREVIK.ViewModel.TrayNG.WindowTrayNotifierWebViewModel)this.DataContext;
+                    new System.Threading.Thread(delegate ()
+                    {
+                        string sPage = oViewModel.GetOfferPage();
+                        if (!string.IsNullOrEmpty(sPage))
+                            this.Dispatcher.UIThreadAsync(delegate ()
+                            {
+                                try { this.wbOffer.NavigateToString(sPage); }
+                                catch (System.Exception ex) { BelbeRio.Base.GlobalObjects.AppLogger.LogException("WindowTrayNotifierWeb::Loaded", ex); }
+                            });
+                    }) { IsBackground = true }.Start();
                 }
             }
             catch (System.Exception ex)

@@ -508,8 +508,6 @@ namespace TALREVIK.ViewModel.TrayNG
                         GlobalObjects.SetCommonRegValue("NotifyInfo", BelbeRio.Utility.ControlExtensions.ObjectToByteArray(lsShownNotifications), Microsoft.Win32.RegistryValueKind.Binary);
                     }
                 }
-                if (oOfferShown != null)
-                    oOfferShown.DontShownAgainMarked = true;
                 CloseCommand.Execute(oCommandParameter);
             }
             catch (Exception exc)
