@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
-using Microsoft.Win32;
+using BelbeRio.Base;
 
 namespace BelbeRio.Utility
 {
@@ -19,8 +19,7 @@ namespace BelbeRio.Utility
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                string sName = ReadCurrentVersion("ProductName");
-                return string.IsNullOrEmpty(sName) ? Environment.OSVersion.VersionString : sName;
+                return GlobalObjects.GetOSFriendlyName();
             }
         }
 
@@ -46,7 +45,7 @@ namespace BelbeRio.Utility
             {
                 Version oVersion = Environment.OSVersion.Version;
                 string sBuild = ReadCurrentVersion("CurrentBuildNumber");
-                string sUbr = Convert.ToString(ReadCurrentVersionObject("UBR"));
+                string sUbr = Convert.ToString(GlobalObjects.RegRead(CURRENT_VERSION_KEY, "UBR"));
                 string sVersion = (!string.IsNullOrEmpty(sBuild) && !string.IsNullOrEmpty(sUbr))
                     ? string.Format("{0}.{1}.{2}.{3}", oVersion.Major, oVersion.Minor, sBuild, sUbr)
                     : oVersion.ToString();
@@ -57,19 +56,7 @@ namespace BelbeRio.Utility
 
         private static string ReadCurrentVersion(string sValueName)
         {
-            return Convert.ToString(ReadCurrentVersionObject(sValueName)) ?? string.Empty;
-        }
-
-        private static object ReadCurrentVersionObject(string sValueName)
-        {
-            try
-            {
-                return Registry.GetValue(CURRENT_VERSION_KEY, sValueName, null);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            return Convert.ToString(GlobalObjects.RegRead(CURRENT_VERSION_KEY, sValueName)) ?? string.Empty;
         }
     }
 }

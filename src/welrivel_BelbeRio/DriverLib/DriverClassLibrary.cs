@@ -32,6 +32,13 @@ namespace BelbeRio.DriverLib
 
         private bool EnableDeviceItem(string x){EnableDevice(x);return true;}
 
+        /// <summary>An update's extraction folder: the install temp folder, the package's folder and the last folder of its url.</summary>
+        private static string GetExtractionPath(string sFolder, string sUrl)
+        {
+            string sParentUrl = sUrl.Remove(sUrl.LastIndexOf('/'));
+            return System.IO.Path.Combine(System.IO.Path.Combine(GlobalObjects.GetInstallTempPath(), sFolder), sParentUrl.Substring(sParentUrl.LastIndexOf('/') + 1));
+        }
+
         private class DriverUpdate
         {
             public DriverUpdate(int id, DriverInformation info)
@@ -40,8 +47,7 @@ namespace BelbeRio.DriverLib
                 DriverInfo = info;
                 InstallerPath = System.IO.Path.Combine(GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder, sFolder);
                 InstallerName = new Uri(info.Url).Segments.Last();
-                string sParentUrl = info.Url.Remove(info.Url.LastIndexOf('/'));
-                ExtractionPath = System.IO.Path.Combine(System.IO.Path.Combine(GlobalObjects.GetInstallTempPath(), sFolder), sParentUrl.Substring(sParentUrl.LastIndexOf('/') + 1));
+                ExtractionPath = GetExtractionPath(sFolder, info.Url);
             }
 
             public bool Succeeded { get { return IsPackageInstalled; } }
@@ -63,8 +69,7 @@ namespace BelbeRio.DriverLib
                 ComponentInfo = info;
                 InstallerPath = System.IO.Path.Combine(GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder, sFolder);
                 InstallerName = new Uri(info.url).Segments.Last();
-                string sParentUrl = info.url.Remove(info.url.LastIndexOf('/'));
-                ExtractionPath = System.IO.Path.Combine(System.IO.Path.Combine(GlobalObjects.GetInstallTempPath(), sFolder), sParentUrl.Substring(sParentUrl.LastIndexOf('/') + 1));
+                ExtractionPath = GetExtractionPath(sFolder, info.url);
             }
 
             public bool Succeeded { get { return IsPackageInstalled; } }

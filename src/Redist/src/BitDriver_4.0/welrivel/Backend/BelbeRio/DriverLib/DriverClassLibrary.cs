@@ -165,9 +165,6 @@ namespace BelbeRio.DriverLib
                         postResponseDoc.LoadXml(postResponseStr);
 
 
-                        XmlDocument finalDocument = new XmlDocument();
-                        finalDocument.LoadXml("<SystemDriverResponse xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\"></SystemDriverResponse>");
-                        finalDocument.DocumentElement.AppendChild(finalDocument.ImportNode(postResponseDoc.DocumentElement, true));
 
                         var objSysDriverResponse = InfFileParser.XmlUpdateDeSerialize<SystemDriverResponse>(postResponseDoc.OuterXml);
                         GlobalObjects.AppLogger.WriteLogVerbose("objSysDriverResponse: DriversRes={0}", objSysDriverResponse.DriversRes.Count);
@@ -279,9 +276,6 @@ namespace BelbeRio.DriverLib
                         XmlDocument postResponseDoc = new XmlDocument();
                         postResponseDoc.LoadXml(postResponseStr);
 
-                        XmlDocument finalDocument = new XmlDocument();
-                        finalDocument.LoadXml("<SystemDriverResponse xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\"></SystemDriverResponse>");
-                        finalDocument.DocumentElement.AppendChild(finalDocument.ImportNode(postResponseDoc.DocumentElement, true));
 
 
                         var resultComponents = InfFileParser.XmlUpdateDeSerialize<ComponentResult>(postResponseDoc.OuterXml);
