@@ -33,6 +33,14 @@ namespace TALREVIK.Tests
                 "[SourceDisksFiles]\r\nsample.sys=1\r\n");
             File.WriteAllText(Path.Combine(package, "sample.sys"), "driver binary");
             File.WriteAllText(Path.Combine(package, "sample.cat"), "catalogue");
+            // another package beside it, whose INF name holds '_' as Intel's do
+            string graphics = Path.Combine(Path.GetDirectoryName(package), "iigd_dch.inf_amd64_4567cdef");
+            Directory.CreateDirectory(graphics);
+            File.WriteAllText(Path.Combine(graphics, "iigd_dch.inf"),
+                "[Version]\r\nSignature=\"$WINDOWS NT$\"\r\nCatalogFile=iigd_dch.cat\r\nDriverVer=03/14/2024,31.0.101.5333\r\n" +
+                "[SourceDisksFiles]\r\nigdkmd64.sys=1\r\n");
+            File.WriteAllText(Path.Combine(graphics, "igdkmd64.sys"), "driver binary");
+            File.WriteAllText(Path.Combine(graphics, "iigd_dch.cat"), "catalogue");
             backupFolder = Path.Combine(root, "C:", "Backup"); // a colon in the folder as in a Windows drive letter
             GlobalObjects.GENERAL_SETTINGS.urlDriverBackupFolder = backupFolder;
         }
@@ -53,7 +61,8 @@ namespace TALREVIK.Tests
                 InstallId = @"PCI\VEN_8086&DEV_1234\3&11583659&0&10",
                 ClassGUID = "{4d36e972-e325-11ce-bfc1-08002be10318}",
                 CategoryName = "Network adapters",
-                InstalledInf = Path.Combine(Environment.GetEnvironmentVariable("SystemRoot"), "INF", "oem7.inf"),
+                InstalledInf = Path.Combine(Environment.GetEnvironmentVariable("SystemRoot"), "INF", "sample.inf"),
+                InstalledDate = new DateTime(2021, 7, 21),
                 InstalledVersion = "10.0.19041.1",
                 HardwareIds = new List<string> { @"PCI\VEN_8086&DEV_1234" }
             };
@@ -64,30 +73,40 @@ namespace TALREVIK.Tests
         {
             var library = new DriverClassLibrary();
             DriverInformation device = Device("Sample: Network Adapter");
+            DriverInformation graphics = Device("Intel graphics");
+            graphics.DriverId = 4;
+            graphics.InstallId = @"PCI\VEN_8086&DEV_9A49\3&11583659&0&10";
+            graphics.InstalledInf = Path.Combine(Path.GetDirectoryName(device.InstalledInf), "iigd_dch.inf");
+            graphics.InstalledDate = new DateTime(2024, 3, 14);
+            graphics.InstalledVersion = "31.0.101.5333";
             library.DriverList.Add(device);
+            library.DriverList.Add(graphics);
             var progress = new List<string>();
             object[] completed = null;
             library.BackupProgress += (pos, total, name) => progress.Add(pos + "/" + total + " " + name);
             library.BackupComplete += (count, date, failed, succeeded, aborted) => completed = new object[] { count, date, failed, succeeded, aborted };
 
             BackgroundWorker worker = null;
-            library.BackupSelectedDrivers(ref worker, new List<DriverInformation> { device });
+            library.BackupSelectedDrivers(ref worker, new List<DriverInformation> { device, graphics });
 
-            Assert.Equal(new[] { "1/1 Sample: Network Adapter" }, progress);
+            Assert.Equal(new[] { "1/2 Sample: Network Adapter", "2/2 Intel graphics" }, progress);
             Assert.NotNull(completed);
-            Assert.Equal(new object[] { 1, completed[1], 0, 1, false }, completed);
+            Assert.Equal(new object[] { 2, completed[1], 0, 2, false }, completed);
             string dateFolder = (string)completed[1];
             Assert.Equal(backupFolder, Path.GetDirectoryName(dateFolder));
 
-            Assert.Equal(2, Directory.GetFileSystemEntries(dateFolder).Length);
-            string archive = Directory.GetFiles(dateFolder, "*" + Helper_Ext).Single();
-            using (var zip = new ZipFile(archive))
+            // each driver's archive holds its own package
+            Assert.Equal(3, Directory.GetFileSystemEntries(dateFolder).Length);
+            string archive = Path.ChangeExtension(device.backupInfPath, Helper_Ext);
+            foreach (var expected in new[] { new { Archive = archive, Files = new[] { "sample.cat", "sample.inf", "sample.sys" } },
+                new { Archive = Path.ChangeExtension(graphics.backupInfPath, Helper_Ext), Files = new[] { "igdkmd64.sys", "iigd_dch.cat", "iigd_dch.inf" } } })
             {
-                Assert.Equal(new[] { "sample.cat", "sample.inf", "sample.sys" }, zip.Cast<ZipEntry>().Select(e => e.Name).OrderBy(n => n));
+                using (var zip = new ZipFile(expected.Archive))
+                    Assert.Equal(expected.Files, zip.Cast<ZipEntry>().Select(e => e.Name).OrderBy(n => n));
             }
 
             Backup backup = InfFileParser.XmlDeSerialize<Backup>(Path.Combine(dateFolder, "Driver.xml"));
-            BackupDriver entry = backup.Drivers.Single();
+            BackupDriver entry = backup.Drivers.First();
             Assert.Equal(device.InstallId, entry.InstId);
             Assert.Equal(@"PCI\VEN_8086&DEV_1234", entry.HardwareId);
             Assert.Equal(Path.ChangeExtension(archive, null), entry.InfFile);
@@ -105,7 +124,7 @@ namespace TALREVIK.Tests
         [Fact]
         public void BackupOfADeviceWithoutAPackageCountsAFailureAndLeavesNoBackupFolder()
         {
-            Directory.Delete(package, true);
+            Directory.Delete(Path.GetDirectoryName(package), true);
             var library = new DriverClassLibrary();
             DriverInformation device = Device("Ghost device");
             device.InstalledInf = Path.Combine(root, "missing", "oem9.inf");

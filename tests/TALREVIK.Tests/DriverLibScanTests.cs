@@ -10,8 +10,17 @@ using Xunit;
 namespace TALREVIK.Tests
 {
     [Collection("DriverLib")]
-    public class DriverLibScanTests
+    public class DriverLibScanTests : IDisposable
     {
+        private readonly string oldDevices = Environment.GetEnvironmentVariable("DEVICEAPI_DEVICES");
+        private readonly string oldLog = Environment.GetEnvironmentVariable("DEVICEAPI_LOG");
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("DEVICEAPI_DEVICES", oldDevices);
+            Environment.SetEnvironmentVariable("DEVICEAPI_LOG", oldLog);
+        }
+
         [Fact]
         public void FoundDriversAndComponentsAreCollectedOnceAndRaisedToTheScanner()
         {
@@ -49,8 +58,9 @@ namespace TALREVIK.Tests
 
             List<DriverInformation> list = library.ScanDrivers(ref worker);
 
-            // the device file's drivers are read, but the catalogue (the server stand-in, not started for this collection) doesn't answer
-            Assert.Equal(new[] { "Intel(R) Iris(R) Xe Graphics", "Realtek High Definition Audio" }, scanned);
+            // the device file's drivers (with the one of the device with a problem code) are read, but the catalogue (the server
+            // stand-in, not started for this collection) doesn't answer
+            Assert.Equal(new[] { "Intel(R) Iris(R) Xe Graphics", "Realtek High Definition Audio", "Realtek PCIe GbE Family Controller (2)" }, scanned);
             Assert.Equal(ServiceReturnCode.NoInternet, result);
             Assert.Equal(5, Assert.Single(list).DriverId);
         }
@@ -59,14 +69,16 @@ namespace TALREVIK.Tests
         [Fact]
         public void DeviceErrorsAreTheDevicesWithAProblemCode()
         {
-            // the device list can't be read here, so the list kept is the one filtered (once read, RefreshDrivers drops the
-            // devices that have a problem code before this filter sees them)
-            Environment.SetEnvironmentVariable("DEVICEAPI_DEVICES", "missing.txt");
+            DeviceHost.Use();
             var library = new DriverClassLibrary();
-            library.DriverList.Add(new DriverInformation { DriverId = 1, DriverName = "Working" });
-            library.DriverList.Add(new DriverInformation { DriverId = 2, DriverName = "Disabled", nodeStatus = 22 });
+            // as the main window's constructor leaves the list, then as the troubleshooter asks
+            library.RefreshDrivers();
 
-            Assert.Equal(2, Assert.Single(library.ScanDeviceErrors()).DriverId);
+            DriverInformation error = Assert.Single(library.ScanDeviceErrors());
+            Assert.Equal(@"PCI\VEN_10EC&DEV_8168&SUBSYS_86771043&REV_15\4&1B9C1D4E&0&00E5", error.InstallId);
+            Assert.Equal(10, error.nodeStatus);
+            // the scan's results take only the devices that pass this check
+            Assert.False(library.IsValidDriverKeyAndNodeStatus(error.DriverKey, error.IsConnected, error.nodeStatus));
         }
 
         [Fact]

@@ -132,6 +132,16 @@ namespace TALREVIK.Tests
                 Assert.EndsWith(Path.DirectorySeparatorChar + "hdxrt.inf flags=1 -> ok", sInstall);
                 // history: the backup taken before the update, and the update
                 Assert.Equal(new[] { oAudio.DriverName, oAudio.DriverName }, oScanner.oDriverScanner.GetDriverHistoryData().Select(h => h.DriverName));
+                // the installed driver is marked updated, and a rescan (its device still reports the old driver) keeps it so
+                Assert.False(oAudio.IsOutdated);
+                Assert.NotEqual(DateTime.MinValue, oAudio.LastUpdateDate);
+                oDone.Reset();
+                oScanner.AsyncScan();
+                Assert.True(oDone.Wait(60000));
+                DriverInformation oRescanned = oScanner.oDriverScanner.DriverList.Single(x => x.DriverName == oAudio.DriverName);
+                Assert.False(oRescanned.IsOutdated);
+                Assert.Equal(oAudio.LastUpdateDate, oRescanned.LastUpdateDate);
+                Assert.True(oScanner.oDriverScanner.DriverList.Single(x => x.DriverName == oGraphics.DriverName).IsOutdated);
             }
             finally
             {
@@ -140,6 +150,7 @@ namespace TALREVIK.Tests
                 GlobalObjects.oHardwareDetails = oOldHardware;
                 File.Delete(sHistory);
                 File.Delete(sCallLog);
+                File.Delete(GlobalObjects.GetDriverScanResultPath());
                 if (Directory.Exists(sRoot))
                     Directory.Delete(sRoot, true);
             }

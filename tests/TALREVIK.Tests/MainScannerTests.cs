@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using BelbeRio.Base;
@@ -14,7 +15,12 @@ namespace TALREVIK.Tests
         public void AsyncScanRunsOnAWorkerAndReportsItsEnd()
         {
             DeviceHost.Use();
+            File.Delete(GlobalObjects.GetDriverScanResultPath());
             var oScanner = new MainScanner();
+            // as the main window's constructor leaves a new install: no last scan's list, every device of the device file, none outdated
+            oScanner.oDriverScanner.LoadDriverList();
+            oScanner.oDriverScanner.LoadComponentList();
+            oScanner.oDriverScanner.RefreshDrivers();
             var lsEvents = new List<string>();
             var oDone = new ManualResetEventSlim();
             oScanner.MainScanInitiated += () => lsEvents.Add("initiated");

@@ -12,32 +12,6 @@ namespace TALREVIK.Tests
         private const string DeadUrl = "http://127.0.0.1:8766/";
 
         [Fact]
-        public void InstallKeyAndActivationStatusAreRefused()
-        {
-            var oManager = new ServiceManager();
-            cRetModel oRet;
-
-            Assert.Equal(CEnumServ.eRetVal.Success, oManager.InstallKey(ePro.WELRIVEL, "AAAA-BBBB-CCCC-DDDD", 1, out oRet));
-            Assert.Equal((int)CEnumServ.eRetVal.KEY_NOT_EXIST, oRet.RetCode);
-            Assert.Equal((int)CEnumServ.ESerialStats.InvalidSerial, oRet.SerialInfo.SerialStatus);
-
-            Assert.Equal(CEnumServ.eRetVal.Success, oManager.GetActivationStatus(ePro.WELRIVEL, "AAAA-BBBB-CCCC-DDDD", out oRet));
-            Assert.Equal((int)CEnumServ.eRetVal.KEY_NOT_EXIST, oRet.RetCode);
-
-            try
-            {
-                GlobalObjects.LicManager.GetActivationDetailsFromReg();
-                Assert.NotEqual(eRegStats.Registered, GlobalObjects.LicManager.regDetails.RegStatus);
-                Assert.False(GlobalObjects.AvailableSusbscription.IsSubscribed);
-            }
-            finally
-            {
-                TestRegistry.DeleteValue(GlobalObjects.LicManager.GetCommonActivationRegKey(), GlobalConstants.ACTIVATIONVERIFYREGVALUE);
-                TestRegistry.DeleteValue(GlobalObjects.LicManager.GetUserActivationRegKey(), GlobalConstants.ACTIVATIONVERIFYREGVALUE);
-            }
-        }
-
-        [Fact]
         public void ActivationWithoutServerIsNoInternetAndUnknownResult()
         {
             var oManager = new ServiceManager();

@@ -956,6 +956,7 @@ namespace BelbeRio.DriverLib
 
                         ScanForHardwareChanges();
 
+                        driverUpdates.Where(d => d.IsPackageInstalled).ToList().ForEach(MarkDriverUpdated);
                         this.SaveDriverList();
 
                         this.SaveComponentList();

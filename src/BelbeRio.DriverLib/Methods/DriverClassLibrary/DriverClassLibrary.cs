@@ -373,7 +373,7 @@ namespace BelbeRio.DriverLib
                             List<Tuple<string, DateTime, DateTime>> updatedDriverList = new List<Tuple<string, DateTime, DateTime>>();
                             List<Tuple<string, string>> excludedIdList = new List<Tuple<string, string>>();
                             excludedIdList = DriverList.Where(r => r.IsIgnored).Select(r => new Tuple<string, string>(r.InstallId, r.Md5)).ToList();
-                            updatedDriverList = DriverList.Where(r => !r.IsOutdated).Select(r => new Tuple<string, DateTime, DateTime>(r.InstallId, r.AvailableDate, r.LastUpdateDate)).ToList();
+                            updatedDriverList = DriverList.Where(r => !r.IsOutdated && r.LastUpdateDate != DateTime.MinValue).Select(r => new Tuple<string, DateTime, DateTime>(r.InstallId, r.AvailableDate, r.LastUpdateDate)).ToList();
 
                             DriverList = InstalledDriverList;
                             foreach (var ignoredDriver in excludedDriverList)

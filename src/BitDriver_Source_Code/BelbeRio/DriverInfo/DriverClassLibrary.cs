@@ -247,7 +247,6 @@ namespace BelbeRio.DriverLib
                                         {
 
                                             //found
-                                            DriverList.Where(d => d.InstallId == installId && d.nodeStatus!=0).ToList().ForEach(f =>DriverList.Remove(f));
                                             item.DriverId = deviceIndex;
                                             item.DriverKey = GetRegistryProperty(h, ref devinfo_data, SetupAPIDriver.RegPropertyType.SPDRP_DRIVER);
                                             item.DriverName = devName;
@@ -275,8 +274,7 @@ namespace BelbeRio.DriverLib
 
                     SetupAPIDriver.SetupDiDestroyDeviceInfoList(h);
 
-                    List<DriverInformation> lstItemToBeRemoved = DriverList.Where(d => ((d.nodeStatus !=0) 
-                        || d.CategoryName  == StringLoader.GetString("00000000")  
+                    List<DriverInformation> lstItemToBeRemoved = DriverList.Where(d => ((d.CategoryName  == StringLoader.GetString("00000000"))
                         || (d.CategoryName == StringLoader.GetString("00000000") && d.IsConnected == false))).ToList();
                     for (int i = 0; i < lstItemToBeRemoved.Count; i++)
                     {
