@@ -27,22 +27,21 @@ namespace TALREVIK.Tests
             string windows = Path.Combine(root, "Windows");
             Environment.SetEnvironmentVariable("SystemRoot", windows);
             package = Path.Combine(windows, "System32", Constants.DRIVER_STORE_FOLDER_NAME, "sample.inf_amd64_0123abcd");
-            Directory.CreateDirectory(package);
-            File.WriteAllText(Path.Combine(package, "sample.inf"),
-                "[Version]\r\nSignature=\"$WINDOWS NT$\"\r\nCatalogFile=sample.cat\r\nDriverVer=07/21/2021,10.0.19041.1\r\n" +
-                "[SourceDisksFiles]\r\nsample.sys=1\r\n");
-            File.WriteAllText(Path.Combine(package, "sample.sys"), "driver binary");
-            File.WriteAllText(Path.Combine(package, "sample.cat"), "catalogue");
+            WritePackage(package, "sample", "sample.sys", "07/21/2021,10.0.19041.1");
             // another package beside it, whose INF name holds '_' as Intel's do
-            string graphics = Path.Combine(Path.GetDirectoryName(package), "iigd_dch.inf_amd64_4567cdef");
-            Directory.CreateDirectory(graphics);
-            File.WriteAllText(Path.Combine(graphics, "iigd_dch.inf"),
-                "[Version]\r\nSignature=\"$WINDOWS NT$\"\r\nCatalogFile=iigd_dch.cat\r\nDriverVer=03/14/2024,31.0.101.5333\r\n" +
-                "[SourceDisksFiles]\r\nigdkmd64.sys=1\r\n");
-            File.WriteAllText(Path.Combine(graphics, "igdkmd64.sys"), "driver binary");
-            File.WriteAllText(Path.Combine(graphics, "iigd_dch.cat"), "catalogue");
+            WritePackage(Path.Combine(Path.GetDirectoryName(package), "iigd_dch.inf_amd64_4567cdef"), "iigd_dch", "igdkmd64.sys", "03/14/2024,31.0.101.5333");
             backupFolder = Path.Combine(root, "C:", "Backup"); // a colon in the folder as in a Windows drive letter
             GlobalObjects.GENERAL_SETTINGS.urlDriverBackupFolder = backupFolder;
+        }
+
+        private static void WritePackage(string folder, string name, string sys, string driverVer)
+        {
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, name + ".inf"),
+                "[Version]\r\nSignature=\"$WINDOWS NT$\"\r\nCatalogFile=" + name + ".cat\r\nDriverVer=" + driverVer + "\r\n" +
+                "[SourceDisksFiles]\r\n" + sys + "=1\r\n");
+            File.WriteAllText(Path.Combine(folder, sys), "driver binary");
+            File.WriteAllText(Path.Combine(folder, name + ".cat"), "catalogue");
         }
 
         public void Dispose()
