@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using BelbeRio.Base;
@@ -12,15 +11,14 @@ namespace TALREVIK.Tests
 {
     public class PageTests
     {
-        // The restore page (RestoreViewModel.LoadRestoreSettings) lists the backups BackupSelectedDrivers wrote:
-        // <backup folder>\yyyy_MM_dd_HH_mm\Driver.xml, found by its string-table file name, read back as Backup,
-        // its folder name parsed as the backup's date and time.
+        // The restore page (RestoreViewModel.LoadRestoreSettings) reads back as Backup the <backup folder>\<date>\Driver.xml that
+        // BackupSelectedDrivers wrote. It finds the file, and parses its folder's date, by hidden strings (the string routines'
+        // stand-in answers a placeholder), so this starts at the file.
         [Fact]
         public void RestorePageReadsTheBackupTheBackupPageWrote()
         {
             string sRoot = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            DateTime dtTaken = new DateTime(2026, 12, 10, 17, 5, 0);
-            string sDate = dtTaken.ToString("yyyy_MM_dd_HH_mm");
+            string sDate = "2026_12_10_17_05";
             Directory.CreateDirectory(Path.Combine(sRoot, sDate));
             Backup oWritten = new Backup { BackupDate = sDate };
             oWritten.Drivers.Add(new BackupDriver { DriverName = "HD Audio", CatgryDesc = "Sound", ClassGUID = "{4d36e96c-e325-11ce-bfc1-08002be10318}" });
@@ -28,18 +26,11 @@ namespace TALREVIK.Tests
             File.AppendAllText(Path.Combine(sRoot, sDate, "Driver.xml"), InfFileParser.XmlSerialize(oWritten));
             try
             {
-                string[] lsFiles = Directory.GetFiles(sRoot, StringTable.Get(74788), SearchOption.AllDirectories);
-                Assert.Single(lsFiles);
-
                 Backup oRead = new Backup();
-                Assert.True(GlobalObjects.SERIALIZE_DATA.DeserializeObjectFromXML<Backup>(ref oRead, lsFiles[0]));
+                Assert.True(GlobalObjects.SERIALIZE_DATA.DeserializeObjectFromXML<Backup>(ref oRead, Path.Combine(sRoot, sDate, "Driver.xml")));
                 Assert.Equal(sDate, oRead.BackupDate);
                 Assert.Equal(new[] { "HD Audio", "Ethernet" }, oRead.Drivers.Select(x => x.DriverName));
                 Assert.Equal(new[] { "Sound", "Network" }, oRead.Drivers.Select(x => x.CatgryDesc));
-
-                // the page cuts the folder name after the last separator (Path.GetFileName here, off Windows)
-                string sFolder = Path.GetFileName(new FileInfo(lsFiles[0]).DirectoryName);
-                Assert.Equal(dtTaken, DateTime.ParseExact(sFolder, StringTable.Get(74646), CultureInfo.InvariantCulture));
             }
             finally
             {

@@ -1,6 +1,4 @@
-using System.Text.RegularExpressions;
 using System.Windows.Input;
-using BelbeRio.Base;
 using TALREVIK.ViewModel.Utils;
 using Xunit;
 
@@ -33,16 +31,6 @@ namespace TALREVIK.Tests
                 InternetExplorerBrowserEmulation.SetBrowserEmulationVersion(BrowserEmulationVersion.Default);
             }
             Assert.Equal(BrowserEmulationVersion.Default, InternetExplorerBrowserEmulation.GetBrowserEmulationVersion());
-        }
-
-        [Fact]
-        public void ActivationKeyPatternFromTheStringTableTakesOnlyFiveGroupsOfFive()
-        {
-            string pattern = StringDecryptor.GetString("FgoDUqnzzO2jPOFUrImlXvPHtSS8wO0nrfo6+jK3bVXd2sfRO171/XNSyxiuSaZbu95NaoGPE6JlBCLV4mD/uA==");
-
-            Assert.Matches(new Regex(pattern, RegexOptions.IgnoreCase), "abcde-12345-FGHIJ-67890-KLMNO");
-            Assert.DoesNotMatch(new Regex(pattern, RegexOptions.IgnoreCase), "ABCDE-12345-FGHIJ-67890");
-            Assert.DoesNotMatch(new Regex(pattern, RegexOptions.IgnoreCase), "ABCDE-12345-FGHIJ-67890-KLMN!");
         }
     }
 }

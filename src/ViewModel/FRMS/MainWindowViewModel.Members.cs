@@ -48,7 +48,7 @@ namespace TALREVIK.ViewModel.FRMS
 			ChangeScreen(cEnumsAll.eMainScreen.Cleaning, TALREVIK.ViewModel.Utils.cEventHandler.eResultChildScreen.Overview, false, eDriverInstallationType.InstallAll);
 		}
 
-		/// <summary>A start from the Windows search (SPOTLIGHT) opens the overview; PAGE opens the page named after it.</summary>
+		/// <summary>A start from the Windows search opens the overview, or the page that its second argument names.</summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void GotoPageFromSpotlight(List<string> lsParams)
 		{

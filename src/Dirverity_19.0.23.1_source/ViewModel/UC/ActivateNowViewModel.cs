@@ -199,7 +199,7 @@ namespace TALREVIK.ViewModel.UC
                         else
                         {
                             cDialogNotifier.ShowDialog(GlobalObjects.GetProductNameDesc()
-                                , string.Format(StringLoader.GetString(StringDecryptor.GetString("AT6KA7orodCbm+NfQZcKka1kRsmnUnjnCKKSmE/8EEuS3cctLGG7XVDwvwUodK80Qewc6mcbnsCm/d4MmTt9K8NF0bMF7QDmrbr3oYxJT9s4kfuXyQa6VnvZkhDT74X1dkTh198wy/Fz")), UIGlobalObjects.LicMWeb.regDetails.ValidTill.ToLongDateString())
+                                , string.Format(StringLoader.GetString(StringDecryptor.GetString("AT6KA7orodCbm+NfQZcKka1kRsmnUnjnCKKSmE/8EEuS3cctLGG7XVDwvwUodK80Qewc6mcbniDJ36ZceOwEREphdWJmAI9KzrraeC+TGQQ=")), UIGlobalObjects.LicMWeb.regDetails.ValidTill.ToLongDateString())
                                 , MessageDialogType.OK);
                         }
 
