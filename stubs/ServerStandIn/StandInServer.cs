@@ -2,6 +2,7 @@
 //   POST product/getklist, product/getstatus, aserv/geturlsnew.aspx : the driver and component catalogue (data/catalogue.xml),
 //        in the engine's form: JSON DriversModel{Drivers} carrying CryptographyHelper-encrypted XML both ways;
 //   GET  update/*.xml, update/*.txt : the update XML (offers, updates, phone, patching, nag configuration), action centre, phone;
+//   GET  partners/products.xml : the partner products the finish page offers to install (the catalogue's products, as List<cUpgrade>);
 //   GET  aserv/getcountry.aspx, aserv/getip.aspx, aserv/getparams.aspx?ip= : country code, caller's IP, campaign parameters (INI);
 //   GET  plans/?cnc=..&pro=.. : plan prices for a country (data/plans.json), always unpaid;
 //   POST act/FindRegStatusNew, act/SerialInstallNew : activation, which always refuses the key;
@@ -96,6 +97,8 @@ namespace ServerStandIn
                     Reply(oResp, oCtx.Request.RemoteEndPoint.Address.ToString());
                 else if (sPath == "aserv/getparams.aspx")
                     SendFile(oCtx, Path.Combine(sDataDir, "params.ini"), false);
+                else if (sPath == "partners/products.xml")
+                    Reply(oResp, GetPartnerProducts("http://" + oCtx.Request.Url.Authority + "/"));
                 else if (sPath.StartsWith("update/"))
                     SendFile(oCtx, Path.Combine(sDataDir, Path.GetFileName(sPath)), false);
                 else if (sPath.StartsWith("files/") || sPath.StartsWith("images/"))
@@ -196,6 +199,25 @@ namespace ServerStandIn
                 });
             }
             return InfFileParser.XmlSerialize(oResult);
+        }
+
+        /// <summary>The catalogue's partner products, each with its file's URL, MD5 and size, in the form the finish page reads.</summary>
+        private string GetPartnerProducts(string sBase)
+        {
+            return InfFileParser.XmlSerialize(Catalogue().Elements("product").Select(oEntry =>
+            {
+                string sFile = (string)oEntry.Attribute("file");
+                return new BelbeRio.Upgrader.cUpgrade
+                {
+                    UpgradeUrl = FileUrl(sBase, sFile),
+                    Md5Hash = FileMd5(sFile),
+                    UpgradeName = (string)oEntry.Attribute("name"),
+                    UpdateType = BelbeRio.Upgrader.eUpgradeType.AppOfferUpdate,
+                    UpdateVersion = (string)oEntry.Attribute("version"),
+                    FileLength = FileSize(sFile),
+                    Key = (string)oEntry.Attribute("key"),
+                };
+            }).ToList());
         }
 
         /// <summary>Gives each posted download URL a fresh expiry.</summary>

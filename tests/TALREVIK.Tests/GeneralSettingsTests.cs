@@ -104,6 +104,22 @@ namespace TALREVIK.Tests
         }
 
         [Fact]
+        public void TheLogonTaskOfAutoLaunchStartsTheProgramSilently()
+        {
+            // Save, with auto launch on, gives the logon task this argument; App keeps the start's arguments, and the main window's
+            // constructor sends the program to the tray for the silent switch
+            GlobalObjects.SaveCommandLineParams(new List<string>(GlobalObjects.GetScheduleLogonUICommand().Split(' ')));
+            try
+            {
+                Assert.Contains(TALREVIK.Utils.cConstants.C_SILENT_PARAM, GlobalObjects.GetCommandLineParams());
+            }
+            finally
+            {
+                GlobalObjects.SaveCommandLineParams(null);
+            }
+        }
+
+        [Fact]
         public void ManualProxySettingsGiveTheProxyWithItsCredentials()
         {
             GeneralSettings oSettings = new GeneralSettings();

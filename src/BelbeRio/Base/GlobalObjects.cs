@@ -559,7 +559,7 @@ namespace BelbeRio.Base
         public static string GetLogonRebbotScheduleName() { return PRODUCT_NAME + " Reboot"; }
         public static string GetActivationScheduleName() { return PRODUCT_NAME + " Activation"; }
         public static string GetScheduleScanUICommand() { return "/schedulescan"; }
-        public static string GetScheduleLogonUICommand() { return "/logon"; }
+        public static string GetScheduleLogonUICommand() { return TALREVIK.Utils.cConstants.C_SILENT_PARAM; }
         #endregion
 
         #region H/I. State and feature toggles

@@ -83,6 +83,16 @@ namespace TALREVIK.ViewModel.FRMS
 
 					#endregion
 
+					#region Minimize To Tray...
+					//-----------------------------------
+					case TALREVIK.ViewModel.eNotifierDialogName.MinimizeToTray:
+						oSliderUserControl = new TALREVIK.Views.UC.ucMinimizeToTray();
+						goto case TALREVIK.ViewModel.eNotifierDialogName.Unknown;
+
+					//-----------------------------------
+
+					#endregion
+
 					#region All remaining cases, one common place to do it and return
 					//-----------------------------------
 					case TALREVIK.ViewModel.eNotifierDialogName.Unknown:

@@ -41,7 +41,8 @@ namespace TALREVIK.Views.FRMS
             HwndSource.FromHwnd(hWnd).AddHook(WndProc);
         }
 
-        /// <summary>Device changes go to the USB detection; a second start's message brings its arguments (kept in the registry) to this instance.</summary>
+        /// <summary>Device changes go to the USB detection; a second start's message brings its arguments (kept in the registry) to this
+        /// instance, or, with none (a plain start), shows this instance's window.</summary>
         private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
             if (msg == WM_DEVICECHANGE)
@@ -51,7 +52,10 @@ namespace TALREVIK.Views.FRMS
             else if ((uint)msg == NativeWin32Calls.WM_MAININSTANCESHOW)
             {
                 string sArgs = GlobalObjects.GetUserRegValue<string>(CommonProductRegKeys.CommonAppStartupArgs, "");
-                ((App)Application.Current).SignalExternalCommandLineArgs(new[] { GlobalObjects.GetExecutablePath() }.Concat(sArgs.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).ToList());
+                if (string.IsNullOrWhiteSpace(sArgs))
+                    ViewModel.ShowMainWindow();
+                else
+                    ((App)Application.Current).SignalExternalCommandLineArgs(new[] { GlobalObjects.GetExecutablePath() }.Concat(sArgs.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).ToList());
                 handled = true;
             }
             return IntPtr.Zero;
@@ -62,6 +66,12 @@ namespace TALREVIK.Views.FRMS
         {
             e.Cancel = true;
             ViewModel.CloseApp();
+        }
+
+        /// <summary>A choice in the settings drop-down closes it and its blur, as a click elsewhere in the window does.</summary>
+        private void grdSettings_Click(object sender, RoutedEventArgs e)
+        {
+            ViewModel.HideSettingOnMouseClickCommand.Execute(null);
         }
 
         /// <summary>The offered (optional) update: the same start as a mandatory one, the updater dialog over the main window.</summary>
