@@ -97,12 +97,8 @@ namespace TALREVIK.Tests
             // each driver's archive holds its own package
             Assert.Equal(3, Directory.GetFileSystemEntries(dateFolder).Length);
             string archive = Path.ChangeExtension(device.backupInfPath, Helper_Ext);
-            foreach (var expected in new[] { new { Archive = archive, Files = new[] { "sample.cat", "sample.inf", "sample.sys" } },
-                new { Archive = Path.ChangeExtension(graphics.backupInfPath, Helper_Ext), Files = new[] { "igdkmd64.sys", "iigd_dch.cat", "iigd_dch.inf" } } })
-            {
-                using (var zip = new ZipFile(expected.Archive))
-                    Assert.Equal(expected.Files, zip.Cast<ZipEntry>().Select(e => e.Name).OrderBy(n => n));
-            }
+            Assert.Equal(new[] { "sample.cat", "sample.inf", "sample.sys" }, ArchiveFiles(archive));
+            Assert.Equal(new[] { "igdkmd64.sys", "iigd_dch.cat", "iigd_dch.inf" }, ArchiveFiles(Path.ChangeExtension(graphics.backupInfPath, Helper_Ext)));
 
             Backup backup = InfFileParser.XmlDeSerialize<Backup>(Path.Combine(dateFolder, "Driver.xml"));
             BackupDriver entry = backup.Drivers.First();
@@ -116,6 +112,12 @@ namespace TALREVIK.Tests
             library.RestoreComplete += (count, reboot, failed) => { };
             library.RestoreDriver(ref worker, IntPtr.Zero, backup.Drivers, false);
             Assert.True(File.Exists(Path.Combine(entry.InfFile, "sample.inf")));
+        }
+
+        private static List<string> ArchiveFiles(string archive)
+        {
+            using (var zip = new ZipFile(archive))
+                return zip.Cast<ZipEntry>().Select(e => e.Name).OrderBy(n => n).ToList();
         }
 
         private const string Helper_Ext = BelbeRio.DriverLib.Helper.DriverHelper.BACKUP_FILE_EXT;
