@@ -11,6 +11,6 @@ namespace hw
         /// Matches the start of a driver store package folder name, up to its first '_': the INF name ("name.inf" of
         /// "name.inf_amd64_hash") or, where the INF name holds '_', its first part ("iigd" of "iigd_dch.inf_amd64_hash").
         /// </summary>
-        public static readonly Regex UsefulDirRegex = new Regex(@"^[^\\/:*?""<>|]+$", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+        public static readonly Regex UsefulDirRegex = new Regex(@"^[^\\/:*?""<>|]+$", RegexOptions.Compiled);
     }
 }
