@@ -31,6 +31,21 @@ namespace TALREVIK.Tests
         }
 
         [Fact]
+        public void WithNoCurrentLanguageTheLanguageFileTheBuildShipsIsOpened()
+        {
+            LanguageSettings oPrevious = GlobalObjects.GENERAL_SETTINGS.CurrentLanguage;
+            try
+            {
+                GlobalObjects.GENERAL_SETTINGS.CurrentLanguage = null;
+                Assert.True(File.Exists(new BelbeRio.Utility.cIniReader().FileName));
+            }
+            finally
+            {
+                GlobalObjects.GENERAL_SETTINGS.CurrentLanguage = oPrevious;
+            }
+        }
+
+        [Fact]
         public void MissingKeysAnswerNotAvailableNuggetKeysGiveTheirOwnTextKeysMatchInAnyCaseAndPlaceholdersTakeTheProductValues()
         {
             GlobalObjects.LOCAL_STRINGS = new Dictionary<string, string>

@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 
 namespace BelbeRio.Base
 {
-    public class StringLoader
+    public partial class StringLoader
     {
 
         cIniReader oIniParser;
@@ -202,51 +202,8 @@ namespace BelbeRio.Base
             }
             return true;
         }
-        #region Names the tray notifiers read (property names, string keys, formats, log texts)
-        public const string s33377djmVuCCSAr = "Tag";
-        public const string sKcPtQbBPrvy1xyX = "Tag";
-        public const string s4oELQdlLUOZ724 = "DisplayMsgwitInfo";
-        public const string sO3IlTAIvPfhmDGi4 = "IconBase64";
-        public const string sKcPtcPN8ZaVD82Z = "AppCrashTitle";
-        public const string sO3IlTRG2lZT5F1p7 = "AppCrashDesc";
-        public const string sKcPtlcYscCujpFWd = "AppCrashDate";
-        public const string sKcPtlF4ovAd2xpiw = "ProviderName";
-        public const string sO3Il4YjMzZEsD3aL = "EventId";
-        public const string sKcPtlm67uRmNX6Zp = "Logged";
-
         public const string object_model_WindowTrayActRemViewModel_display_removal_message_with_info = "IDS_ACTREM_DISPLAY_MSG";
-        public const string s4oELVsprqXHGwyI9c = "IDS_ACTREM_DISPLAY_MSG_INFO";
-        public const string KcPtRIajpJMMnLQr = "IDS_APPCRASH_TITLE";
-        public const string KcPtRIajpJdSFMsC = "IDS_APPCRASH_DESC";
-
-        public const string s4oELCilnjMW44h77 = "hh:mm tt";
-        public const string KcPtRIajpJlyHtal = "dd MMM yyyy";
-
-        /// <summary>Event Viewer opened on the Application log: eventvwr.exe /l:"C:\Windows\System32\winevt\Logs\Application.evtx"</summary>
-        public const string O3ILxy3yolOraQV = "windir";
-        public const string s4oEL7IxZ6LQbOdi = "\\";
-        public const string KcPtRIajpJQHzYRe = "/l:\"{0}\\Windows\\System32\\winevt\\Logs\\{1}\"";
-        public const string KcPtRIajpJWnCSPK = "Application.evtx";
-        public const string KcPtRIajpJwmIJdH = "eventvwr.exe";
-
-        public const string s4oELKzGuIsfjgsaKw = "InitializeTimer()";
-        public const string s4oELPRcS2ltQdGFoR = "oCloseTimer_Tick()";
-        public const string s4oELOaenf96ZfVPik = "WindowTrayActRemViewModel()";
-        public const string s4oELDYOk09ZwljFwQ = "WindowTrayActRemViewModel.BindData()";
-        public const string KcPtUZ3TrxUUJBZ3 = "WindowTrayDeviceDetectViewModel()";
-        public const string KcPtUZ3TrxOzc2Zt = "WindowTrayDeviceDetectViewModel.AcceptClicked()";
-        public const string KcPtUZ3TrxTZkDHCg = "WindowTrayDeviceDetectViewModel.BindData()";
-        public const string KcPtUZ3TrxLaRHJj3YwHHMdYcTsyTTE0u7 = "WindowTrayDeviceDetectViewModel.CloseThis() closing the window";
-        public const string KcPtUZ3TrxCloseThis = "WindowTrayDeviceDetectViewModel.CloseThis()";
-        public const string KcPtRIajpJFhfWrL = "WindowTrayAppEventMonitorViewModel()";
-        public const string KcPtRIajpJQNicDt = "WindowTrayAppEventMonitorViewModel.ViewEventLog()";
-        public const string KcPtRIajRuXBsqFz = "WindowTrayAppEventMonitorViewModel.AcceptClicked()";
-        public const string s4oELPRcS2BcGlXfW = "WindowTrayAppEventMonitorViewModel.ResetData()";
-        public const string KcPtRIajZN3Cp9zDYPrHRqdqG3qzCA = "WindowTrayAppEventMonitorViewModel.CloseThis() closing the window";
-        public const string KcPtRIajpJCloseThis = "WindowTrayAppEventMonitorViewModel.CloseThis()";
-        #endregion
     }
-
 
     public class SystemRestoreInfo
     {
