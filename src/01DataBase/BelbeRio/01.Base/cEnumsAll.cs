@@ -604,8 +604,8 @@ namespace BelbeRio.Base
         {
             var fieldInfo = value.GetType().GetField(value.ToString());
 
-            var attribs = fieldInfo.GetCustomAttributes(typeof(T), false) as GeneralAttribute[];
-            return (attribs.Length > 0) ? attribs[0].Value : value.ToString();
+            var attribs = fieldInfo.GetCustomAttributes(typeof(T), false);
+            return (attribs.Length > 0) ? (string)attribs[0].GetType().GetProperty("Value").GetValue(attribs[0], null) : value.ToString();
         }
         public static string GeneralOf(this Enum value)
         {
