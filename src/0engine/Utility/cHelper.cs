@@ -67,6 +67,7 @@ namespace BelbeRio.Utility
             p.StartInfo.RedirectStandardOutput = true;
             p.StartInfo.RedirectStandardError = true;
             p.Start();
+            p.BeginErrorReadLine();
             StreamReader stdOut = p.StandardOutput;
             proc_out.Append(stdOut.ReadToEnd());
             if (waitforexit)
@@ -373,7 +374,10 @@ namespace BelbeRio.Utility
             UIntPtr zero = UIntPtr.Zero;
             try
             {
-                return (RegOpenKeyEx(RootKey, SubKey, 0, 1, ref hKey) == 0);
+                using (RegistryKey subKey = RootKey.OpenSubKey(SubKey, false))
+                {
+                    return (subKey != null);
+                }
             }
             finally
             {
