@@ -1449,7 +1449,7 @@ namespace TALREVIK.ViewModel.NG
                         IsVisivleLabel = false;
                         ((MainWindowViewModel)((FrameworkElement)App.oMainWindowReference).DataContext).oMainScanner.oDriverScanner.ScanDisconnectedDevices().All(x =>
                         {
-                            lstDriverErrorDetails.Add(new DriverErrorDetails { DriverName = x.DriverName, Status = string.Format("{0}" + StringLoader.GetString("IDS_STATE_DAERR"), x.nodeStatus), ProblemDetectedCount = true });
+                            lstDriverErrorDetails.Add(new DriverErrorDetails { DriverName = x.DriverName, Status = string.Format("{0}" + StringLoader.GetString("IDS_STATE_DAERR"), x.nodeStatus), ProblemDetectedCount = true, DeviceInstanceId = x.InstallId });
                             return true;
                         });
 
