@@ -261,10 +261,10 @@ namespace TALREVIK.ViewModel.FRMS {
                 }
 
 
-                bCountryCheck = (oNotifer.LsCountrySList.Count > 0);
-                bOSCheck = (oNotifer.LsOSList.Count > 0);
-                bSourceCheck = (oNotifer.InclusioncSrc.Count > 0);
-                bSrcExclCheck = (oNotifer.ExclusionSrc.Count > 0);
+                bCountryCheck = (oNotifer.LsCountrySList != null && oNotifer.LsCountrySList.Count > 0);
+                bOSCheck = (oNotifer.LsOSList != null && oNotifer.LsOSList.Count > 0);
+                bSourceCheck = (oNotifer.InclusioncSrc != null && oNotifer.InclusioncSrc.Count > 0);
+                bSrcExclCheck = (oNotifer.ExclusionSrc != null && oNotifer.ExclusionSrc.Count > 0);
                 bShowDaysCheck = (oNotifer.ShowAfterIntallDays > 0);
 
                 if (!bCountryCheck && !bOSCheck && !bSourceCheck && !bSrcExclCheck && !bShowDaysCheck) {
