@@ -27,9 +27,9 @@ namespace TALREVIK.Views.Controls
 
         #region LOCAL_VARIABLES
 
-        static DateTime oDateTime;
+        DateTime oDateTime;
 
-        static bool IsTimeInAmPm = true;
+        bool IsTimeInAmPm = true;
 
         static string sAM = "AM";
 
@@ -50,7 +50,7 @@ namespace TALREVIK.Views.Controls
             {
                 ucTimePicker oucTimePicker = ((ucTimePicker)property);
                 oucTimePicker.IsAmPm = ((bool)args.NewValue);
-                IsTimeInAmPm = oucTimePicker.IsAmPm;
+                oucTimePicker.IsTimeInAmPm = oucTimePicker.IsAmPm;
             }
             catch (Exception ex) { System.Diagnostics.Trace.WriteLine(ex); }
             finally { }
@@ -73,9 +73,9 @@ namespace TALREVIK.Views.Controls
 
                 if (!string.IsNullOrEmpty(oucTimePicker.WaterMarkTextString))
                 {
-                    oDateTime = DateTime.MinValue;
+                    oucTimePicker.oDateTime = DateTime.MinValue;
 
-                    if (oDateTime == DateTime.MinValue)
+                    if (oucTimePicker.oDateTime != DateTime.MinValue)
                     {
                         oucTimePicker.grdTime.Visibility = Visibility.Visible;
                         oucTimePicker.grdWatermark.Visibility = Visibility.Collapsed;
@@ -105,9 +105,9 @@ namespace TALREVIK.Views.Controls
                 oucTimePicker = ((ucTimePicker)property);
                 oucTimePicker.CustomDateTime = ((string)args.NewValue);
 
-                oDateTime = BelbeRio.Utility.ControlExtensions.GetStringToDateTime(oucTimePicker.CustomDateTime);
+                DateTime oDateTime = oucTimePicker.oDateTime = BelbeRio.Utility.ControlExtensions.GetStringToDateTime(oucTimePicker.CustomDateTime);
 
-                if (IsTimeInAmPm)
+                if (oucTimePicker.IsTimeInAmPm)
                 {
                     oucTimePicker.grdAmPm.Visibility = Visibility.Visible;
                     oucTimePicker.txtHours.Text = Convert.ToInt32(oDateTime.ToString("hh")).ToString("00");
@@ -133,7 +133,7 @@ namespace TALREVIK.Views.Controls
 
                 if (!string.IsNullOrEmpty(oucTimePicker.WaterMarkTextString))
                 {
-                    if (oDateTime == DateTime.MinValue)
+                    if (oDateTime != DateTime.MinValue)
                     {
                         oucTimePicker.grdTime.Visibility = Visibility.Visible;
                         oucTimePicker.grdWatermark.Visibility = Visibility.Collapsed;
