@@ -801,7 +801,7 @@ namespace TALREVIK.ViewModel.UC
             {
                 cUIThread.UIThread(System.Windows.Application.Current.Dispatcher, () =>
                 {
-                    Window oparentWindow = sender as Window;
+                    Window oparentWindow = (sender as DependencyObject) != null ? Window.GetWindow((DependencyObject)sender) : null;
                     BelbeRio.Base.GlobalObjects.APP_BUSY = false;
                     if (this.oProgressViewModel != null)
                     {
@@ -810,7 +810,8 @@ namespace TALREVIK.ViewModel.UC
                         ((MainWindowViewModel)App.oMainWindowReference.DataContext).IsVisibleBackButton = true;
                         this.oProgressViewModel.eProgressStatus = cUIEnum.eRescueWizardOperation.BackupResult;
                     }
-                    oparentWindow.Effect = null;
+                    if (oparentWindow != null)
+                        oparentWindow.Effect = null;
                 });
 
                 BelbeRio.Base.GlobalObjects.AppLogger.LogException("BackupHomeViewModel > TakeDriverBackup", ex);
