@@ -699,18 +699,21 @@ namespace TALREVIK.ViewModel.Dialogs
                         strRestoreOperationStatus = StringLoader.GetString("strRestoreFailed");
                     }
 
-                    _pcRestartTimerInterval = TimeSpan.FromSeconds(1);
-                    _pcRestartInterval = TimeSpan.FromMinutes(1);
-                    UpdateRestartCounter();
-
-                    _pcRestartTimer = new Timer
+                    if (bRestartRequired)
                     {
-                        Enabled = true,
-                        Interval = 1000
-                    };
+                        _pcRestartTimerInterval = TimeSpan.FromSeconds(1);
+                        _pcRestartInterval = TimeSpan.FromMinutes(1);
+                        UpdateRestartCounter();
 
-                    _pcRestartTimer.Elapsed += _pcRestartTimer_Elapsed;
-                    _pcRestartTimer.Start();
+                        _pcRestartTimer = new Timer
+                        {
+                            Enabled = true,
+                            Interval = 1000
+                        };
+
+                        _pcRestartTimer.Elapsed += _pcRestartTimer_Elapsed;
+                        _pcRestartTimer.Start();
+                    }
                 }
 
 
