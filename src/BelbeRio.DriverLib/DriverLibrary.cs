@@ -89,6 +89,10 @@ namespace BelbeRio.DriverLib
                     }
                 }
             }
+            else
+            {
+                ret = 0;
+            }
 
             bootRequired = reboot;
 
@@ -202,6 +206,7 @@ namespace BelbeRio.DriverLib
             DriverInformation driverInfo = new DriverInformation();
             driverInfo.ClassGUID = strGUID;
             driverInfo.IsConnected = connect;
+            IntPtr PlugandPlugDevice = new IntPtr(-1);
 
             try
             {
@@ -215,7 +220,7 @@ namespace BelbeRio.DriverLib
 
                 //Get the HDEVINFO element pointer. This declares all the elements in the device Manager
                 var guid = new Guid(strGUID);
-                IntPtr PlugandPlugDevice = SetupAPIDriver.SetupDiGetClassDevs(ref guid, IntPtr.Zero, IntPtr.Zero, flag);
+                PlugandPlugDevice = SetupAPIDriver.SetupDiGetClassDevs(ref guid, IntPtr.Zero, IntPtr.Zero, flag);
                 if (PlugandPlugDevice.ToInt64() == -1)
                 {
                     GlobalObjects.AppLogger.WriteLogVerbose("Call to SetupDiGetClassDevs failed. Returning from Driver Info Fetch...");
@@ -457,6 +462,13 @@ namespace BelbeRio.DriverLib
             catch (Exception e)
             {
                 GlobalObjects.AppLogger.LogException("GetDriverInformation method Error", e);
+            }
+            finally
+            {
+                if (PlugandPlugDevice.ToInt64() != -1)
+                {
+                    SetupAPIDriver.SetupDiDestroyDeviceInfoList(PlugandPlugDevice);
+                }
             }
 
             GlobalObjects.AppLogger.WriteLogVerbose("GetDriverInformation done...");
