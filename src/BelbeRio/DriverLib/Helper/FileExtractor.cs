@@ -191,8 +191,8 @@ namespace BelbeRio.DriverLib.Helper
                 UseShellExecute = false,
                 CreateNoWindow = true
             });
+            proc1.BeginErrorReadLine();
             proc1.StandardOutput.ReadToEnd();
-            proc1.StandardError.ReadToEnd();
             proc1.WaitForExit();
         }
 
@@ -328,8 +328,9 @@ namespace BelbeRio.DriverLib.Helper
                 if (!Delimon.Win32.IO.Directory.Exists(newF))
                 {
                     this.ExtractFile(currentSourcePath, newF);
-                    currentSourcePath = newF;
                 }
+
+                currentSourcePath = newF;
             }
 
             ExtractSpecificFilesUsingDelmon(currentSourcePath);
