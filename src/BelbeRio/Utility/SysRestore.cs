@@ -35,7 +35,7 @@ namespace BelbeRio.Utility
             public string szDescription;
         }
 
-        [StructLayout(LayoutKind.Sequential)]
+        [StructLayout(LayoutKind.Sequential, Pack = 1)]
         private struct STATEMGRSTATUS
         {
             public int nStatus;
