@@ -49,7 +49,7 @@ namespace BelbeRio.Utility
 
             //Read the file name length
             byte[] bytes = new byte[4];
-            if (zipStream.Read(bytes, 0, 4) < 4)
+            if (ReadFull(zipStream, bytes, 4) < 4)
             {
                 return false; //no more files to read
             }
@@ -60,7 +60,7 @@ namespace BelbeRio.Utility
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < _iNameLength; i++)
             {
-                zipStream.Read(bytes, 0, 2);
+                ReadFull(zipStream, bytes, 2);
                 char c = BitConverter.ToChar(bytes, 0);
                 sb.Append(c);
             }
@@ -72,15 +72,19 @@ namespace BelbeRio.Utility
 
             //Read the file content length
             bytes = new byte[4];
-            zipStream.Read(bytes, 0, 4);
+            ReadFull(zipStream, bytes, 4);
             int _iContentLength = BitConverter.ToInt32(bytes, 0);
 
             //Read the file content
             bytes = new byte[_iContentLength];
-            zipStream.Read(bytes, 0, bytes.Length);
+            ReadFull(zipStream, bytes, bytes.Length);
 
             //Write the file to the disk
             string destinationPath = Path.Combine(sDir, _sRelativePath);
+            if (!IsUnder(sDir, destinationPath))
+            {
+                return true;
+            }
             string _sDir = Path.GetDirectoryName(destinationPath);
             if (!Directory.Exists(_sDir))
             {
@@ -232,6 +236,10 @@ namespace BelbeRio.Utility
                             byte[] buffer = new byte[4096];
                             Stream zipStream = zf.GetInputStream(zipEntry);
 
+                            if (!IsUnder(sDestination, Path.Combine(sDestination, entryFileName)))
+                            {
+                                continue;
+                            }
                             using (FileStream streamWriter = File.Create(Path.Combine(sDestination, entryFileName)))
                             {
                                 StreamUtils.Copy(zipStream, streamWriter, buffer);
@@ -281,6 +289,10 @@ namespace BelbeRio.Utility
                         Stream zipStream = zf.GetInputStream(zipEntry);
 
                         String fullZipToPath = Path.Combine(sDestination, entryFileName);
+                        if (!IsUnder(sDestination, fullZipToPath))
+                        {
+                            continue;
+                        }
                         string directoryName = Path.GetDirectoryName(fullZipToPath);
                         if (directoryName.Length > 0)
                         {
@@ -339,6 +351,22 @@ namespace BelbeRio.Utility
                     zf = null;
                 }
             }
+        }
+
+        private static int ReadFull(Stream s, byte[] buf, int count)
+        {
+            int total = 0, n;
+            while (total < count && (n = s.Read(buf, total, count - total)) > 0)
+            {
+                total += n;
+            }
+            return total;
+        }
+
+        private static bool IsUnder(string sRoot, string sPath)
+        {
+            string root = Path.GetFullPath(sRoot).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            return Path.GetFullPath(sPath).StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
 
         public delegate void ProgressDelegate(string sMessage);
