@@ -101,7 +101,8 @@ namespace BelbeRio.Upgrader
                                     .Union(iniReader.GetSectionKeyValList(section)
                                         .GroupBy(x => x.Key).Select(y => y.First()))
                                     .ToDictionary(item => item.Key.ToLower(),
-                                                          item => item.Value);
+                                                          item => item.Value,
+                                                          StringComparer.OrdinalIgnoreCase);
                             }
                             catch(Exception e) {
                                 GlobalObjects.AppLogger.LogException("DownloadAllRuntimeParams() error in section: " + section, e);
