@@ -191,7 +191,7 @@ namespace BelbeRio.DriverLib
                                 }
                             }
 
-                            drvRepositoryPath = Path.Combine(repositoryPath, sourcePath);
+                            drvRepositoryPath = String.IsNullOrEmpty(sourcePath) ? null : Path.Combine(repositoryPath, sourcePath);
                             backupFromRepository = true;
                             primary = false;
                             if (drivercount <= 1)
@@ -357,7 +357,7 @@ namespace BelbeRio.DriverLib
                 CopyToBackup(infPath, Path.Combine(backupPath, Path.GetFileName(infPath)));
                 InfFile file = InfFileParser.ParseInfFile(infPath);
                 InfSection sourceDisksSection = file.InfSections.FirstOrDefault(sec => sec.Name.Trim().ToLowerInvariant() == Constants.STR_SOURCEDISKFILES);
-                IEnumerable<InfEntry> sourceDiskFileEntries = sourceDisksSection.InfEntries.Where(e => e.Values.Count == 7);
+                IEnumerable<InfEntry> sourceDiskFileEntries = sourceDisksSection == null ? Enumerable.Empty<InfEntry>() : sourceDisksSection.InfEntries.Where(e => e.Values.Count == 7);
                 if (sourceDiskFileEntries.Count() > 0)
                 {
                     foreach (InfEntry entry in sourceDiskFileEntries)
@@ -377,7 +377,7 @@ namespace BelbeRio.DriverLib
                 }
 
 
-                InfEntry cataEntry = sourceDisksSection.InfEntries.FirstOrDefault(e => e.Name.ToLowerInvariant().Equals(Constants.STR_CATALOG));
+                InfEntry cataEntry = sourceDisksSection == null ? null : sourceDisksSection.InfEntries.FirstOrDefault(e => e.Name.ToLowerInvariant().Equals(Constants.STR_CATALOG));
                 if (cataEntry != null)
                     CopyToBackup(cataEntry.Values[0], Path.Combine(backupPath, Path.GetFileName(cataEntry.Values[0])));
 
