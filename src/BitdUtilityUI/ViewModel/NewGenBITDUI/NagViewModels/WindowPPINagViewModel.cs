@@ -636,7 +636,7 @@ namespace TALREVIK.ViewModel.NG
             try
             {
                 string moneyBackPartnerLogo = string.Format("/BitdUtilityUI;component/Images/{0}", GlobalObjects.GetCommonRegValue<string>(GlobalStrings.REGKEY_COMMON_REG_KEY, GlobalStrings.REGKEY_LASTSCAN_PROGNAME_s).Replace(GlobalObjects.GENERAL_SETTINGS.VendorSettings.AppName, GlobalObjects.GENERAL_SETTINGS.VendorSettings.AppLogoName));
-                System.Windows.Media.Imaging.BitmapImage Image = new System.Windows.Media.Imaging.BitmapImage(new Uri(moneyBackPartnerLogo));
+                System.Windows.Media.Imaging.BitmapImage Image = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,," + moneyBackPartnerLogo, UriKind.Absolute));
 
                 int stride = Image.PixelWidth * 4;
                 byte[] pixels = new byte[stride * Image.PixelHeight];
@@ -726,7 +726,7 @@ namespace TALREVIK.ViewModel.NG
             }
         }
 
-        private void OpenMoneyBackLogoURL(object oCommandParameter)
+        private async void OpenMoneyBackLogoURL(object oCommandParameter)
         {
             try
             {
@@ -738,7 +738,7 @@ namespace TALREVIK.ViewModel.NG
                 {
                     UIClasses.UIGlobalObjects.OpenMoneyBackUrl("", eDiscount.Unknown, eUtmContentType.Unknown);
                 });
-                System.Threading.Thread.Sleep(TIMER_PPI_CONTENT_TIMER);
+                await System.Threading.Tasks.Task.Delay(TIMER_PPI_CONTENT_TIMER);
                 if (oCommandParameter is Window)
                 {
                     (oCommandParameter as Window).Topmost = true;
