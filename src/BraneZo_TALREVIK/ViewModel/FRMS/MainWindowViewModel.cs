@@ -399,7 +399,7 @@ namespace TALREVIK.ViewModel.FRMS
                                 {
                                     item.ToUpper()
                                 };
-                                if (lsParams[1] != null)
+                                if (lsParams.Count > 1 && lsParams[1] != null)
                                 {
                                     pageParams.Add(lsParams[1]);
                                 }
