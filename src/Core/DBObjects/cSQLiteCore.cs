@@ -43,6 +43,7 @@ namespace BelbeRio.DBObjects
             uiMinId = 100000;
             m_UserName = "";
             m_Password = "";
+            dbconn = new System.Data.SQLite.SQLiteConnection(connectionString);
         }
         #endregion "Constructor"
 
@@ -90,7 +91,7 @@ namespace BelbeRio.DBObjects
             string strInConnectionstring = "";
             if (bUsePassword)
             {
-                strInConnectionstring = string.Format(Resources.DbSetupStrings.InitSqliteConnectionStringPwd, System.IO.Path.Combine(sDatabaseFolderPath, DatabaseName), CreateNew, IsCompressed, m_UserName, m_Password);
+                strInConnectionstring = string.Format(Resources.DbSetupStrings.InitSqliteConnectionStringPwd, System.IO.Path.Combine(sDatabaseFolderPath, DatabaseName), CreateNew, IsCompressed, sUserName, sPassword);
             }
             else
             {
@@ -220,6 +221,10 @@ namespace BelbeRio.DBObjects
             catch (Exception e1)
             {
                 GlobalObjects.AppLogger.LogException("BkDBSqliteCore~BulkUpdateByDataSet() :", e1);
+                if (_bulkConnection != null && _bulkConnection.State == ConnectionState.Open)
+                {
+                    _bulkConnection.Close();
+                }
             }
             return blnResult;
         }
@@ -290,7 +295,7 @@ namespace BelbeRio.DBObjects
                         }
                         else if (byFieldType[i] == Convert.ToByte(DataType.DateTime))
                         {
-                            comm.Parameters.Add(Resources.BkGlobalStrings.paramerrors_6 + sFieldName[i], System.Data.DbType.Currency).Value = Convert.ToDateTime(sFieldValue[i]);
+                            comm.Parameters.Add(Resources.BkGlobalStrings.paramerrors_6 + sFieldName[i], System.Data.DbType.DateTime).Value = Convert.ToDateTime(sFieldValue[i]);
                         }
 
                     }
@@ -507,7 +512,7 @@ namespace BelbeRio.DBObjects
                         }
                         else if (Convert.ToString(sFieldType[i]) == Resources.BkGlobalStrings.datetimefieldname_8)
                         {
-                            comm.Parameters.Add(Resources.BkGlobalStrings.paramerrors_6 + Convert.ToString(sFieldName[i]), System.Data.DbType.Currency).Value = Convert.ToDateTime(sFieldValue[i]);
+                            comm.Parameters.Add(Resources.BkGlobalStrings.paramerrors_6 + Convert.ToString(sFieldName[i]), System.Data.DbType.DateTime).Value = Convert.ToDateTime(sFieldValue[i]);
                         }
                     }
                     if (dbconn.State == ConnectionState.Open)
@@ -627,7 +632,7 @@ namespace BelbeRio.DBObjects
                 }
                 else if (aFieldTypes[i] == 3)
                 {
-                    comm.Parameters.Add(Resources.BkGlobalStrings.paramerrors_6 + aFieldNames[i], System.Data.DbType.Currency).Value = Convert.ToDateTime(aFieldValues[i]);
+                    comm.Parameters.Add(Resources.BkGlobalStrings.paramerrors_6 + aFieldNames[i], System.Data.DbType.DateTime).Value = Convert.ToDateTime(aFieldValues[i]);
                 }
             }
             ////where conditions
@@ -643,7 +648,7 @@ namespace BelbeRio.DBObjects
                 }
                 else if (aWhereFieldTypes[i] == 3)
                 {
-                    comm.Parameters.Add(Resources.BkGlobalStrings.paramerrors_6 + aWhereFieldNames[i], System.Data.DbType.Currency).Value = aWhereFieldValues[i];
+                    comm.Parameters.Add(Resources.BkGlobalStrings.paramerrors_6 + aWhereFieldNames[i], System.Data.DbType.DateTime).Value = aWhereFieldValues[i];
                 }
             }
             if (sTableName != "")
