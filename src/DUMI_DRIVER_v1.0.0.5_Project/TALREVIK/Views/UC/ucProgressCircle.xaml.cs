@@ -133,7 +133,7 @@ namespace TALREVIK.Views.UC
                 _radiusX = (ActualWidth / 2) - (StrokeThickness / 2);
                 _radiusY = (ActualHeight / 2) - (StrokeThickness / 2);
                 _center = new Point(ActualWidth / 2, ActualHeight / 2);
-                _sweepAngle = (Progress * 360) / 100;
+                _sweepAngle = Math.Min((Progress * 360) / 100, 359.999);
                 _start = PointOnEllipseFromAngle(_center, _radiusX, _radiusY, StartAngle);
                 _end = PointOnEllipseFromAngle(_center, _radiusX, _radiusY, StartAngle + _sweepAngle);
 
