@@ -456,7 +456,7 @@ namespace BelbeRio.DriverLib
                     DriverInfo = i,
                     InstallerPath = Path.Combine(GlobalObjects.GENERAL_SETTINGS.urlDriverDownloadFolder, this.cng.RemoveSpecialChar(i.DriverName, i.DriverId.ToString()).Replace("v.", "_")),
                     InstallerName = new Uri(i.Url).Segments.Last<string>(),
-                    ExtractionPath = Path.Combine(Path.Combine(this.strInstallPath, this.cng.RemoveSpecialChar(i.DriverName, i.DriverId.ToString()).Replace("v.", "_")), i.Url.Remove(i.Url.LastIndexOf('/')).Substring(i.Url.LastIndexOf('/') + 1)),
+                    ExtractionPath = Path.Combine(Path.Combine(this.strInstallPath, this.cng.RemoveSpecialChar(i.DriverName, i.DriverId.ToString()).Replace("v.", "_")), i.Url.Remove(i.Url.LastIndexOf('/')).Substring(i.Url.Remove(i.Url.LastIndexOf('/')).LastIndexOf('/') + 1)),
                     IsPackageDownloaded = false,
                     IsPackageInstalled = false
                 };
