@@ -157,6 +157,11 @@ namespace BelbeRio.DriverLib
                     catch (Exception exc)
                     {
                        GlobalObjects.AppLogger.LogException(string.Format("Error in BackupSelectedDrivers() for driver id {0} ",driverInformation.DriverId), exc);
+                       if (!bDelete)
+                       {
+                           nFailureDriverCount++;
+                           bDelete = true;
+                       }
                     }
                     finally
                     {
@@ -168,7 +173,7 @@ namespace BelbeRio.DriverLib
                             strBackupTempPath = strBackupTempPath.Replace(":", " ");
 
                             if (bSilentBackup)
-                                cds(driverCountCounter++, totalOutDatedDriverCnt, driverInformation.DriverName, INSTALL_STAGES.BACKUP_FAILURE, INSTALL_TYPE.DRIVER,
+                                cds(driverCountCounter - 1, totalOutDatedDriverCnt, driverInformation.DriverName, INSTALL_STAGES.BACKUP_FAILURE, INSTALL_TYPE.DRIVER,
                                                0, driverInformation.DriverId, 0, 0, 0, 0);
                         }
                         else
@@ -177,7 +182,7 @@ namespace BelbeRio.DriverLib
                             AddInformationToHistory(driverInformation, OPERATION_TYPE.BACKUP);
                             #region "Load Stage Interceptor"
                             if (bSilentBackup)
-                                cds(driverCountCounter++, totalOutDatedDriverCnt, driverInformation.DriverName, INSTALL_STAGES.BACKUP_SUCCESS, INSTALL_TYPE.DRIVER,
+                                cds(driverCountCounter - 1, totalOutDatedDriverCnt, driverInformation.DriverName, INSTALL_STAGES.BACKUP_SUCCESS, INSTALL_TYPE.DRIVER,
                                                0, driverInformation.DriverId, 0, 0, 0, 0);
                             #endregion "Load Stage Interceptor"
                         }

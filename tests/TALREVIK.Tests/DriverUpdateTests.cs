@@ -120,6 +120,8 @@ namespace TALREVIK.Tests
                     oScanner.oDriverScanner.InstallUntrustedDrivers = true;
                     oScanner.oDriverScanner.InstallUntrustedConfirmed = true;
                 };
+                // the progress the main window shows
+                oScanner.oDriverScanner.DriverInstallProgress += (pos, total, name, stage, type, pct, id, size, done, retry, error) => { };
                 int[] nResult = null;
                 oScanner.oDriverScanner.DriverInstallComplete += (nUpdated, nTotal, nFailed, bRestart, bAborted, bAllFailed, lsDrivers, lsComponents) => nResult = new[] { nUpdated, nFailed };
 
