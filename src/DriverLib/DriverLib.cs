@@ -462,7 +462,7 @@ namespace BelbeRio.DriverLib
                                 if (isRebootNeeded == false)
                                     isRebootNeeded = res;
                             }
-                            else if (status == "CD02")
+                            else if (status + needsReboot == "CD02")
                             {
                                 processAStatus = 1;
                                 isRebootNeeded = true;
