@@ -543,7 +543,7 @@ namespace TALREVIK.Views.Controls
 			}
 			else
 			{
-				e.Graphics.DrawString(value.ToString(@"dd", System.Globalization.CultureInfo.CurrentCulture), font, new SolidBrush(foreColor), 12f, 4f);
+				e.Graphics.DrawString(value.ToString(@"MMMM", System.Globalization.CultureInfo.CurrentCulture), font, new SolidBrush(foreColor), 12f, 4f);
 				e.Graphics.DrawString(value.Day.ToString(System.Globalization.CultureInfo.InvariantCulture), font, new SolidBrush(foreColor), 155f, 4f);
 				e.Graphics.DrawString(value.Year.ToString(System.Globalization.CultureInfo.InvariantCulture), font, new SolidBrush(foreColor), 210f, 4f);
 			}
