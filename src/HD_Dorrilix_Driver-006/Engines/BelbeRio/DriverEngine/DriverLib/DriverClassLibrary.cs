@@ -126,7 +126,7 @@ namespace BelbeRio.DriverLib
         {
             try
             {
-                strDeviceInstances.All(EnableDevice);
+                strDeviceInstances.ForEach(deviceInstance => EnableDevice(deviceInstance));
             }
             catch (Exception ex)
             {
@@ -515,9 +515,8 @@ namespace BelbeRio.DriverLib
 
             try
             {
-                // Get All Class Devices
-                SetupAPIDriver.ClassDevsFlags dwFlags = SetupAPIDriver.ClassDevsFlags.DIGCF_ALLCLASSES
-                    | SetupAPIDriver.ClassDevsFlags.DIGCF_PRESENT
+                // Get Class Devices
+                SetupAPIDriver.ClassDevsFlags dwFlags = SetupAPIDriver.ClassDevsFlags.DIGCF_PRESENT
                     | SetupAPIDriver.ClassDevsFlags.DIGCF_PROFILE;
 
                 Guid ClassGuid;
