@@ -125,12 +125,15 @@ public class ImageConverterwpf
     {
         Stream stream = imageSource.StreamSource;
         byte[] Buffer = null;
-        if (stream != null && stream.Length > 0)
+        if (stream != null && stream.CanRead && stream.Length > 0)
         {
-            using (BinaryReader br = new BinaryReader(stream))
+            long position = stream.Position;
+            stream.Position = 0;
+            using (BinaryReader br = new BinaryReader(stream, System.Text.Encoding.UTF8, true))
             {
                 Buffer = br.ReadBytes((Int32)stream.Length);
             }
+            stream.Position = position;
         }
 
         return Buffer;
