@@ -341,18 +341,23 @@ namespace BelbeRio.Upgrader
                 TotalDownloadInitiated(LsUpdatesToDownload.Count);
             }
 
+            bool bAllDownloaded = true;
             LsUpdatesToDownload.ForEach(delegate(cUpgrade oUpdate)
             {
                 try
                 {
-                    fileDownloader.DownloadResumableFile(oUpdate, true, verifyHash, false);
+                    if (fileDownloader.DownloadResumableFile(oUpdate, true, verifyHash, false) != eDownloadStatus.Success)
+                    {
+                        bAllDownloaded = false;
+                    }
                 }
                 catch (Exception ex)
                 {
+                    bAllDownloaded = false;
                     GlobalObjects.AppLogger.LogException("Exception in UpgradeManager.DownloadUpdates", ex);
                 }
             });
-            return eDownloadStatus.Failed;
+            return bAllDownloaded ? eDownloadStatus.Success : eDownloadStatus.Failed;
         }
 
         /// <summary>
@@ -416,7 +421,7 @@ namespace BelbeRio.Upgrader
                     InstallInitiated();
                 }
 
-                LsUpdatesToDownload.ForEach(delegate(cUpgrade x)
+                (oUpgrade != null ? new List<cUpgrade> { oUpgrade } : LsUpdatesToDownload).ForEach(delegate(cUpgrade x)
                 {
                     switch (x.UpdateType)
                     {
