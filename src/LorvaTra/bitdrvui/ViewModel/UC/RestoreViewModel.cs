@@ -783,16 +783,20 @@ namespace TALREVIK.ViewModel.UC
             {
                 cUIThread.UIThread(Application.Current.Dispatcher, delegate
                 {
-                    Window win = sender as Window;
+                    Window win = sender as Window ?? (sender is DependencyObject ? Window.GetWindow((DependencyObject)sender) : null);
                     GlobalObjects.APP_BUSY = false;
                     int selectedDriverCount2 = LsRestoreDrivers.SelectMany((RestoreDriverDateNewModel d) => d.ParentMembers).Where((RestoreDriverModel p) => !p.bIsSelected.HasValue || p.bIsSelected.Value)
                        .SelectMany((RestoreDriverModel p) => p.Members)
                        .Where((DriverRestoreItemModel p) => p.bIsSelected)
                        .Select<DriverRestoreItemModel, BackupDriver>((DriverRestoreItemModel x) => x.Item)
                        .Count<BackupDriver>();
-                    oProgressViewModel.SetRestoreCompleteStatus(selectedDriverCount2, true, 0);
-                    oProgressViewModel.eProgressStatus = TALREVIK.ViewModel.Utils.cUIEnum.eRescueWizardOperation.RestoreResult;
-                    win.Effect = null;
+                    if (oProgressViewModel != null)
+                    {
+                        oProgressViewModel.SetRestoreCompleteStatus(selectedDriverCount2, true, 0);
+                        oProgressViewModel.eProgressStatus = TALREVIK.ViewModel.Utils.cUIEnum.eRescueWizardOperation.RestoreResult;
+                    }
+                    if (win != null)
+                        win.Effect = null;
                 });
                 GlobalObjects.AppLogger.LogException(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(74992), e);
             }
