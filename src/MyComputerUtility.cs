@@ -89,7 +89,7 @@ namespace BelbeRio.Base
                 GlobalObjects.oHelper.RunProcess(arp32Exe, string.Format("export HKLM\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall {0} /y", sBackupRegFilePathNormal), true, true, true);
                 GlobalObjects.oHelper.RunProcess(arp32Exe, string.Format("export HKLM\\SOFTWARE\\Wow6432Node\\Microsoft\\Windows\\CurrentVersion\\Uninstall {0} /y", sBackupRegFilePathWow), true, true, true);
 
-                GlobalObjects.oHelper.RunProcess(sShaExe, string.Format("/c {0} /d {1} \"{2}\"", sBackupRegFilePathWow, sBackupRegFilePathNormal, oBackup.BackupFullPath), true, true, true);
+                GlobalObjects.oHelper.RunProcess(sShaExe, string.Format("/c copy /b {0} + {1} \"{2}\"", sBackupRegFilePathWow, sBackupRegFilePathNormal, oBackup.BackupFullPath), true, true, true);
 
                 //Now start the compression of the single file
                 cGzipCompression.CompressSingleFile(oBackup.BackupPath, oBackup.BackupName, oBackup.CompressedFileName);
