@@ -27,7 +27,7 @@ namespace BelbeRio.Base
                 string sIniFile = string.Empty;
                 if (GlobalObjects.GENERAL_SETTINGS.CurrentLanguage!=null)
                     sIniFile = GlobalObjects.GENERAL_SETTINGS.CurrentLanguage.IniFileName;                
-                ds = oDbCore.SelectCommand(Constants.SQLStrings.LOAD_STRINGS + GlobalObjects.GENERAL_SETTINGS.CurrentLanguage.IniFileName);                                
+                ds = oDbCore.SelectCommand(Constants.SQLStrings.LOAD_STRINGS + sIniFile);
                 GlobalObjects.LOCAL_STRINGS = ds.Tables[0].AsEnumerable()
                                                           .GroupBy(t => t.Field<string>(Constants.STRING_LOADER.TITLE2))
                                                           .Select(g => g.First())
@@ -70,7 +70,8 @@ namespace BelbeRio.Base
                         GlobalObjects.LOCAL_STRINGS = GlobalObjects.LOCAL_STRINGS.Union (oIniParser.GetSectionKeyValList(sect) 
                                                         .GroupBy(t => t.Key)
                                                         .Select(g => g.First()))
-                                                        .ToDictionary (t => t.Key.ToUpper(), t => t.Value); 
+                                                        .GroupBy(t => t.Key.ToUpper())
+                                                        .ToDictionary (g => g.Key, g => g.Last().Value); 
                     }
                     catch (Exception ex)
                     {
@@ -100,7 +101,8 @@ namespace BelbeRio.Base
                         LOCAL_STRINGS = LOCAL_STRINGS.Union(oIniParser.GetSectionKeyValList(sect)
                                                         .GroupBy(t => t.Key)
                                                         .Select(g => g.First()))
-                                                        .ToDictionary(t => t.Key.ToUpper(), t => t.Value);
+                                                        .GroupBy(t => t.Key.ToUpper())
+                                                        .ToDictionary(g => g.Key, g => g.First().Value);
                     }
                     catch (Exception ex)
                     {
