@@ -108,9 +108,9 @@ namespace TALREVIK.ViewModel.FRMS
                         {
                             var oAnimation = new DoubleAnimation(this.SettingsGrid.ActualHeight == 0 ? 202 : 0, TimeSpan.FromSeconds(0.2));
                             this.SettingsGrid.BeginAnimation(System.Windows.FrameworkElement.HeightProperty, oAnimation);
-                            SettingsBlurEffect = System.Windows.Application.Current.Resources["PopUpBlurEffect"] as System.Windows.Media.Effects.BlurEffect;
+                            SettingsBlurEffect = null;
 
-                            cWindowsUtils.EnableDisableOnSlider(false);
+                            cWindowsUtils.EnableDisableOnSlider(true);
 
                         }
                     }
