@@ -141,6 +141,11 @@ namespace TALREVIK.Tests
                 Assert.Equal(eDownloadStatus.Success, oDownloader.DownloadResumableFile(oUpdate, false, true));
                 Assert.Equal(bServer, File.ReadAllBytes(sLocal));
 
+                // stopped while it downloads, without the MD5 check: aborted, not downloaded
+                oDownloader.DownloadProgress += (nTotal, nDone) => oDownloader.StopDownload = true;
+                Assert.Equal(eDownloadStatus.DownloadAborted, oDownloader.DownloadResumableFile(oUpdate, true, false));
+                oDownloader.StopDownload = false;
+
                 oUpdate.UpgradeUrl = "http://127.0.0.1:8765/files/missing.cab";
                 Assert.Equal(eDownloadStatus.FailedNoInternetProtocalErr, oDownloader.DownloadResumableFile(oUpdate, false, false));
             }

@@ -310,7 +310,7 @@ namespace BelbeRio.Upgrader
                     }
                     else
                     {
-                        DownloadStatus = eDownloadStatus.Success;
+                        DownloadStatus = (StopDownload == true) ? eDownloadStatus.DownloadAborted : eDownloadStatus.Success;
                     }
                     #endregion
                     
@@ -336,6 +336,8 @@ namespace BelbeRio.Upgrader
                         case WebExceptionStatus.ConnectFailure:
                         case WebExceptionStatus.CacheEntryNotFound:
                         case WebExceptionStatus.NameResolutionFailure:
+                        case WebExceptionStatus.ReceiveFailure:
+                        case WebExceptionStatus.ConnectionClosed:
                             DownloadStatus = eDownloadStatus.FailedNoInternet;
                             break;
                         case WebExceptionStatus.Timeout:
