@@ -428,6 +428,7 @@ namespace BelbeRio.DriverLib
             catch (Exception ex)
             {
                 GlobalObjects.AppLogger.LogException("BelbeRio.GetComponentsUpdate", ex);
+                returnCode = ServiceReturnCode.Error;
             }
             return returnCode;
         }
