@@ -62,7 +62,7 @@ namespace BelbeRio.Base
             bool bReturn = false;
             try
             {
-                if (CanbeafolderAlso)
+                if (CanbeafolderAlso && cFileSystemHelper.DirectoryExists(oData.FullPath))
                     bReturn = TryDeleteFolder(oData.FullPath);
 
                 if (bReturn == false)
