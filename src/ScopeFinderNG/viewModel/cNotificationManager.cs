@@ -287,7 +287,7 @@ namespace TALREVIK.UIClasses
                                 cWindowsUtils.CloseOtherOpenWindows();
                             }
 
-                            cUIThread.UIThreadAsync(Application.Current.Dispatcher, delegate
+                            cUIThread.UIThread(Application.Current.Dispatcher, delegate
                             {
                                 oWindowUninstallNag = new TALREVIK.Views.NG.WindowUninstallNag();
                                 oWindowUninstallNagViewModel = (TALREVIK.ViewModel.NG.WindowUninstallNagViewModel)oWindowUninstallNag.DataContext;
