@@ -439,6 +439,8 @@ namespace TALREVIK.ViewModel.UC
                         else
                         {
                             cDialogNotifier.ShowDialog(GlobalObjects.GetProductNameDesc(), StringLoader.GetString("[[[Please make sure you have selected atleast one driver to start scan..]]]"), MessageDialogType.OK, null);
+                            if (!oScanResultModel.ComponentResultDetail.Any(x => x.bIsItemSelected))
+                                return;
                         }
                     }
 
