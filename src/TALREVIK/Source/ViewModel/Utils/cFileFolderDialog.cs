@@ -15,6 +15,7 @@ namespace TALREVIK.ViewModel.Utils
         public cFileFolderDialog()
         {
             this.Dialog = new System.Windows.Forms.OpenFileDialog();
+            this.Dialog.Reset();
         }
         public DialogResult ShowDialog()
         {
@@ -26,7 +27,6 @@ namespace TALREVIK.ViewModel.Utils
             Dialog.CheckFileExists = false;
             Dialog.CheckPathExists = true;
 
-            Dialog.Reset();
             Dialog.InitialDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.System);
             try
             {
