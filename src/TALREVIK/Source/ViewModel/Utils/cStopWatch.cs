@@ -44,7 +44,7 @@ namespace TALREVIK.ViewModel.Utils
         {
             try
             {
-                this.ResetStopWatch();
+                if (!bIsTimeRunning) this.ResetStopWatch();
                 if (!bIsTimeRunning)
                 {
                     dtStartTime = System.DateTime.Now;
