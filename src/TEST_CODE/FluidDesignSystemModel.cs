@@ -921,7 +921,8 @@ namespace TALREVIK.Model.FRMS
                     SearchText_grd_BG_Opacity = 1;
                     ButtonNormalBkgColor = SearchTextBkgColor = SearchTextFocusBkgColor = SystemColors.ControlBrush;
                     ButtonPressBkgColor = SystemColors.WindowBrush;
-                    ButtonHoverBkgColor = ButtonHoverForgrndColor = ButtonHoverForgrndColorBlue = SystemColors.HighlightBrush;
+                    ButtonHoverBkgColor = SystemColors.HighlightBrush;
+                    ButtonHoverForgrndColor = ButtonHoverForgrndColorBlue = SystemColors.HighlightTextBrush;
                     ButtonBorderColor = SystemColors.ControlTextBrush;
                     ButtonForgroundColor = SystemColors.ControlDarkDarkBrush;
                     Button_BorderThickness = new Thickness(2);
