@@ -82,8 +82,8 @@ namespace BelbeRio.Shields
 
                     apEvent = new EventLog("Application");
 
-                    // last written entry 
-                    EventLogEntry oEventLogEntry = apEvent.Entries[apEvent.Entries.Count - 1];
+                    // entry passed in the event
+                    EventLogEntry oEventLogEntry = e.Entry;
 
                     apEventDetail = new cApplicationEventLogDetail();
 
