@@ -356,7 +356,7 @@ namespace TALREVIK.ViewModel.Utils
                 {
                     Application.Current.Windows.OfType<Window>().ToList().ForEach(delegate(Window oWindow)
                     {
-                        if((oWindow != null) && (oWindow.Name.ToLower().Equals(MainWindowConfig.Name.ToLower())))
+                        if((oWindow != null) && !(oWindow.Name.ToLower().Equals(MainWindowConfig.Name.ToLower())))
                         {
                             oWindow.Show();
                         }
@@ -969,8 +969,8 @@ namespace TALREVIK.ViewModel.Utils
         {
             try
             {
-                return Application.Current.Windows.OfType<UserControl>()
-                                 .Where(window => window.DataContext.Equals(viewModel)).First();
+                return Application.Current.Windows.OfType<Window>().SelectMany(oWindow => FindVisualChildren<UserControl>(oWindow))
+                                 .Where(window => Equals(window.DataContext, viewModel)).First();
             }
             catch (Exception)
             {
