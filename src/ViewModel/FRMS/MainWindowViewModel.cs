@@ -554,7 +554,7 @@ namespace TALREVIK.ViewModel.FRMS
 				{
 					TALREVIK.ViewModel.Dialogs.MessageDialogResult oResult =
 						TALREVIK.ViewModel.Dialogs.cDialogNotifier.ShowDialog(BelbeRio.Base.GlobalObjects.GetProductNameDesc(),
-							"OAQRYFUFMULK3GWKNUQIKCNJOO8RCY",
+							BelbeRio.Base.StringLoader.GetString("OAQRYFUFMULK3GWKNUQIKCNJOO8RCY"),
 							TALREVIK.ViewModel.Dialogs.MessageDialogType.YesNo,
 							null);
 					if (TALREVIK.ViewModel.Dialogs.MessageDialogResult.Yes == oResult)
