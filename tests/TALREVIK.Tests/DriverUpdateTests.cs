@@ -144,6 +144,18 @@ namespace TALREVIK.Tests
                 Assert.False(oRescanned.IsOutdated);
                 Assert.Equal(oAudio.LastUpdateDate, oRescanned.LastUpdateDate);
                 Assert.True(oScanner.oDriverScanner.DriverList.Single(x => x.DriverName == oGraphics.DriverName).IsOutdated);
+                // the user stops while the packages are checked: the graphics package, now with its own MD5, isn't installed
+                oScanner.Data.Single(x => x.DriverFoundItem != null && x.DriverFoundItem.DriverName == oGraphics.DriverName).DriverFoundItem.IsOutdateItemChecked = true;
+                var lsStages = new List<INSTALL_STAGES>();
+                oScanner.oDriverScanner.DriverInstallProgress += (pos, total, name, stage, type, pct, id, size, done, retry, error) =>
+                {
+                    lsStages.Add(stage);
+                    if (stage == INSTALL_STAGES.INTEGRITY_CHECK_STARTED)
+                        oScanner.StopCleaning();
+                };
+                oScanner.FixAllIssues(cEnumsAll.eFreeCleanSection.DriverUpdater);
+                Assert.Contains(INSTALL_STAGES.INTEGRITY_CHECK_STARTED, lsStages);
+                Assert.DoesNotContain(INSTALL_STAGES.INSTALLING, lsStages);
             }
             finally
             {

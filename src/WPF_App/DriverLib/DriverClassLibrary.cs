@@ -156,7 +156,7 @@ namespace BelbeRio.DriverLib
                     {
                         retry = 0;
 
-                        if (driverUpdates.Count(p => p.DriverInfo.DriverId == driverUpdate.DriverInfo.DriverId) > 1)
+                        if (driverUpdates.Count(p => p.DriverInfo.DriverId == driverUpdate.DriverInfo.DriverId) > 1 && driverUpdates.First(p => p.DriverInfo.DriverId == driverUpdate.DriverInfo.DriverId) == driverUpdate)
                         {
                             List<DriverUpdate> dupDriverUpdates = driverUpdates.Where(p => p.DriverInfo.DriverId == driverUpdate.DriverInfo.DriverId).ToList();
                             int index = 1;
@@ -583,7 +583,7 @@ namespace BelbeRio.DriverLib
                     Thread.Sleep(250);
                 }
 
-                if ((backgroundWorker != null) && StopInstall)
+                if (((backgroundWorker != null) || driversUpdated) && StopInstall)
                 {
                     strLogDetails += DateTime.Now.ToString() + "  :  " + StringLoader.GetString("IQ1000-45") + Environment.NewLine;
                     File.AppendAllText(GlobalObjects.GetInstallRestoreLogPath(), strLogDetails, Encoding.Unicode);
@@ -663,7 +663,7 @@ namespace BelbeRio.DriverLib
                                             DateTimeFormatInfo shortDatePatern = new DateTimeFormatInfo();
                                             shortDatePatern.ShortDatePattern = "yyyyMMdd";
 
-                                            if (Convert.ToDateTime(keyValue, shortDatePatern) == driverUpdate.DriverInfo.AvailableDate)
+                                            if (DateTime.TryParseExact(Convert.ToString(keyValue), shortDatePatern.ShortDatePattern, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dtInstallDate) && dtInstallDate == driverUpdate.DriverInfo.AvailableDate)
                                             {
                                                 GlobalObjects.AppLogger.WriteLogVerbose("Skipping because this driver is already installed");
                                                 bDriverIsAlreadyDownloaded = true;
@@ -870,7 +870,7 @@ namespace BelbeRio.DriverLib
                                     Thread.Sleep(250);
                                 }
 
-                                if ((backgroundWorker != null) && StopInstall)
+                                if (((backgroundWorker != null) || driversUpdated) && StopInstall)
                                 {
                                     GlobalObjects.AppLogger.WriteLogVerbose("Operation Cancelled By User : {0}", componentUpdate.ComponentInfo.DisplayName);
                                     backgroundWorker = null;
@@ -903,6 +903,7 @@ namespace BelbeRio.DriverLib
                                         if (ExecuteCmpRslt != "00000000")
                                         {
                                             (from lcmp in ComponentList where lcmp.Id == componentUpdate.ComponentInfo.Id select lcmp).FirstOrDefault().ExcludedMd5 = componentUpdate.ComponentInfo.Hash;
+                                            result = 0;
                                         }
 
                                         GlobalObjects.AppLogger.WriteLogVerbose("ExtractPackage-Start : {0}", componentUpdate.ComponentInfo.DisplayName);
