@@ -36,6 +36,9 @@ namespace TALREVIK.Views.Themes.Windows
         [DllImport("dwmapi.dll", EntryPoint = "#127")]
         internal static extern void DwmGetColorizationParameters(ref DWMCOLORIZATIONcolors colors);
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         static FluidDesignUtils()
         {
@@ -302,10 +305,18 @@ namespace TALREVIK.Views.Themes.Windows
                 MemoryStream ms_ = new MemoryStream();
                 bmp.Save(ms_, System.Drawing.Imaging.ImageFormat.Bmp);
                 ms_.Position = 0;
-                ControlStyle.ImageColour = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bmp.GetHbitmap(),
-                     IntPtr.Zero,
-                     Int32Rect.Empty,
-                     System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                IntPtr hBitmap = bmp.GetHbitmap();
+                try
+                {
+                    ControlStyle.ImageColour = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
+                         IntPtr.Zero,
+                         Int32Rect.Empty,
+                         System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                }
+                finally
+                {
+                    DeleteObject(hBitmap);
+                }
                  
             }
             catch (Exception ex)
