@@ -246,6 +246,8 @@ namespace BelbeRio.Settings
 
                 Registry.SetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\CurrentVersion\Run",
                     sScheduleName, string.Format(" \"{0}\" {1}", oSettings.FileName, oSettings.Args));
+
+                returnType = true;
             }
             catch (Exception ex)
             {
