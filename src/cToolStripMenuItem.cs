@@ -15,8 +15,14 @@ public class cToolStripMenuItem : ToolStripMenuItem
         Font font = new Font("unreadable-534", 12);
         try
         {
-            PrivateFontCollection privateFontCollection = new PrivateFontCollection();
-            privateFontCollection.AddFontFile(BelbeRio.Base.GlobalObjects.GetFontFilePath());
+            PrivateFontCollection privateFontCollection = oIconFontCollection;
+            if (privateFontCollection == null)
+            {
+                privateFontCollection = new PrivateFontCollection();
+                privateFontCollection.AddFontFile(BelbeRio.Base.GlobalObjects.GetFontFilePath());
+                oIconFontCollection = privateFontCollection;
+            }
+            Font oDefaultFont = font;
             if (isLargeIcon)
             {
                 font = new Font(privateFontCollection.Families[0], 13.5f);
@@ -25,6 +31,7 @@ public class cToolStripMenuItem : ToolStripMenuItem
             {
                 font = new Font(privateFontCollection.Families[0], 12f);
             }
+            oDefaultFont.Dispose();
         }
         catch (Exception thr)
         {
@@ -32,6 +39,7 @@ public class cToolStripMenuItem : ToolStripMenuItem
         }
         return font;
     }
+    private static PrivateFontCollection oIconFontCollection;
     public string sFontSting;
     [MethodImpl(MethodImplOptions.NoInlining)]
     public cToolStripMenuItem(string sString, Image oImage)
@@ -149,13 +157,15 @@ public class cToolStripMenuItem : ToolStripMenuItem
                 if (this.bMousehover)
                 {
                     e.Graphics.FillRectangle(new SolidBrush(oColorHover), new Rectangle(this.ContentRectangle.Left, this.ContentRectangle.Top, this.ContentRectangle.Width, this.ContentRectangle.Height));
-                    graphics.DrawString(sFontSting, GetFontFamiliy(), System.Drawing.Brushes.White, new Point(this.ContentRectangle.Left + 3, this.ContentRectangle.Top + 10));
+                    using (Font oIconFont = GetFontFamiliy())
+                        graphics.DrawString(sFontSting, oIconFont, System.Drawing.Brushes.White, new Point(this.ContentRectangle.Left + 3, this.ContentRectangle.Top + 10));
                     graphics.DrawString(this.Text, this.Font, System.Drawing.Brushes.White, new Point(this.ContentRectangle.Left + 35, this.ContentRectangle.Top + 8));
                 }
                 else
                 {
                     e.Graphics.FillRectangle(new SolidBrush(oColorNormal), new Rectangle(this.ContentRectangle.Left, this.ContentRectangle.Top, this.ContentRectangle.Width, this.ContentRectangle.Height));
-                    graphics.DrawString(sFontSting, GetFontFamiliy(), System.Drawing.Brushes.White, new Point(this.ContentRectangle.Left + 3, this.ContentRectangle.Top + 10));
+                    using (Font oIconFont = GetFontFamiliy())
+                        graphics.DrawString(sFontSting, oIconFont, System.Drawing.Brushes.White, new Point(this.ContentRectangle.Left + 3, this.ContentRectangle.Top + 10));
                     graphics.DrawString(this.Text, this.Font, System.Drawing.Brushes.White, new Point(this.ContentRectangle.Left + 35, this.ContentRectangle.Top + 8));
                     if (bIsDrawLine)
                     {
