@@ -526,7 +526,7 @@ namespace BelbeRio.Utility
             cGraphicCard ogCard = new cGraphicCard();
             try
             {
-                var searcher = new ManagementObjectSearcher("Select * From Win32_BaseBoard");
+                var searcher = new ManagementObjectSearcher("Select * From Win32_VideoController");
                 foreach (ManagementObject wmi in searcher.Get())
                 {
                     try
@@ -552,7 +552,7 @@ namespace BelbeRio.Utility
             cRegistryDetails oRegistryDetails = new cRegistryDetails();
             try
             {
-                var searcher = new ManagementObjectSearcher("Select * From Win32_BaseBoard");
+                var searcher = new ManagementObjectSearcher("Select * From Win32_Registry");
                 foreach (ManagementObject wmi in searcher.Get())
                 {
                     try
@@ -577,7 +577,7 @@ namespace BelbeRio.Utility
             cProcessorDetails ocProcessorDetails = new cProcessorDetails();
             try
             {
-                var searcher = new ManagementObjectSearcher("Select * From Win32_BaseBoard");
+                var searcher = new ManagementObjectSearcher("Select * From Win32_Processor");
                 foreach (ManagementObject wmi in searcher.Get())
                 {
                     try
@@ -744,7 +744,7 @@ namespace BelbeRio.Utility
                         ocMBDetails.SerialNumber = wmi.GetPropertyValue("SerialNumber").ToString();
                         ocMBDetails.BiosCharacteristics = (UInt16[])wmi["BiosCharacteristics"];
 
-                        if (ocMBDetails.BiosCharacteristics[0] == 7)
+                        if (ocMBDetails.BiosCharacteristics.Contains((UInt16)7))
                         {
                             ocMBDetails.ACPI_is_Supported = BelbeRio.Base.StringLoader.GetString("C_YES");
                         }
@@ -752,7 +752,7 @@ namespace BelbeRio.Utility
                         {
                             ocMBDetails.ACPI_is_Supported = BelbeRio.Base.StringLoader.GetString("C_NO");
                         }
-                        if (ocMBDetails.BiosCharacteristics[1] == 9)
+                        if (ocMBDetails.BiosCharacteristics.Contains((UInt16)9))
                         {
                             ocMBDetails.Plug_and_Play_is_supported = BelbeRio.Base.StringLoader.GetString("C_YES");
                         }
@@ -761,7 +761,7 @@ namespace BelbeRio.Utility
                             ocMBDetails.Plug_and_Play_is_supported = BelbeRio.Base.StringLoader.GetString("C_NO");
                         }
 
-                        if (ocMBDetails.BiosCharacteristics[2] == 11)
+                        if (ocMBDetails.BiosCharacteristics.Contains((UInt16)11))
                         {
                             ocMBDetails.BIOS_is_Upgradable = BelbeRio.Base.StringLoader.GetString("C_YES");
                         }
@@ -770,7 +770,7 @@ namespace BelbeRio.Utility
                             ocMBDetails.BIOS_is_Upgradable = BelbeRio.Base.StringLoader.GetString("C_NO");
                         }
 
-                        if (ocMBDetails.BiosCharacteristics[3] == 12)
+                        if (ocMBDetails.BiosCharacteristics.Contains((UInt16)12))
                         {
                             ocMBDetails.BIOS_Shadowing_is_Allowed = BelbeRio.Base.StringLoader.GetString("C_YES");
                         }
@@ -779,7 +779,7 @@ namespace BelbeRio.Utility
                             ocMBDetails.BIOS_Shadowing_is_Allowed = BelbeRio.Base.StringLoader.GetString("C_NO");
                         }
 
-                        if (ocMBDetails.BiosCharacteristics[4] == 15)
+                        if (ocMBDetails.BiosCharacteristics.Contains((UInt16)15))
                         {
                             ocMBDetails.Boot_From_CS_is_Supported = BelbeRio.Base.StringLoader.GetString("C_YES");
                         }
@@ -788,7 +788,7 @@ namespace BelbeRio.Utility
                             ocMBDetails.Boot_From_CS_is_Supported = BelbeRio.Base.StringLoader.GetString("C_NO");
                         }
 
-                        if (ocMBDetails.BiosCharacteristics[5] == 16)
+                        if (ocMBDetails.BiosCharacteristics.Contains((UInt16)16))
                         {
                             ocMBDetails.Selectable_Boot_is_Supported = BelbeRio.Base.StringLoader.GetString("C_YES");
                         }
@@ -797,7 +797,7 @@ namespace BelbeRio.Utility
                             ocMBDetails.Selectable_Boot_is_Supported = BelbeRio.Base.StringLoader.GetString("C_NO");
                         }
 
-                        if (ocMBDetails.BiosCharacteristics[6] == 19)
+                        if (ocMBDetails.BiosCharacteristics.Contains((UInt16)19))
                         {
                             ocMBDetails.Enhanced_Disk_Drive = BelbeRio.Base.StringLoader.GetString("C_YES");
                         }
@@ -806,7 +806,7 @@ namespace BelbeRio.Utility
                             ocMBDetails.Enhanced_Disk_Drive = BelbeRio.Base.StringLoader.GetString("C_NO");
                         }
 
-                        if (ocMBDetails.BiosCharacteristics[7] == 24)
+                        if (ocMBDetails.BiosCharacteristics.Contains((UInt16)24))
                         {
                             ocMBDetails.Int_13h = BelbeRio.Base.StringLoader.GetString("C_YES");
                         }
@@ -815,7 +815,7 @@ namespace BelbeRio.Utility
                             ocMBDetails.Int_13h = BelbeRio.Base.StringLoader.GetString("C_NO");
                         }
 
-                        if (ocMBDetails.BiosCharacteristics[8] == 26)
+                        if (ocMBDetails.BiosCharacteristics.Contains((UInt16)26))
                         {
                             ocMBDetails.Int_5h = BelbeRio.Base.StringLoader.GetString("C_YES");
                         }
@@ -824,7 +824,7 @@ namespace BelbeRio.Utility
                             ocMBDetails.Int_5h = BelbeRio.Base.StringLoader.GetString("C_NO");
                         }
 
-                        if (ocMBDetails.BiosCharacteristics[9] == 27)
+                        if (ocMBDetails.BiosCharacteristics.Contains((UInt16)27))
                         {
                             ocMBDetails.Int_9h = BelbeRio.Base.StringLoader.GetString("C_YES");
                         }
@@ -833,7 +833,7 @@ namespace BelbeRio.Utility
                             ocMBDetails.Int_9h = BelbeRio.Base.StringLoader.GetString("C_NO");
                         }
 
-                        if (ocMBDetails.BiosCharacteristics[10] == 28)
+                        if (ocMBDetails.BiosCharacteristics.Contains((UInt16)28))
                         {
                             ocMBDetails.Int_14h = BelbeRio.Base.StringLoader.GetString("C_YES");
                         }
@@ -842,7 +842,7 @@ namespace BelbeRio.Utility
                             ocMBDetails.Int_14h = BelbeRio.Base.StringLoader.GetString("C_NO");
                         }
 
-                        if (ocMBDetails.BiosCharacteristics[11] == 29)
+                        if (ocMBDetails.BiosCharacteristics.Contains((UInt16)29))
                         {
                             ocMBDetails.Int_17h = BelbeRio.Base.StringLoader.GetString("C_YES");
                         }
@@ -851,7 +851,7 @@ namespace BelbeRio.Utility
                             ocMBDetails.Int_17h = BelbeRio.Base.StringLoader.GetString("C_NO");
                         }
 
-                        if (ocMBDetails.BiosCharacteristics[12] == 30)
+                        if (ocMBDetails.BiosCharacteristics.Contains((UInt16)30))
                         {
                             ocMBDetails.Int_10h = BelbeRio.Base.StringLoader.GetString("C_YES");
                         }
@@ -860,7 +860,7 @@ namespace BelbeRio.Utility
                             ocMBDetails.Int_10h = BelbeRio.Base.StringLoader.GetString("C_NO");
                         }
 
-                        if (ocMBDetails.BiosCharacteristics[13] == 32)
+                        if (ocMBDetails.BiosCharacteristics.Contains((UInt16)32))
                         {
                             ocMBDetails.ACPI_is_Supported = BelbeRio.Base.StringLoader.GetString("C_YES");
                         }
@@ -869,7 +869,7 @@ namespace BelbeRio.Utility
                             ocMBDetails.ACPI_is_Supported = BelbeRio.Base.StringLoader.GetString("C_NO");
                         }
 
-                        if (ocMBDetails.BiosCharacteristics[14] == 33)
+                        if (ocMBDetails.BiosCharacteristics.Contains((UInt16)33))
                         {
                             ocMBDetails.USB_Legacy_is_Supported = BelbeRio.Base.StringLoader.GetString("C_YES");
                         }
@@ -970,11 +970,12 @@ namespace BelbeRio.Utility
         public int OStype()
         {
             int x = 0;
-            if (Directory.GetDirectories(Environment.GetEnvironmentVariable("ProgramFiles(x86)")).Where(a => a.Equals(@"C:\Program Files (x86)")).Count() > 0)
+            string sProgramFilesX86 = Environment.GetEnvironmentVariable("ProgramFiles(x86)");
+            if (Directory.Exists(Environment.GetEnvironmentVariable("ProgramFiles") ?? string.Empty))
             {
                 x = 32;
 
-                if (Directory.GetDirectories(Environment.GetEnvironmentVariable("ProgramFiles(x86)")).Where(a => a.Equals(@"C:\Program Files (x86)")).Count() > 0)
+                if (!string.IsNullOrEmpty(sProgramFilesX86) && Directory.Exists(sProgramFilesX86))
                 {
                     x = 64;
                 }
@@ -1035,6 +1036,7 @@ namespace BelbeRio.Utility
                 BenchMarkHardwareDetails<List<cTemperature>> oDataDrivetemps = new BenchMarkHardwareDetails<List<cTemperature>>();
                 oDataDrivetemps.AvgWorldWide = 32.0D;
                 oDataDrivetemps.hType = BelbeRio.Base.cEnumsAll.eSubSection.Temperature;
+                oDataDrivetemps.Value = GetSystemTempurature();
                 oDataDrivetemps.Recommended = 30.0D;
                 oDataDrivetemps.ValueSuffix = BelbeRio.Base.StringLoader.GetString("C_DEGREE_CENTIGRATE");
                 oDataDrivetemps.CurrentValue = oDataDrivetemps.Value.Average(x => x.CurrentValue);
