@@ -130,7 +130,7 @@ namespace TALREVIK.ViewModel.NG
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OpenMoneyBackLogoURL(object oCommandParameter)
+        private async void OpenMoneyBackLogoURL(object oCommandParameter)
         {
             try
             {
@@ -141,7 +141,7 @@ namespace TALREVIK.ViewModel.NG
                 {
                     UIClasses.UIGlobalObjects.OpenMoneyBackUrl("", eDiscount.Unknown, eUtmContentType.Unknown);
                 });
-                System.Threading.Thread.Sleep(5000);
+                await System.Threading.Tasks.Task.Delay(5000);
 
                 if (oCommandParameter is System.Windows.Window)
                     (oCommandParameter as System.Windows.Window).Topmost = true;
