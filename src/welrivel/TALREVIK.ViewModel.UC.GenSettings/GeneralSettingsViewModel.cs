@@ -211,10 +211,10 @@ namespace TALREVIK.ViewModel.UC.GenSettings
         public bool IsRadioButtonWeekly { get => _IsRadioButtonWeekly; set { _IsRadioButtonWeekly = value; OnPropertyChanged(nameof(IsRadioButtonWeekly)); EnableDays(value); } }
 
         private bool _IsRadioButtonNon;
-        public bool IsRadioButtonNon { get => _IsRadioButtonNon; set { _IsRadioButtonNon = value; OnPropertyChanged(nameof(IsRadioButtonNon)); if (value) EnableDateTime(!value); } }
+        public bool IsRadioButtonNon { get => _IsRadioButtonNon; set { _IsRadioButtonNon = value; OnPropertyChanged(nameof(IsRadioButtonNon)); EnableDateTime(!value); } }
 
         private bool _IsRadioButton_SystemIdle;
-        public bool IsRadioButton_SystemIdle { get => _IsRadioButton_SystemIdle; set { _IsRadioButton_SystemIdle = value; OnPropertyChanged(nameof(IsRadioButton_SystemIdle)); if (value) EnableDateTime(!value); } }
+        public bool IsRadioButton_SystemIdle { get => _IsRadioButton_SystemIdle; set { _IsRadioButton_SystemIdle = value; OnPropertyChanged(nameof(IsRadioButton_SystemIdle)); EnableDateTime(!value); } }
 
         private bool _IsCheckBoxMonday;
         public bool IsCheckBoxMonday { get => _IsCheckBoxMonday; set { _IsCheckBoxMonday = value; OnPropertyChanged(nameof(IsCheckBoxMonday)); } }
