@@ -188,7 +188,7 @@ namespace BelbeRio.DriverLib.InfParser
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static bool IsSection(string s)
 		{
-			return Regex.IsMatch(s, @"^\[\w+(\.\w+)?]");
+			return Regex.IsMatch(s, @"^\[[^\]]+]");
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -203,7 +203,7 @@ namespace BelbeRio.DriverLib.InfParser
 		private static string ExpandToken(InfSection stringsSection, string s)
 		{
 			string token;
-			string w = s;
+			string w = null;
 			if (IsToken(s, out token) && stringsSection != null)
 			{
 				InfEntry entry = stringsSection.InfEntries.FirstOrDefault(x => string.Compare(x.Name, token, true) == 0);
@@ -212,7 +212,7 @@ namespace BelbeRio.DriverLib.InfParser
 					w = entry.Values[0].Trim('"');
 				}
 			}
-			return s.Replace("%" + token + "%", w).Trim('"');
+			return (w == null ? s : s.Replace("%" + token + "%", w)).Trim('"');
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -22,6 +22,8 @@ namespace TALREVIK.Tests
                 "[SourceDisksFiles]\r\n" +
                 "sample.sys=1\r\n" +
                 "sample.dll=1 ; the helper\r\n" +
+                "[Sample.NTamd64.10.0...17134]\r\n" +
+                "Note=see %Missing% notes\r\n" +
                 "[Strings]\r\n" +
                 "Mfg=\"Sample Corp\"\r\n");
             try
@@ -32,11 +34,13 @@ namespace TALREVIK.Tests
                 Assert.Equal("10.0.19041.1", version);
 
                 InfFile inf = InfFileParser.ParseInfFile(path);
-                Assert.Equal(new[] { "[version]", "[sourcedisksfiles]", "[strings]" }, inf.InfSections.Select(x => x.Name));
+                Assert.Equal(new[] { "[version]", "[sourcedisksfiles]", "[sample.ntamd64.10.0...17134]", "[strings]" }, inf.InfSections.Select(x => x.Name));
                 InfSection versionSection = inf.InfSections[0];
                 Assert.Equal("Sample Corp", versionSection.InfEntries.Single(x => x.Name == "Provider").Values.Single());
                 Assert.Equal("sample.cat", versionSection.InfEntries.Single(x => x.Name == "CatalogFile").Values.Single());
                 Assert.Equal(new[] { "sample.sys", "sample.dll" }, inf.InfSections[1].InfEntries.Select(x => x.Name));
+                // a token that the strings section doesn't name stays as it is
+                Assert.Equal("see%Missing%notes", inf.InfSections[2].InfEntries.Single(x => x.Name == "Note").Values.Single());
             }
             finally
             {
