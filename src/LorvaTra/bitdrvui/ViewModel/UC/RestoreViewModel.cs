@@ -878,6 +878,10 @@ namespace TALREVIK.ViewModel.UC
                          {
                              strRestoreOperationStatus = StringLoader.GetString(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(123300));
                          }
+                         if (!bRestartRequired)
+                         {
+                             return;
+                         }
                          _pcRestartTimerInterval = System.TimeSpan.FromSeconds(1d);
                          _pcRestartInterval = System.TimeSpan.FromMinutes(1d);
                          UpdateRestartCounter();
