@@ -459,6 +459,7 @@ namespace BelbeRio.DriverLib
             };
 
             process.Start();
+            process.BeginErrorReadLine();
             var output = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
             GlobalObjects.AppLogger.WriteLogVerbose(@"Got the file repository path for inf file {0}, path {1}", strinf, output);
@@ -477,6 +478,7 @@ namespace BelbeRio.DriverLib
             oProcessStartInfo.StartInfo.UseShellExecute = false;
             oProcessStartInfo.StartInfo.CreateNoWindow = true;
             oProcessStartInfo.Start();
+            oProcessStartInfo.BeginErrorReadLine();
 
             oProcessStartInfo.StandardOutput.ReadToEnd();
             oProcessStartInfo.WaitForExit();
@@ -519,6 +521,7 @@ namespace BelbeRio.DriverLib
             process.StartInfo.CreateNoWindow = true;
 
             process.Start();
+            process.BeginErrorReadLine();
             if (bRestore)
             {
                 GlobalObjects.AppLogger.WriteLogVerbose(@"Starting the restore point timer");

@@ -310,6 +310,8 @@ namespace TALREVIK.ViewModel.FRMS
                     oTostProcess.StartInfo.UseShellExecute = false;
                     oTostProcess.StartInfo.CreateNoWindow = true;
                     oTostProcess.Start();
+                    oTostProcess.BeginOutputReadLine();
+                    oTostProcess.BeginErrorReadLine();
                     oTostProcess.WaitForExit();
                 }
             }
