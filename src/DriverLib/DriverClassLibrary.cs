@@ -53,9 +53,9 @@ namespace BelbeRio.DriverLib
                         }
                         GlobalObjects.AppLogger.WriteLogVerbose("Starting operation DriverID, DriverName,IntallId [{0}] [{1}] [{2}]", driverInformation.DriverId, driverInformation.DriverName, driverInformation.InstallId);
                         if (!bSilentBackup)
-                            cdi(driverCountCounter++, driverInformationList.Count(), driverInformation.DriverName);
+                            backupProgress(driverCountCounter++, driverInformationList.Count(), driverInformation.DriverName);
                         else
-                            cds(driverCountCounter++, totalOutDatedDriverCnt, driverInformation.DriverName, INSTALL_STAGES.BACKUP_PROGRESS, INSTALL_TYPE.DRIVER,
+                            driverInstallProgress(driverCountCounter++, totalOutDatedDriverCnt, driverInformation.DriverName, INSTALL_STAGES.BACKUP_PROGRESS, INSTALL_TYPE.DRIVER,
                                                 0, driverInformation.DriverId, 0, 0, 0, 0);
                         if (!string.IsNullOrEmpty(driverInformation.ClassGUID))
                         {
@@ -173,7 +173,7 @@ namespace BelbeRio.DriverLib
                             strBackupTempPath = strBackupTempPath.Replace(":", " ");
 
                             if (bSilentBackup)
-                                cds(driverCountCounter - 1, totalOutDatedDriverCnt, driverInformation.DriverName, INSTALL_STAGES.BACKUP_FAILURE, INSTALL_TYPE.DRIVER,
+                                driverInstallProgress(driverCountCounter - 1, totalOutDatedDriverCnt, driverInformation.DriverName, INSTALL_STAGES.BACKUP_FAILURE, INSTALL_TYPE.DRIVER,
                                                0, driverInformation.DriverId, 0, 0, 0, 0);
                         }
                         else
@@ -182,7 +182,7 @@ namespace BelbeRio.DriverLib
                             AddInformationToHistory(driverInformation, OPERATION_TYPE.BACKUP);
                             #region "Load Stage Interceptor"
                             if (bSilentBackup)
-                                cds(driverCountCounter - 1, totalOutDatedDriverCnt, driverInformation.DriverName, INSTALL_STAGES.BACKUP_SUCCESS, INSTALL_TYPE.DRIVER,
+                                driverInstallProgress(driverCountCounter - 1, totalOutDatedDriverCnt, driverInformation.DriverName, INSTALL_STAGES.BACKUP_SUCCESS, INSTALL_TYPE.DRIVER,
                                                0, driverInformation.DriverId, 0, 0, 0, 0);
                             #endregion "Load Stage Interceptor"
                         }
@@ -213,7 +213,7 @@ namespace BelbeRio.DriverLib
                         if (workerThread.CancellationPending)
                             bBackupCancel = true;
                     }
-                    cdj(driverInformationList.Count, strDriverPath, nFailureDriverCount, driverCountCounter - 1, bBackupCancel);
+                    backupComplete(driverInformationList.Count, strDriverPath, nFailureDriverCount, driverCountCounter - 1, bBackupCancel);
                 }
                 GlobalObjects.AppLogger.WriteLogVerbose("Existing BackupSelectedDrivers");
             }

@@ -387,7 +387,7 @@ namespace BelbeRio.DriverLib
                     processCount++;
 
                     if (!bSilent)
-                        cdk(processCount, driverBackupList.Count(), drvInformation.DriverName);
+                        restoreProgress(processCount, driverBackupList.Count(), drvInformation.DriverName);
 
                     var isDriverUpToDate = true;
                     if (String.IsNullOrEmpty(drvInformation.DriverKey) == false && drvInformation.bDriverOutDate == false)
@@ -520,7 +520,7 @@ namespace BelbeRio.DriverLib
             {
                 StopKeepAwakeTimer();
                 if (!bSilent)
-                    cdl(driverBackupList.Count, true, driverBackupList.Count - noOfDriverInstalled);
+                    restoreComplete(driverBackupList.Count, true, driverBackupList.Count - noOfDriverInstalled);
             }
             return isRebootNeeded;
         }

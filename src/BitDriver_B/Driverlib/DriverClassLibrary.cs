@@ -143,7 +143,7 @@ namespace BelbeRio.DriverLib
 
                                                     if (drivercount <= 1)
                                                     {
-                                                        cdi(strStep++, drivercount, driverInformation.DriverName);
+                                                        backupProgress(strStep++, drivercount, driverInformation.DriverName);
                                                     }
                                                     if (drvFileDate == driverInformation.InstalledDate && String.Compare(version, driverInformation.InstalledVersion, true) == 0)
                                                     {
@@ -196,7 +196,7 @@ namespace BelbeRio.DriverLib
                             primary = false;
                             if (drivercount <= 1)
                             {
-                                cdi(1, drivercount, driverInformation.DriverName);
+                                backupProgress(1, drivercount, driverInformation.DriverName);
                             }
                         }
 

@@ -139,50 +139,50 @@ namespace BelbeRio.DriverLib
         [BelbeRio.Base.Description("Backup Progress")]
         public event BackupProgressDelegate BackupProgress
         {
-            add { cdi += value; }
-            remove { cdi -= value; }
+            add { backupProgress += value; }
+            remove { backupProgress -= value; }
         }
 
         [BelbeRio.Base.Description("Backup Completed")]
         public event BackupCompleteDelegate BackupComplete
         {
-            add { cdj += value; }
-            remove { cdj -= value; }
+            add { backupComplete += value; }
+            remove { backupComplete -= value; }
         }
 
         [BelbeRio.Base.Description("Restore Progress")]
         public event RestoreProgressDelegate RestoreProgress
         {
-            add { cdk += value; }
-            remove { cdk -= value; }
+            add { restoreProgress += value; }
+            remove { restoreProgress -= value; }
         }
 
         [BelbeRio.Base.Description("Restore Completed")]
         public event RestoreCompleteDelegate RestoreComplete
         {
-            add { cdl += value; }
-            remove { cdl -= value; }
+            add { restoreComplete += value; }
+            remove { restoreComplete -= value; }
         }
 
         [BelbeRio.Base.Description("Scan Start")]
         public event ScanStartDelegate DriverScanStart
         {
-            add { cdm += value; }
-            remove { cdm -= value; }
+            add { driverScanStart += value; }
+            remove { driverScanStart -= value; }
         }
 
         [BelbeRio.Base.Description("Scan Progress")]
         public event ScanProgressDelegate DriverScanProgress
         {
-            add { cdn += value; }
-            remove { cdn -= value; }
+            add { driverScanProgress += value; }
+            remove { driverScanProgress -= value; }
         }
 
         [BelbeRio.Base.Description("Scan Complete")]
         public event ScanCompleteDelegate DriverScanComplete
         {
-            add { cdo += value; }
-            remove { cdo -= value; }
+            add { driverScanComplete += value; }
+            remove { driverScanComplete -= value; }
         }
 
         public const int CM_LOCATE_DEVNODE_NORMAL = 0x00000000;

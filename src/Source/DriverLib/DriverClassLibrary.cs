@@ -280,7 +280,7 @@ namespace BelbeRio.DriverLib
                 componentsTempIds.Add(cur.ComponentInfo.Id);
                 return true;
             });
-            cdt(totalSucceeded, OutdatedDriversCount, totalFailed, restartRequired, aborted, showThanksAlert, driverTempIds, componentsTempIds);
+            driverInstallComplete(totalSucceeded, OutdatedDriversCount, totalFailed, restartRequired, aborted, showThanksAlert, driverTempIds, componentsTempIds);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         void _backgroundWorkerUploadLogs_DoWork(object sender, DoWorkEventArgs e)
@@ -314,7 +314,7 @@ namespace BelbeRio.DriverLib
                     percent = (int)(downloadFileSize * 100 / totalFileSize);
                 
               
-                cds(counter, (totalOutDatedDriverCnt + totalOutDatedCompnentCnt),
+                driverInstallProgress(counter, (totalOutDatedDriverCnt + totalOutDatedCompnentCnt),
                                                   (bIsComponentInstalling) ? curDownloadComponentName : curDownloadDriverName,
                                                    INSTALL_STAGES.DOWNLOADING, (bIsComponentInstalling) ? INSTALL_TYPE.GAME_COMPONENT : INSTALL_TYPE.DRIVER,
                                                    percent,
@@ -339,7 +339,7 @@ namespace BelbeRio.DriverLib
                 var totalCount = totalOutDatedDriverCnt + totalOutDatedCompnentCnt;
                 if (DownloadStatus == eDownloadStatus.Success && File.Exists(oUpdate.LocalSavePath))
                 {
-                    cds(counter, totalCount,
+                    driverInstallProgress(counter, totalCount,
                                                       (bIsComponentInstalling) ? curDownloadComponentName : curDownloadDriverName,
                                                       INSTALL_STAGES.DOWNLOAD_SUCCESS, (bIsComponentInstalling) ? INSTALL_TYPE.GAME_COMPONENT : INSTALL_TYPE.DRIVER,
                                                       ((counter * 100 / (totalCount))),
@@ -350,7 +350,7 @@ namespace BelbeRio.DriverLib
                     if (StopInstall)
                         DownloadStatus = eDownloadStatus.DownloadAborted;
                     
-                    cds(counter, totalCount,
+                    driverInstallProgress(counter, totalCount,
                                                       (bIsComponentInstalling) ? curDownloadComponentName : curDownloadDriverName,
                                                       INSTALL_STAGES.DOWNLOAD_FAILURE, (bIsComponentInstalling) ? INSTALL_TYPE.GAME_COMPONENT : INSTALL_TYPE.DRIVER,
                                                       ((counter * 100 / (totalCount))),

@@ -21,40 +21,40 @@ namespace BelbeRio.DriverLib
        [Description("OutDated Driver Found")]
         public event delItemFound OutdatedDriverItemFound
         {
-            add { cdp += value; }
-            remove { cdp -= value; }
+            add { outdatedDriverItemFound += value; }
+            remove { outdatedDriverItemFound -= value; }
         }
        [Description("Game Component Item Found")]
        public event delItemFound GameComponentItemFound
        {
-           add { cdq += value; }
-           remove { cdq -= value; }
+           add { gameComponentItemFound += value; }
+           remove { gameComponentItemFound -= value; }
        }
        
        //install
        [Description("Installation Start")]
         public event DriverInstallStartDelegate DriverInstallStart
         {
-            add { cdr += value; }
-            remove { cdr -= value; }
+            add { driverInstallStart += value; }
+            remove { driverInstallStart -= value; }
         }
        [Description("Installation Progress")]
         public event InstallProgressDelegate DriverInstallProgress
         {
-            add { cds += value; }
-            remove { cds -= value; }
+            add { driverInstallProgress += value; }
+            remove { driverInstallProgress -= value; }
         }
        [Description("Installation Complete")]
         public event InstallCompleteDelegate DriverInstallComplete
         {
-            add { cdt += value; }
-            remove { cdt -= value; }
+            add { driverInstallComplete += value; }
+            remove { driverInstallComplete -= value; }
         }
        [Description("Install Untrusted")]
         public event InstallUntrustedDelegate DriverInstallUntrusted
         {
-            add { cdu += value; }
-            remove { cdu -= value; }
+            add { driverInstallUntrusted += value; }
+            remove { driverInstallUntrusted -= value; }
         }
        [Description("Image Download Complete")]
         public event ImageDownloadComplete ImgDownloadComplete

@@ -217,8 +217,8 @@ namespace BelbeRio.DriverLib
                         });
                     }
 
-                    if (cdp != null)
-                        this.cdp(new ScanResult
+                    if (outdatedDriverItemFound != null)
+                        this.outdatedDriverItemFound(new ScanResult
                         {
                             SubCategory = item.SubType,
                             DriverFoundItem = item
@@ -240,8 +240,8 @@ namespace BelbeRio.DriverLib
                         });
                     }
 
-                    if (cdq != null)
-                        this.cdq(new ScanResult
+                    if (gameComponentItemFound != null)
+                        this.gameComponentItemFound(new ScanResult
                         {
                             SubCategory = item.SubType,
                             GameComponentFoundItem = item

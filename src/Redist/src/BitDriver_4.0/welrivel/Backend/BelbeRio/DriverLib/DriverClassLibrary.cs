@@ -97,7 +97,7 @@ namespace BelbeRio.DriverLib
                 GlobalObjects.AppLogger.WriteLogVerbose("EncryptText: Complted");
 
                 if (workerThread != null)
-                    cdn.Invoke(0, drivers.Count(), "", 2, true);
+                    driverScanProgress.Invoke(0, drivers.Count(), "", 2, true);
 
                 // 4- NET call => product information
                 string url = GlobalObjects.GetKeyFromConfig<string>("UTMUrl") + @"/product/getklist";
@@ -113,7 +113,7 @@ namespace BelbeRio.DriverLib
                 {
                     GlobalObjects.SetCommonRegValue<int>("InternetConnection", 1, RegistryValueKind.DWord);
                     if (workerThread != null)
-                        cdn.Invoke(0, drivers.Count(), "", -1, true);
+                        driverScanProgress.Invoke(0, drivers.Count(), "", -1, true);
                 }
                 else
                 {
@@ -129,7 +129,7 @@ namespace BelbeRio.DriverLib
                     GlobalObjects.AppLogger.WriteLogVerbose("PostDataToWeb: Response");
                 }
                 if (workerThread != null)
-                    cdn.Invoke(0, drivers.Count(), "", 3, true);
+                    driverScanProgress.Invoke(0, drivers.Count(), "", 3, true);
 
                 /* ScanOptimize */
                 ScanStatus scanStatus = GlobalObjects.GENERAL_SETTINGS.GetLastScanStaus();
@@ -195,7 +195,7 @@ namespace BelbeRio.DriverLib
                     }
                 }
                 if (workerThread != null)
-                    cdn.Invoke(0, drivers.Count(), "", 4, true);
+                    driverScanProgress.Invoke(0, drivers.Count(), "", 4, true);
             }
             catch (Exception ex)
             {
@@ -330,7 +330,7 @@ namespace BelbeRio.DriverLib
                                     objCResponse.DisplayName = oCompName.ToString();
                                 }
                                 if(workerThread!=null)
-                                    cdn.Invoke(count++, resultComponents.ComponentResponseResult.Count, objCResponse.DisplayName, 0, false);
+                                    driverScanProgress.Invoke(count++, resultComponents.ComponentResponseResult.Count, objCResponse.DisplayName, 0, false);
 
                                 if (oInstPublisher != null)
                                 {
