@@ -24,11 +24,6 @@ namespace BelbeRio.Utility
 
     public class cHelper
     {
-        [DllImport("advapi32.dll", SetLastError=true, CharSet=CharSet.Unicode)]
-        private static extern int RegCloseKey(UIntPtr hKey);
-        [DllImport("advapi32.dll")]
-        private static extern int RegOpenKeyEx(RegistryKey hKey, string subKey, int options, int samDesired, ref UIntPtr phkResult);
-
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CreateShortcut(string folder, string name, string target, string description, string iconPath)
         {
@@ -370,28 +365,9 @@ namespace BelbeRio.Utility
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool KeyExists(RegistryKey RootKey, string SubKey)
         {
-            UIntPtr hKey = UIntPtr.Zero;
-            UIntPtr zero = UIntPtr.Zero;
-            try
+            using (RegistryKey subKey = RootKey.OpenSubKey(SubKey, false))
             {
-                using (RegistryKey subKey = RootKey.OpenSubKey(SubKey, false))
-                {
-                    return (subKey != null);
-                }
-            }
-            finally
-            {
-                try
-                {
-                    if (zero != hKey)
-                    {
-                        RegCloseKey(hKey);
-                    }
-                }
-                catch (Exception ex)
-                {
-                    GlobalObjects.AppLogger.LogException("c2::CloseRegistryKey()::", ex);
-                }
+                return (subKey != null);
             }
         }
 
