@@ -65,7 +65,6 @@ namespace BelbeRio.Shields
         {
             // Event Log detail
             cApplicationEventLogDetail apEventDetail = null;
-            EventLog apEvent = null;
 
             try
             {
@@ -79,8 +78,6 @@ namespace BelbeRio.Shields
                 try
                 {
                     oReaderWriterLockSlim.EnterReadLock();
-
-                    apEvent = new EventLog("Application");
 
                     // entry passed in the event
                     EventLogEntry oEventLogEntry = e.Entry;
@@ -148,7 +145,6 @@ namespace BelbeRio.Shields
             }
             finally
             {
-                apEvent = null;
                 apEventDetail = null;
             }
         }
