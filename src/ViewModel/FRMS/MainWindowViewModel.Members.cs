@@ -10,7 +10,7 @@ namespace TALREVIK.ViewModel.FRMS
 	public partial class MainWindowViewModel
 	{
 		/// <summary>Show_Splash's backing field.</summary>
-		private bool asz;
+		private bool bShowSplash;
 
 		/// <summary>A scan that ends (false) closes the splash that the start may still show.</summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

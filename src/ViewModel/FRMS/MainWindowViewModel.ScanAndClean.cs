@@ -509,8 +509,8 @@ namespace TALREVIK.ViewModel.FRMS
 		/// <summary>Gets or sets a value indicating whether Show_Splash.</summary>
 		private bool Show_Splash
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)] get { return asz; }
-			[MethodImpl(MethodImplOptions.NoInlining)] set { asz = value; }
+			[MethodImpl(MethodImplOptions.NoInlining)] get { return bShowSplash; }
+			[MethodImpl(MethodImplOptions.NoInlining)] set { bShowSplash = value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
