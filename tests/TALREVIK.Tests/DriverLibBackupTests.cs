@@ -114,6 +114,28 @@ namespace TALREVIK.Tests
             Assert.True(File.Exists(Path.Combine(entry.InfFile, "sample.inf")));
         }
 
+        [Fact]
+        public void ASecondBackupInTheSameMinuteAddsItsDriverToTheDateFoldersIndex()
+        {
+            while (DateTime.Now.Second > 50) // both backups within one minute, so they share the date folder
+                System.Threading.Thread.Sleep(500);
+            var library = new DriverClassLibrary();
+            DriverInformation device = Device("Sample: Network Adapter");
+            library.DriverList.Add(device);
+            var folders = new List<string>();
+            library.BackupProgress += (pos, total, name) => { };
+            library.BackupComplete += (count, date, failed, succeeded, aborted) => folders.Add(date);
+
+            BackgroundWorker worker = null;
+            library.BackupSelectedDrivers(ref worker, new List<DriverInformation> { device });
+            library.BackupSelectedDrivers(ref worker, new List<DriverInformation> { device });
+
+            Assert.Equal(folders[0], folders[1]);
+            Backup backup = InfFileParser.XmlDeSerialize<Backup>(Path.Combine(folders[0], "Driver.xml"));
+            Assert.Equal(2, backup.Drivers.Count);
+            Assert.NotEqual(backup.Drivers[0].InfFile, backup.Drivers[1].InfFile);
+        }
+
         private static List<string> ArchiveFiles(string archive)
         {
             using (var zip = new ZipFile(archive))

@@ -195,8 +195,11 @@ namespace BelbeRio.DriverLib
                 {
                     try
                     {
+                        string strBackupXmlPath = System.IO.Path.Combine(strDriverPath, "Driver.xml");
+                        if (System.IO.File.Exists(strBackupXmlPath))
+                            backup.Drivers.InsertRange(0, InfFileParser.XmlDeSerialize<Backup>(strBackupXmlPath).Drivers);
                         if (System.IO.Directory.Exists(strDriverPath))
-                            System.IO.File.AppendAllText(System.IO.Path.Combine(strDriverPath, "Driver.xml"), InfFileParser.XmlSerialize(backup));
+                            System.IO.File.WriteAllText(strBackupXmlPath, InfFileParser.XmlSerialize(backup));
                     }
                     catch (Exception ex)
                     {
