@@ -87,6 +87,20 @@ namespace TALREVIK.Tests
         }
 
         [Fact]
+        public void ACleanWithinTheLastDayCountsAsARecentScan()
+        {
+            GeneralSettings oSettings = GlobalObjects.GENERAL_SETTINGS;
+            oSettings.SetLastScanDetails(new cLastScanSettings { CleanDate = DateTime.Now.AddHours(-2) });
+            cCleanerBase oCleaner = new cCleanerBase();
+            oCleaner.InitBaseForRecentScan();
+            Assert.True(oCleaner.IgnoreAddingIfRecentScan(false));
+
+            oSettings.SetLastScanDetails(new cLastScanSettings { CleanDate = DateTime.Now.AddDays(-2) });
+            oCleaner.InitBaseForRecentScan();
+            Assert.False(oCleaner.IgnoreAddingIfRecentScan(false));
+        }
+
+        [Fact]
         public void ScanStatusRoundTripsThroughSeparateValues()
         {
             GeneralSettings oSettings = new GeneralSettings();

@@ -16,7 +16,7 @@ namespace BelbeRio.Base
             try
             {
                 oLastScanResults = GlobalObjects.GENERAL_SETTINGS.GetLastScanDetails();
-                dtLastCleanDate = DateTime.MinValue;
+                dtLastCleanDate = oLastScanResults.CleanDate ?? DateTime.MinValue;
             }
             catch (Exception exp)
             {
