@@ -1055,7 +1055,7 @@ namespace TALREVIK.ViewModel.UC.GenSettings
                     IPAddress ipAddress = null;
                     if (IsValidIP(Proxy))
                     {
-                        if (!IPAddress.TryParse(Proxy, out ipAddress))
+                        if (!IPAddress.TryParse(Proxy, out ipAddress) && Uri.CheckHostName(Proxy) != UriHostNameType.Dns)
                         {
                             cDialogNotifier.ShowDialog(GlobalObjects.GetProductNameDesc(), StringLoader.GetString("ProxyURLFormatError"), MessageDialogType.OK, oCurrentViewModelView);
                             GlobalObjects.GENERAL_SETTINGS.GetUpdateSettings();
@@ -1105,8 +1105,8 @@ namespace TALREVIK.ViewModel.UC.GenSettings
             bool isValid = false;
             try
             {
-                String pattern = @"^([01]?[0-9]?[0-9]|2[0-4][0-9]|25[0-5])\.([01]?[0-9]?[0-9]|2[0-4][0-9]|25[0-5])\.([01]?[0-9]?[0-9]|2[0-4][0-9]|25[0-5])\.([01]?[0-9]?[0-9]|2[0-4][0-9]|25[0-5])$" + @"|^((([a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9]|([a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9])*([a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9]))\.)+(([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z])([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z])*([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z]))(\.(([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z])([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z])*([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z])))*$" + "|^(([a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9]|([a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9])*([a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9])).)+(([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z])([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z])*([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z]))$";
-                Regex check = new Regex(pattern);
+                String pattern = @"^([01]?[0-9]?[0-9]|2[0-4][0-9]|25[0-5])\.([01]?[0-9]?[0-9]|2[0-4][0-9]|25[0-5])\.([01]?[0-9]?[0-9]|2[0-4][0-9]|25[0-5])\.([01]?[0-9]?[0-9]|2[0-4][0-9]|25[0-5])$" + @"|^((([a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9]|([a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9])*([a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9]))\.)+(([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z])([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z])*([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z]))(\.(([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z])([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z])*([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z])))*)$" + "|^(([a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9]|([a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9])*([a-z]|[A-Z]|[0-9]|[a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9][a-z]|[A-Z]|[0-9])).)+(([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z])([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z])*([a-z]|[A-Z]|[a-z]|[A-Z][a-z]|[A-Z]|[a-z]|[A-Z]))$";
+                Regex check = new Regex(pattern, RegexOptions.None, TimeSpan.FromSeconds(1));
                 if (string.IsNullOrEmpty(sIpAddress))
                     isValid = false;
                 else
